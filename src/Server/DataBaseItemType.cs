@@ -1,0 +1,12 @@
+using System.Data.SqlClient;
+using Atlassian.Jira;
+namespace Server
+{
+    public enum DataBaseItemType
+    {
+        NONE                = 0,
+        TABLE               = 1,
+        USER_DEFINED_TYPE   = 2,
+        STORED_PROCEDURE    = 3
+    }
+}
