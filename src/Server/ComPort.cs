@@ -7,14 +7,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Server.Events;
-using Miscellaneous;
-
-using Packet = Protocols.Packet;
-using Common = Protocols.Common;
-using Common_20 = Protocols.Common_20;
-using Behaviors = Protocols.Behaviors;
-using Protocols;
-using SCBL;
 
 namespace Server
 {

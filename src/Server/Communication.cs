@@ -1,7 +1,6 @@
 using Server.Events;
 using System.Collections.Concurrent;
 using System.IO.Ports;
-using Protocols = GlobalVariables.Protocols;
 
 namespace Server
 {

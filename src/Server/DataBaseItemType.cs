@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using Atlassian.Jira;
 namespace Server
 {
     public enum DataBaseItemType

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SW_Version_Programmer.Bluetooth_connection_protocol;
-using STM_Software_Programmer.Connections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -15,23 +13,15 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 
-using AsyncClient;
 using Google.Protobuf;
 using Newtonsoft.Json;
 using Server.API;
-using Server.API.BLE.TF.BTSTACK;
-using Server.BLE_TF;
 using Server.Events;
 using Server.Properties;
-using Server.Publisher;
-using Server.Publisher.Classes;
 using STM_Software_Programmer;
 using SW_Version_Programmer;
-using SharpAESCrypt;
 using static Server.GlobalVariables;
 using Timer = System.Threading.Timer;
-using Atlassian;
-using Atlassian.Jira;
 
 namespace Server
 {

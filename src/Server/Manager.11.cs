@@ -1,4 +1,3 @@
-using Atlassian.Jira.Remote;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +8,6 @@ using System.Net.NetworkInformation;
 using System.Timers;
 using static Server.GlobalVariables;
 using static Server.GlobalFunctions;
-using SharpAESCrypt;
 using Server.API;
 using Newtonsoft.Json;
 using Google.Protobuf;

@@ -1,16 +1,10 @@
 namespace Server
 {
-    using global::Robot_API;
-    using Communication.Devices;
     using Events;
     using Google.Protobuf;
-    using IO;
     using Newtonsoft.Json;
-    using Renci.SshNet;
     using Server.API;
-    using Server.API.Ftp_API;
     using Server.Properties;
-    using SharpAESCrypt;
     using System;
     using System.Data.SqlClient;
     using System.Diagnostics;

@@ -16,7 +16,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Server.Events;
 using static Server.GlobalVariables;
-using static Server.GlobalEnumsVersion1;
 
 namespace Server
 {

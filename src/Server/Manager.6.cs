@@ -1,26 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Atlassian.Jira;
 using System.Management;
 using System.IO;
 using System.IO.Ports;
-using RobotAPI;
-using GlobalVariables;
+using static Server.GlobalVariables;
 using System.IO.Compression;
-using STM_Software_Programmer;
 using Microsoft.Win32;
 using System.Xml.Linq;
-using Software_Version_Programmer;
 using System.Threading;
 using Server.Events;
 using System.Windows.Forms;
 using Server.API;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using static RobotAPI.GlobalVariables;
-using SharpAESCrypt;
-using Server.Services;
 
 namespace Server
 {
@@ -781,7 +774,7 @@ namespace Server
         public static void Release_device(DeviceType deviceType, ConnectionType connection_type)
         {
             if (Devices[(int)deviceType] != null)
-                (Devices[(int)deviceType] as RobotAPI.RobotAPI).Communication_device.Close("Release_device");
+                (Devices[(int)deviceType] as RobotAPI).Communication_device.Close("Release_device");
         }
     }
 }

@@ -12,14 +12,12 @@ using System.IO;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using System.Collections;
-using Atlassian.Jira;
 using System.Runtime.InteropServices;
 using System.Data.SqlTypes;
 using System.Windows.Forms;
 using System.Collections.Specialized;
 using static Server.GlobalVariables;
 using System.IO.Compression;
-using SharpAESCrypt;
 using Application = System.Windows.Forms.Application;
 using Server.Events;
 #pragma warning disable CS1591

@@ -1,13 +1,10 @@
-using static GlobalVariables;
-using Messages;
+using static Server.GlobalVariables;
 using Server.Events;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data;
 using System.Data.SqlClient;
-using Atlassian.Jira;
-using SharpAESCrypt;
 using System.Security.Cryptography;
 using System.Linq;
 using System.Threading;
@@ -18,8 +15,6 @@ using System.IO.Compression;
 using Server.Properties;
 using System.Text.RegularExpressions;
 using System.Management;
-using RoboToolsFramework;
-using TestsFramework;
 using Server.API;
 using System.Net.Mail;
 

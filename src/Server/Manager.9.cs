@@ -19,7 +19,6 @@ using System.Configuration;
 using System.Management;
 using Newtonsoft.Json.Linq;
 using System.Collections.Concurrent;
-using Atlassian.Jira;
 using System.Runtime.CompilerServices;
 using System.Threading;
 

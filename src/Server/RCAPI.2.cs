@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static GlobalVariables.GlobalVariables;
-using static GlobalVariables.GlobalFunctions;
+using static Server.GlobalVariables;
+using static Server.GlobalFunctions;
 
 namespace Server
 {

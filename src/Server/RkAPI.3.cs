@@ -6,8 +6,7 @@ using System.Linq;
 using System.Management;
 using System.Threading;
 using System.Windows;
-using WindowsForm_StmProgrammer.Properties;
-using static GlobalVariables;
+using static Server.GlobalVariables;
 using Path = System.IO.Path;
 
 namespace Server

@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Server.RkAPI;
-using static GlobalVariables;
+using static Server.GlobalVariables;
 using System.Windows.Forms;
 
 namespace Server

@@ -1,4 +1,3 @@
-using STM32_programmer;
 using System;
 using System.Collections.Generic;
 using System.Data;

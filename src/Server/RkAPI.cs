@@ -9,7 +9,6 @@ using System.Management;
 using System.Net.NetworkInformation;
 using Google.Protobuf;
 using System.Linq;
-using SharpAESCrypt;
 
 namespace Server
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Server.CommunicationTypeClass;
 using Google.Protobuf;
-using Server.Communication_handler;
 using Server.Events;
 using static Server.GlobalVariables;
 

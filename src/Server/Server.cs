@@ -6,7 +6,6 @@ using System.Text;
 using Google.Protobuf;
 using System.Management;
 using Google.Protobuf.Collections;
-using Atlassian.Jira;
 using System.Collections.Concurrent;
 using System.Threading;
 using System.Net.Sockets;

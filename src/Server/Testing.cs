@@ -1,4 +1,3 @@
-using AppMsgServerAE;
 using Server;
 using Server.Events;
 using System;
