@@ -230,7 +230,7 @@ namespace Server
                     if( Machine_is_not_analog() )                    
                         Robot_enable_periodic_communication(true);
                     else
-                        Robot_get_analog_data_enable(true);
+                        Robot_enable_analog_data(true);
                     
                     if (await Engine.Procedures.Start_production_self_test())
                     {

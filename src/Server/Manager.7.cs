@@ -77,16 +77,16 @@ namespace Server
         /// </summary>
         public static void Start_robot_communication()
         {
-            Get_robot_eeprom_parameter_by_index((short)Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ENABLE_GSM"), parameter_debug_misc: false);
+            Get_robot_eeprom_parameter_by_index((short)Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ENABLE_GSM"));
             Publish(new EepromParameterResponseEvent((short)Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP"), (int)Get_debug_bitmap(), "API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP"));
 
             Robot_check_calibration_state();
 
             Robot_enable_telemetry();
-            Robot_check_connection();
-            Robot_enable_keep_alive();
+            Robot_check_connection(true);
+            Robot_enable_keep_alive(true);
             
-            Robot_reset_sleep_counter();
+            Robot_reset_sleep_counter(true);
             Robot_api.Robot_get_telemetry();
             Robot_get_user_messages_enable();
             Search_robot_enable = false;

@@ -586,7 +586,7 @@ namespace Server
         {
             try
             {
-                SqlAPI LocalSqlConection = new SqlAPI(isLocalDB: false) { Database_path = db_path + port, Database_username = user_name, Database_password = pass, Database_initial_catalog = "SW_ROBOTOOLS" };
+                SqlAPI LocalSqlConection = new SqlAPI(is_LocalDB: false) { Database_path = db_path + port, Database_username = user_name, Database_password = pass, Database_initial_catalog = "SW_ROBOTOOLS" };
                 bool check = LocalSqlConection.Connect(Check_ftp_connection_timeout.ToString(), false);
                 LocalSqlConection.Disconnect();
                 return check;
@@ -615,7 +615,7 @@ namespace Server
                 else
                 {
                     string database_path = Path.Combine(@"C:\RenbeLio\Robotools\Project\Files\Local DB", "SW_ROBOTOOLS.mdf");
-                    LocalSqlConection = new SqlAPI(isLocalDB: true) { Database_path = database_path, Database_initial_catalog = "(LocalDB)\\MSSQLLocalDB" };
+                    LocalSqlConection = new SqlAPI(is_LocalDB: true) { Database_path = database_path, Database_initial_catalog = "(LocalDB)\\MSSQLLocalDB" };
                 }
                 bool check = LocalSqlConection.Connect("3", false);
                 LocalSqlConection.Disconnect();

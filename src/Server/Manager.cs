@@ -305,7 +305,7 @@ namespace Server
             if (last_param_index == -1)
             {
                 Robot_api.Api_params_returned.Reset();
-                Robot_miscellaneous("eeprom_param_id_number");
+                Robot_miscellaneous("eeprom_param_id_number", new List<byte>());
                 if (Robot_api.Api_params_returned.WaitOne(SHORT_TIME_FOR_ROBOT_RESPONSE))
                 {
                     params_size = (Int16)Robot_api.Response_info[Get_api_message_id("Miscellaneous")].api_parameters[Get_index_of_enum_value("MiscellaneousEepromParameterType", "eeprom_param_number")].parameter;

@@ -28,7 +28,7 @@ namespace Server
         public override void Robot_get_special_information(int type)
         {            
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.special_information,
-                variable2: 0, variable3: 0, variable_list: null, data1: type, data2: 0, variable1: 0x1E));
+                packet_id1: 0, packet_id2: 0, parameters: null, parameter_id: type, bitmap: 0, uart_type_id: 0x1E));
         }
 
         public override int Get_bit_test_id(string test_name)
@@ -55,7 +55,7 @@ namespace Server
             var_list.Add(left_pwm);//not in ICD
             var_list.Add(left_direction);//not in ICD
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Mow_motor,
-                variable2: 0, variable3: 0, variable_list: var_list, data1: 0, data2: 0, variable1: 0x1E));
+                packet_id1: 0, packet_id2: 0, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
         }
 
         public override Dictionary<int, string> Get_eeprom_param_names()
@@ -171,14 +171,14 @@ namespace Server
                 }
             }
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit,
-                variable2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, variable3: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, variable_list: var_list, data1: 0, data2: 0, variable1: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
+                packet_id1: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, packet_id2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
             if (wait_for_ack)
             {
                 while (!Wait_for_bit_acknowledge(max_waiting_time) && max_retry > 0)
                 {
                     System.Threading.Thread.Sleep(API_MSG_TYPE_RC_TELEMETRY_TILT_ANGLE_VERTICAL);
                     Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit,
-                    variable2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, variable3: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, variable_list: var_list, data1: 0, data2: 0, variable1: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
+                    packet_id1: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, packet_id2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
                     max_retry--;
                 }
             }
@@ -189,7 +189,7 @@ namespace Server
             List<byte> var_list = new List<byte> { left_direction, left_pwm, right_direction, right_pwm };
 
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Mow_motor,
-                variable2: 0, variable3: 0, variable_list: var_list, data1: 0, data2: 0, variable1: 0x1E));
+                packet_id1: 0, packet_id2: 0, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
         }
 
         public override DataTable Get_lawn_options_table()

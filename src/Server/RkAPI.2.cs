@@ -18,7 +18,7 @@ namespace Server
     /// its own. Response_info, Manager and the API_MSG_TYPE_RK_TELEMETRY_ offset constants it
     /// relies on all come from outside this class, and the method writes its results into them.
     /// </summary>
-    public class RkAPI : RobotAPI
+    public partial class RkAPI : RobotAPI
     {
         /// <summary>
         /// Decoding depends only on the bytes of incoming_packet and on the offset constants, so

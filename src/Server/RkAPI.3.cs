@@ -173,8 +173,8 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Analyze_incoming_acknowledge_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			RobotAPI.Response_info[Manager.Get_api_message_id("Acknowledge", DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[6];
-			RobotAPI.Response_info[Manager.Get_api_message_id("Acknowledge", DeviceType.Robot)].api_parameters[1].parameter = incoming_packet[7];
+			Response_info[Manager.Get_api_message_id("Acknowledge", DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[6];
+			Response_info[Manager.Get_api_message_id("Acknowledge", DeviceType.Robot)].api_parameters[1].parameter = incoming_packet[7];
 
 			//Response from Stm and Coprocessor microcontroller
 			if (incoming_packet[6] == Packet_id_1 && incoming_packet[7] == Packet_id_2)
@@ -268,20 +268,20 @@ namespace Server
 					Manager.Robot_info.UI_software_id = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 22);
 					Manager.Robot_info.Wire_signal_type = incoming_packet[24];
 
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[4].parameter = Manager.Robot_info.Model_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[5].parameter = Manager.Robot_info.Brand_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[6].parameter = Manager.Robot_info.Software_test_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[7].parameter = Manager.Robot_info.Monitor_release_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[8].parameter = Manager.Robot_info.Monitor_test_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[9].parameter = Manager.Robot_info.BLE_software_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[10].parameter = Manager.Robot_info.UI_software_id;
-					RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[11].parameter = Manager.Robot_info.Wire_signal_type;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[4].parameter = Manager.Robot_info.Model_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[5].parameter = Manager.Robot_info.Brand_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[6].parameter = Manager.Robot_info.Software_test_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[7].parameter = Manager.Robot_info.Monitor_release_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[8].parameter = Manager.Robot_info.Monitor_test_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[9].parameter = Manager.Robot_info.BLE_software_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[10].parameter = Manager.Robot_info.UI_software_id;
+					Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[11].parameter = Manager.Robot_info.Wire_signal_type;
 				}
 
-				RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
-				RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
-				RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
-				RobotAPI.Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
+				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
+				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
+				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
+				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
 			}
 		}
 
@@ -300,17 +300,17 @@ namespace Server
 
 			try
 			{
-				RobotAPI.Response_info[Manager.Get_api_message_id("Eeprom_string_get", DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string = string.Empty;
+				Response_info[Manager.Get_api_message_id("Eeprom_string_get", DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string = string.Empty;
 				for (int i = message_size - 9, k = 0; k < i; k++)
 				{
-					RobotAPI.Response_info[Manager.Get_api_message_id("Eeprom_string_get", DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string += Convert.ToChar(incoming_packet[8 + k]).ToString();
+					Response_info[Manager.Get_api_message_id("Eeprom_string_get", DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string += Convert.ToChar(incoming_packet[8 + k]).ToString();
 				}
 			}
 			catch (Exception e) { Manager.Catch_exception(e, "Analyze_incoming_eeprom_string_get_message"); }
 
-			Manager.Robot_info.Robot_serial_number = RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[2].parameter_string;
-			Manager.Robot_info.Mainboard_serial_number = RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[3].parameter_string;
-			Manager.Robot_info.Mainboard_version_name = RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[1].parameter_string;
+			Manager.Robot_info.Robot_serial_number = Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[2].parameter_string;
+			Manager.Robot_info.Mainboard_serial_number = Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[3].parameter_string;
+			Manager.Robot_info.Mainboard_version_name = Response_info[(int)GlobalVariables.Networking_message_id.Eeprom_string_get].api_parameters[1].parameter_string;
 		}
 
 		/// <summary>
@@ -326,63 +326,63 @@ namespace Server
 		{
 			//Save the data in Rx_messages_info
 			MiscellaneousType miscellaneous_type = (MiscellaneousType)GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
-			RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter = (int)miscellaneous_type;
+			Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter = (int)miscellaneous_type;
 
 			switch (miscellaneous_type)
 			{
 				case MiscellaneousType.eeprom_param_id_number:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12);
 					break;
 				case MiscellaneousType.mainboard_current_consumption:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
 					break;
 				case MiscellaneousType.bluetooth_mainboard_serial_number:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
 					break;
 				case MiscellaneousType.bluetooth_device_name:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
 					break;
 				case MiscellaneousType.bluetooth_test:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter_string = string.Empty;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter_string = string.Empty;
 
 					for (int i = 0; i < 12; i++)
 					{
-						RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter_string += Convert.ToChar(incoming_packet[11 + i]).ToString();
+						Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter_string += Convert.ToChar(incoming_packet[11 + i]).ToString();
 					}
 					break;
 				case MiscellaneousType.drive_configuration:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10));
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12));
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = incoming_packet[14];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = incoming_packet[14];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
 					break;
 				case MiscellaneousType.bluetooth_final_test:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
 					break;
 				case MiscellaneousType.bluetooth_robot_mac_address:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string = string.Empty;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string = string.Empty;
 
 					for (int i = 0; i < 12; i++)
 					{
-						RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string += Convert.ToChar(incoming_packet[10 + i]).ToString();
+						Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string += Convert.ToChar(incoming_packet[10 + i]).ToString();
 					}
 					break;
 				case MiscellaneousType.eeprom_params_check_default:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
 					break;
 				case MiscellaneousType.rom_memory_partition_crc:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12);
 					break;
 				case MiscellaneousType.send_free_text:
 					int size = message_size - 11;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string = string.Empty;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string = string.Empty;
 
 					for (int i = 0; i < size + 1; i++)
 					{
-						RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string += Convert.ToChar(incoming_packet[10 + i]).ToString();
+						Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter_string += Convert.ToChar(incoming_packet[10 + i]).ToString();
 					}
 					break;
 				case MiscellaneousType.get_wire_history_frequencies_table:
@@ -390,28 +390,28 @@ namespace Server
 					{
 						for (int i = message_size - 9, k = 0; k < i + 1; k += 2)
 						{
-							RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[k / 2 + 1].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10 + k));
+							Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[k / 2 + 1].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10 + k));
 						}
 					}
 					break;
 				case MiscellaneousType.coprocessor_get_wire_settings:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[5].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 17));
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[6].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 19));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[5].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 17));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[6].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 19));
 					break;
 				case MiscellaneousType.coprocessor_get_wire_version:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = incoming_packet[12];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = incoming_packet[12];
 					break;
 				case MiscellaneousType.gsm_uart_test:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10];
 
 					for (int i = incoming_packet[10], k = 0; k < i; k++)
 					{
-						RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[k + 2].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11 + k * 2));
+						Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[k + 2].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11 + k * 2));
 					}
 					break;
 				case MiscellaneousType.sd_card_manage:
@@ -471,33 +471,33 @@ namespace Server
 					}
 					break;
 				case MiscellaneousType.robot_state:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter = incoming_packet[10];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[11];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = incoming_packet[12];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13));
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[0].parameter = incoming_packet[10];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[11];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = incoming_packet[12];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13));
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 15));
 					break;
 				case MiscellaneousType.weekly_program:
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10] & 0x01;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = (incoming_packet[10] >> 1) & 0x7F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[20].parameter = incoming_packet[API_MSG_TYPE_RK_TELEMETRY_DRIVE_RIGHT_PWM];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = incoming_packet[11];
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = incoming_packet[17] & 0x01;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[5].parameter = (incoming_packet[17] >> 1) & 0x01;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[6].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 18);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[7].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[8].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 22);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[9].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_DRIVE_LEFT_PWM);
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[10].parameter = incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] & 0x03;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[11].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 2) & 0x03;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 4) & 0x03;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[13].parameter = incoming_packet[13] & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[14].parameter = (incoming_packet[13] >> 4) & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[15].parameter = incoming_packet[14] & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[16].parameter = (incoming_packet[14] >> 4) & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[17].parameter = incoming_packet[15] & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[18].parameter = (incoming_packet[15] >> 4) & 0x0F;
-					RobotAPI.Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[19].parameter = incoming_packet[16] & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10] & 0x01;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = (incoming_packet[10] >> 1) & 0x7F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[20].parameter = incoming_packet[API_MSG_TYPE_RK_TELEMETRY_DRIVE_RIGHT_PWM];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = incoming_packet[11];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = incoming_packet[17] & 0x01;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[5].parameter = (incoming_packet[17] >> 1) & 0x01;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[6].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 18);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[7].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[8].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 22);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[9].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_DRIVE_LEFT_PWM);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[10].parameter = incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[11].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 2) & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 4) & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[13].parameter = incoming_packet[13] & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[14].parameter = (incoming_packet[13] >> 4) & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[15].parameter = incoming_packet[14] & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[16].parameter = (incoming_packet[14] >> 4) & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[17].parameter = incoming_packet[15] & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[18].parameter = (incoming_packet[15] >> 4) & 0x0F;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[19].parameter = incoming_packet[16] & 0x0F;
 					break;
 			}
 		}
@@ -515,12 +515,12 @@ namespace Server
 		{
 			int input_parameter_size = (message_size - 8) / 2;
 
-			RobotAPI.Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[8];
-			RobotAPI.Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[1].parameter = input_parameter_size;
+			Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[8];
+			Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[1].parameter = input_parameter_size;
 
 			for (int i = 0; i < input_parameter_size; i++)
 			{
-				RobotAPI.Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8 + i * 2));
+				Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8 + i * 2));
 			}
 		}
 
@@ -537,7 +537,7 @@ namespace Server
 		{
 			if (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8) != (int)RomMemoryManageType.Get_crc_results)
 			{
-				RobotAPI.Response_info[Manager.Get_api_message_id("rom_memory_test", DeviceType.Robot)].api_parameters[0].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
+				Response_info[Manager.Get_api_message_id("rom_memory_test", DeviceType.Robot)].api_parameters[0].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
 
 				Thread.Sleep(API_MSG_TYPE_RK_TELEMETRY_WIRE_SIGNAL_DETECT);
 				Get_rom_crc_reset_event.Set();

@@ -268,13 +268,13 @@ namespace Server
                     new ApiMessageCommandType(MiscellaneousType.inactive_time_set_default.ToString(), Convert.ToInt32(MiscellaneousType.inactive_time_set_default), null,
                         new List<ApiMessageParameterType>()
                         {
-                            new ApiMessageParameterType(Enum.GetName(typeof(MiscellaneousInactiveTimeSetDefaultParameters), MiscellaneousInactiveTimeSetDefaultParameters.Inactive_Time_default), ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(MiscellaneousInactiveTimeSetDefaultParameters)).ToList(), Enum.GetValues(typeof(MiscellaneousInactiveTimeSetDefaultParameters)).Cast<int>().ToList(), 0, 0, Byte.MaxValue),
+                            new ApiMessageParameterType("Inactive_Time_default", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(MiscellaneousInactiveTimeSetDefaultParameters)).ToList(), Enum.GetValues(typeof(MiscellaneousInactiveTimeSetDefaultParameters)).Cast<int>().ToList(), 0, 0, Byte.MaxValue),
                         }, null),
                     new ApiMessageCommandType(MiscellaneousType.charge_test.ToString(), Convert.ToInt32(MiscellaneousType.charge_test), null, null, null),
                     new ApiMessageCommandType(MiscellaneousType.bumper_fake_event.ToString(), Convert.ToInt32(MiscellaneousType.bumper_fake_event), null,
                         new List<ApiMessageParameterType>()
                         {
-                            new ApiMessageParameterType(Enum.GetName(typeof(MiscellaneousBumperFakeEventParameters), MiscellaneousBumperFakeEventParameters.Bumper_fake_event), ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(MiscellaneousBumperFakeEventParameters)).ToList(), Enum.GetValues(typeof(MiscellaneousBumperFakeEventParameters)).Cast<int>().ToList(), 0, 0, Byte.MaxValue)
+                            new ApiMessageParameterType("Bumper_fake_event", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(MiscellaneousBumperFakeEventParameters)).ToList(), Enum.GetValues(typeof(MiscellaneousBumperFakeEventParameters)).Cast<int>().ToList(), 0, 0, Byte.MaxValue)
                         }, null),
                     new ApiMessageCommandType(MiscellaneousType.gsm_on_off.ToString(), Convert.ToInt32(MiscellaneousType.gsm_on_off), null,
                         new List<ApiMessageParameterType>()
@@ -302,7 +302,7 @@ namespace Server
                     new ApiMessageCommandType(MiscellaneousType.set_subzone_entry_point_distance.ToString(), Convert.ToInt32(MiscellaneousType.set_subzone_entry_point_distance), null,
                         new List<ApiMessageParameterType>()
                         {
-                            new ApiMessageParameterType(Enum.GetName(typeof(SubZoneParameters), SubZoneParameters.Sub_zone), ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(SubZoneParameters)).ToList(), Enum.GetValues(typeof(SubZoneParameters)).Cast<int>().ToList())
+                            new ApiMessageParameterType("Sub_zone", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.List, Enum.GetNames(typeof(SubZoneParameters)).ToList(), Enum.GetValues(typeof(SubZoneParameters)).Cast<int>().ToList())
                         }, null),
                     new ApiMessageCommandType(MiscellaneousType.enable_disable_debug.ToString(), Convert.ToInt32(MiscellaneousType.enable_disable_debug), null,
                         new List<ApiMessageParameterType>()

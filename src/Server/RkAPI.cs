@@ -21,6 +21,7 @@ namespace Server
         public static GlobalVariables.SdCardCommand Sd_card_command = GlobalVariables.SdCardCommand.IDLE;
         public static bool Sd_card_proccess_end = true;
         public static string Selected_file_name;
+        public static List<GlobalVariables.SdFileType> Sd_files;
         // BIT timers
         private static System.Timers.Timer Bit_result_recived_timer;
         private const int BIT_RESULT_REQEST_COUNT = 5;

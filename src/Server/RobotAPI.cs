@@ -10,7 +10,7 @@ using System.Globalization;
 
 namespace Server
 {
-    public abstract class RobotAPI : DeviceTypeAPI, Server.Interfaces.IRobotAPI
+    public abstract partial class RobotAPI : DeviceTypeAPI, Server.Interfaces.IRobotAPI
     {
         /// <summary>
         /// Number of Cars to Hold as History 

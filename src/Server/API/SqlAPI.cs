@@ -77,7 +77,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Connect", line_of_code: 81 , additional_message: "sql connection Failed, Timeout - " + timeout);
+                Manager.Catch_exception(ex, caller_name: "Connect", line_number: 81 , error_description: "sql connection Failed, Timeout - " + timeout);
                 return false;
             }
         }
@@ -94,7 +94,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Disconnect", line_of_code: 99, additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Disconnect", line_number: 99, error_description: "");
             }
         }
 
@@ -274,7 +274,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Add_row", line_of_code: 353 , additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Add_row", line_number: 353 , error_description: "");
             }
             finally
             {
@@ -523,7 +523,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Get_all_databases_names", line_of_code: 638, additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Get_all_databases_names", line_number: 638, error_description: "");
                 return null;
             }
             sql_params.Select_command = new SqlCommand();
@@ -738,7 +738,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Get_all_databases_with_prefix", line_of_code: 994 , additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Get_all_databases_with_prefix", line_number: 994 , error_description: "");
                 return null;
             }
 
@@ -995,7 +995,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Backup_sql_table_to_local_db", line_of_code: 1331 , additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Backup_sql_table_to_local_db", line_number: 1331 , error_description: "");
             }
         }
 
@@ -1266,7 +1266,7 @@ namespace Server.API
                 }
                 catch (Exception ex)
                 {
-                    Manager.Catch_exception(ex, exception_source: "Get_identity_column_name", line_of_code: 1612 , additional_message: "");
+                    Manager.Catch_exception(ex, caller_name: "Get_identity_column_name", line_number: 1612 , error_description: "");
                 }
                 finally
                 {
@@ -1341,7 +1341,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "Get_stored_procedure_last_updated_date_time", line_of_code: 1691 , additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "Get_stored_procedure_last_updated_date_time", line_number: 1691 , error_description: "");
             }
             finally
             {
@@ -1387,7 +1387,7 @@ namespace Server.API
                 }
                 catch (Exception ex)
                 {
-                    Manager.Catch_exception(ex, exception_source: "Get_stored_procedure_creation_script", line_of_code: 1740 , additional_message: "");
+                    Manager.Catch_exception(ex, caller_name: "Get_stored_procedure_creation_script", line_number: 1740 , error_description: "");
                 }
                 finally
                 {
@@ -1415,7 +1415,7 @@ namespace Server.API
                 }
                 catch (Exception ex)
                 {
-                    Manager.Catch_exception(ex, exception_source: "Create_stored_procedure", line_of_code: 1773 , additional_message: "");
+                    Manager.Catch_exception(ex, caller_name: "Create_stored_procedure", line_number: 1773 , error_description: "");
                 }
                 finally
                 {
@@ -1450,7 +1450,7 @@ namespace Server.API
             }
             catch (Exception ex)
             {
-                Manager.Catch_exception(ex, exception_source: "BulkCopyTable", line_of_code: 1809 , additional_message: "");
+                Manager.Catch_exception(ex, caller_name: "BulkCopyTable", line_number: 1809 , error_description: "");
             }
             finally
             {

@@ -1,0 +1,6 @@
+namespace Server.Interfaces
+{
+    public interface IRobotAPI
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Server
+{
+    public class RxAPI : RobotAPI
+    {
+        public RxAPI(GlobalVariables.ConnectionType connection_type, string com_port = null) : base(connection_type, GlobalVariables.DeviceType.Robot, GlobalVariables.RobotType.RX_robot, com_port)
+        {
+        }
+        public static RxAPI Instance(GlobalVariables.ConnectionType connection_type, string com_port = null)
+        {
+            throw new NotImplementedException();
+        }
+        public override List<GlobalVariables.ApiMessageCommandType> Build_api_messages()
+        {
+            throw new NotImplementedException();
+        }
+
+        public enum BitNormalType
+        {
+        }
+    }
+}
