@@ -76,7 +76,7 @@ namespace Server.Properties
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("False")]
+        [DefaultSettingValue("True")]
         public bool Enable_excel_file
         {
             get { return (bool)this["Enable_excel_file"]; }
@@ -84,7 +84,7 @@ namespace Server.Properties
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("False")]
+        [DefaultSettingValue("True")]
         public bool debug_auto_start_enable
         {
             get { return (bool)this["debug_auto_start_enable"]; }
@@ -92,7 +92,7 @@ namespace Server.Properties
         }
 
         [UserScopedSetting]
-        [DefaultSettingValue("False")]
+        [DefaultSettingValue("True")]
         public bool Robot_sleep_mode_enable
         {
             get { return (bool)this["Robot_sleep_mode_enable"]; }

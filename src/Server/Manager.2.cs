@@ -242,7 +242,7 @@ namespace Server
             Check_ftp_connection_timeout = 0;
             Api_messages = new GlobalVariables.TwoKeyDictionary<GlobalVariables.DeviceType, GlobalVariables.RobotType, List<GlobalVariables.ApiMessageCommandType>>();
 
-            Devices = new DeviceTypeAPI[Enum.GetValues(typeof(GlobalVariables.DeviceType)).Cast<int>().Max()];
+            Devices = new DeviceTypeAPI[Enum.GetValues(typeof(GlobalVariables.DeviceType)).Cast<int>().Max() + 1];
 
             Robot_info = new GlobalVariables.RobotConfigurationInfo();
 

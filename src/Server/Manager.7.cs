@@ -717,7 +717,7 @@ namespace Server
 
                 if (Server.Properties.Settings.Default.Last_used_com_ports.Count == 0)
                 {
-                    if (Robot_api.Communication_device.Get_ports_name().Count > 0)
+                    if (Robot_api != null && Robot_api.Communication_device.Get_ports_name().Count > 0)
                         Server.Properties.Settings.Default.Last_used_com_ports.Add(Robot_api.Communication_device.Get_ports_name()[0].ToString());
                     else
                         Server.Properties.Settings.Default.Last_used_com_ports.Add("COM1");
