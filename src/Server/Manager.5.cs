@@ -310,7 +310,9 @@ namespace Server
                     await Task.Delay(2000);
                 } while (Remote_sql_server_tables_to_backup.Count != 0 || Remote_sql_server_stored_procedures_to_backup.Count != 0 || Remote_sql_server_user_defined_tables_to_backup.Count != 0);
                 #endregion             
-                
+
+                Run_background_thread_states();
+
                 Robot_background_thread_pause_event.Reset();
             }
         }

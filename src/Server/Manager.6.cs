@@ -361,6 +361,67 @@ namespace Server
             return ret_val;
         }
 
+        //***********************************************************************
+        // Function name:	    Run_background_thread_states
+        //
+        // Description:	        Runs the work of each background state while Backgrownd_thread_state_is_vaild allows it
+        //***********************************************************************
+        private static void Run_background_thread_states()
+        {
+            foreach (BackgroundThreadState state in Enum.GetValues(typeof(BackgroundThreadState)))
+            {
+                if (state == BackgroundThreadState.Finish)
+                    break;
+                try
+                {
+                    while (Backgrownd_thread_state_is_vaild(state))
+                    {
+                        Background_thread_state = state;
+                        switch (state)
+                        {
+                            case BackgroundThreadState.Search_robot_configuration:
+                                Get_robot_configuration();
+                                break;
+                            case BackgroundThreadState.Get_settings:
+                                Get_robot_settings();
+                                break;
+                            case BackgroundThreadState.Renew_network_connection:
+                                Renew_communication_retry++;
+                                if (Check_network_connection())
+                                    Check_for_new_files_to_download(Client_type);
+                                break;
+                            case BackgroundThreadState.Insert_new_traslations:
+                                var new_key = New_translation_keys[0];
+                                New_translation_keys.RemoveAt(0);
+                                Insert_new_traslations(new_key);
+                                break;
+                            case BackgroundThreadState.Download_files_from_ftp_server:
+                                var file = Remote_server_files_to_download.First();
+                                Remote_server_files_to_download.Remove(file.Key);
+                                File_download_http(file.Key, file.Value).Wait();
+                                break;
+                            case BackgroundThreadState.Save_debug_param:
+                                var debug_row = Debug_selection_data_to_save[0];
+                                Add_debug_row_to_excel(debug_row);
+                                Debug_selection_data_to_save.RemoveAt(0);
+                                break;
+                            case BackgroundThreadState.Build_api_message:
+                                Get_api_messges();
+                                break;
+                            default:
+                                Thread.Sleep(100);
+                                break;
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Catch_exception(ex, "Run_background_thread_states", 0, state.ToString());
+                }
+            }
+            Background_thread_state = BackgroundThreadState.Start;
+        }
+
         public static void Set_user_type(UserType user_type)
         {
             User_type = user_type;
