@@ -177,13 +177,13 @@ namespace Server
                                         {
                                             Analyze_incoming_communication_packet(packet_buffer, parameters);
                                         }
-                                        Communication_device.Incoming_byte_auto_reset_event.Reset();
+                                        Incoming_auto_reset_event.Reset();
                                     }
                                 }
                                 else
                                 {
                                     incoming_packet_stage = 0;
-                                    Communication_device.Incoming_byte_auto_reset_event.Reset();
+                                    Incoming_auto_reset_event.Reset();
                                 }
                                 break;
                             default:
@@ -211,7 +211,7 @@ namespace Server
                 if (response_data.ElementAt(0).Value.Response != null)
                 {
                     if (response_data.ElementAt(0).Value.Response.Val == ResponseType.Error)
-                        Error = false;
+                        Error = true;
                 }
             }
             catch (Exception)
