@@ -42,6 +42,7 @@ namespace Server
         private ManagementEventWatcher removal;
         private static ManagementEventWatcher configuration_changed;
         private static ManagementEventWatcher docking;
+        private Thread mono_reader;   // Mono's SerialPort never raises DataReceived: this thread hands the bytes to Incoming_Handler.
 
         #endregion
 
@@ -73,7 +74,7 @@ namespace Server
             Ports_name = Get_available_ports();
             Manager.Publish(new ServerSettingEvent(null) { Server_com_ports = Ports_name });
             Serial_port.WriteTimeout = WRITE_TIMEOUT;  // in ms
-            Serial_port.ReceivedBytesThreshold = 1;
+            if (Type.GetType("Mono.Runtime") == null) Serial_port.ReceivedBytesThreshold = 1;   // Mono's setter throws; 1 is the default.
             Serial_port.DataReceived += Incoming_Handler;
             Incomming_buffer = new byte[COM_INCOMING_BUFFER_BYTES_NUMBER_MAX];
 
@@ -276,7 +277,7 @@ namespace Server
         /// <summary>
         /// Opens the Comport.
         /// </summary>
-        public override bool Open(int max_connection_retry = MAX_CONNECTION_RETRY, bool send_user_message = false)
+        public override bool Open(int max_connection_retry = MAX_CONNECTION_RETRY, bool send_wakeup_byte = false)
         {
             if (Serial_port.IsOpen) return true;
 
@@ -288,6 +289,12 @@ namespace Server
                     if (!SerialPort.GetPortNames().Any(port => port == Serial_port.PortName)) return false;
 
                     Serial_port.Open();
+                    if (send_wakeup_byte) Serial_port.Write(new byte[] { 0x00 }, 0, 1);
+                    if (Type.GetType("Mono.Runtime") != null && mono_reader == null)
+                    {
+                        mono_reader = new Thread(Mono_read_loop) { IsBackground = true };
+                        mono_reader.Start();
+                    }
                     return Serial_port.IsOpen;
 
                 }
@@ -299,6 +306,25 @@ namespace Server
             }
             return false;
         }//End of Open.
+
+        /// <summary>
+        /// Mono only: polls the port and calls Incoming_Handler as DataReceived would.
+        /// </summary>
+        private void Mono_read_loop()
+        {
+            while (true)
+            {
+                try
+                {
+                    if (Serial_port.IsOpen && Serial_port.BytesToRead > 0) Incoming_Handler(Serial_port, null);
+                    else Thread.Sleep(2);
+                }
+                catch (Exception)
+                {
+                    Thread.Sleep(2);
+                }
+            }
+        }
 
         /// <summary>
         /// Closes the Comport.
@@ -313,7 +339,7 @@ namespace Server
                 {
                     Serial_port.DiscardInBuffer();
                     Serial_port.Close();
-                    if (!Serial_port.IsOpen) return Serial_port.IsOpen;
+                    if (!Serial_port.IsOpen) return true;
                 }
             }
             catch (Exception ex)
@@ -387,6 +413,10 @@ namespace Server
 
                 case GlobalVariables.DeviceType.Version_1_0:
                 case GlobalVariables.DeviceType.Reduced_interface:
+                case GlobalVariables.DeviceType.Robot:
+                case GlobalVariables.DeviceType.Ate:
+                case GlobalVariables.DeviceType.Docking_station:
+                case GlobalVariables.DeviceType.Mulitimeter:
                     return Update_port_parameters(port_name, 57600);
             }
 

@@ -11,24 +11,23 @@ namespace Server
     public abstract class CommunicationType : Interfaces.ICommunicationType
     {
         public const int COM_INCOMING_BUFFER_BYTES_NUMBER_MAX = 1024;
-        public byte[] Incomming_buffer;
+        public byte[] Incomming_buffer = new byte[COM_INCOMING_BUFFER_BYTES_NUMBER_MAX];
         public int Receive_buffer_cyclic_index;
         public object Communication_port;
         public AutoResetEvent Incoming_byte_auto_reset_event;
-        public AutoResetEvent Incoming_byte_software_programmer_auto_reset_event;
+        public AutoResetEvent Incoming_byte_software_programmer_auto_reset_event = new AutoResetEvent(false);
         public int Robot_get_configuration_wait_time;
         public bool Software_programmer_mode;
         public void Set_programmer_mode(bool enable)
         {
-            throw new NotImplementedException();
+            Software_programmer_mode = enable;
         }
         public virtual void Connect(string robot_name)
         {
-            throw new NotImplementedException();
         }
         public virtual bool Update_port_parameters(string robot_serial_number, string station_name, int session_id, bool reset)
         {
-            throw new NotImplementedException();
+            return false;
         }
         public abstract string Get_port_name();
         public abstract List<string> Get_ports_name();
