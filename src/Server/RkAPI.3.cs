@@ -247,7 +247,7 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Update_robot_configuration(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			if (incoming_packet[1] == (int)MoreDataIndicationType.Complete_information && incoming_packet[8] != (int)RobotType.No_robot && Enum.IsDefined(typeof(RobotType), (int)incoming_packet[8]))
+			if (incoming_packet[1] == (int)MoreDataIndicationType.Complete_information && incoming_packet[8] != (int)RobotType.None && Enum.IsDefined(typeof(RobotType), (int)incoming_packet[8]))
 			{
 				Find_robot_auto_reset_event.Set();
 
@@ -560,7 +560,7 @@ namespace Server
 			long bit = 1;
 			int mask_size = 3;
 
-			if (incoming_packet[8] != 0 && Manager.Robot_info.Robot_type != RobotType.No_robot && GlobalVariables.Robot_user_messages != null)
+			if (incoming_packet[8] != 0 && Manager.Robot_info.Robot_type != RobotType.None && GlobalVariables.Robot_user_messages != null)
 			{
 				for (int i = 0; i < mask_size; i++)
 				{
@@ -571,7 +571,7 @@ namespace Server
 						(
 							delegate (RobotUserMessageType message)
 							{
-								return message.Message_type == RobotMessageType.Status_update && message.Robot_type == Manager.Robot_info.Robot_type && message.Message_id == GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9);
+								return message.Message_type == RobotMessageType.Robot && message.Robot_type == Manager.Robot_info.Robot_type && message.Message_id == GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9);
 							}
 						);
 
