@@ -569,6 +569,10 @@ namespace Server
                 case MiscellaneousType.Inverse_garden:
                 case MiscellaneousType.Switch_garden_length:
                 case MiscellaneousType.Switch_wire_thickness:
+                case MiscellaneousType.Ate_config_garden:
+                case MiscellaneousType.Switch_pneumatic_pistons:
+                case MiscellaneousType.Switch_high_amper_relay:
+                case MiscellaneousType.Switch_output_relay:
                     Acknowledge_recived_auto_reset_event.Set();
                     break;
                 case MiscellaneousType.Get_ate_parameters:
