@@ -173,6 +173,12 @@ namespace Server
             final_test_beep = 80,
         }
 
+        public enum MiscellaneousEepromParameterType
+        {
+            eeprom_param_number = 1,
+            eeprom_string_number = 2
+        }
+
         public enum EepromParameterId
         {
             API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP = 55

@@ -83,5 +83,113 @@ namespace Server
 
             return ApiMessages;
         }
+
+        public override void Robot_connector_keep_alive(int parameter_id = 0)
+        {
+            base.Robot_connector_keep_alive((int)MiscellaneousType.connector_communication_keep_alive);
+        }
+
+        public override void Robot_reset_sleep_counter(int parameter_id = 0)
+        {
+            base.Robot_reset_sleep_counter((int)MiscellaneousType.reset_sleep_counter);
+        }
+
+        /// <summary>
+        /// RK's sub-type numbering plus final_test_beep (Manager resolves these names on the robot class)
+        /// </summary>
+        public enum MiscellaneousType
+        {
+            Ds_near_by = 1,
+            Vb_on_off = 2,
+            eeprom_param_id_number = 3,
+            mainboard_current_consumption = 4,
+            drive_configuration = 7,
+            bluetooth_operation_mode_set = 9,
+            zone_remove = 10,
+            robot_state = 11,
+            anti_theft_lock_deactivate = 12,
+            weekly_program = 13,
+            user_message_clear = 14,
+            bluetooth_mainboard_serial_number = 15,
+            bluetooth_device_name = 16,
+            bluetooth_test = 17,
+            zones_information = 18,
+            marker_information = 19,
+            bluetooth_final_test = 21,
+            menu_main_menu_display = 23,
+            bluetooth_robot_device_info = 26,
+            bluetooth_robot_mac_address = 27,
+            connector_communication_keep_alive = 28,
+            eeprom_params_check_default = 29,
+            charge_disable = 30,
+            rom_memory_partition_crc = 32,
+            menu_place_id_get = 33,
+            inactive_time_set = 34,
+            inactive_time_set_default = 35,
+            charge_test = 36,
+            bumper_fake_event = 37,
+            gsm_on_off = 38,
+            misc_information = 39,
+            coprocessor_set_baud_rate = 40,
+            coprocessor_set_wire_settings = 41,
+            coprocessor_get_wire_settings = 42,
+            coprocessor_get_wire_version = 43,
+            coprocessor_set_wire_debug_mode = 44,
+            coprocessor_set_wire_signal_type = 45,
+            coprocessor_signal_type_control_on_off = 46,
+            coprocessor_set_periodic_wire_data_message = 47,
+            coprocessor_get_short_wire_data = 48,
+            coprocessor_get_all_wire_data = 49,
+            bluetooth_learn_remote_control = 50,
+            send_free_text = 51,
+            bit_stop_test = 52,
+            get_status = 53,
+            get_wire_history_frequencies_table = 54,
+            coprocessor_wire_get_short_wire_data = 56,
+            power_suply_2_on_off = 57,
+            audio_test = 59,
+            spiral_scan_mode = 60,
+            weekly_program_set = 61,
+            bit_dump_output_array = 62,
+            perform_kill_switch = 63,
+            turn_on_buzzer = 64,
+            gsm_uart_test = 65,
+            mobile_app_remote_com_enable = 66,
+            get_last_operation_data = 67,
+            system_economic_mode = 68,
+            robozone_set_signal_type = 69,
+            robozone_get_parameters = 70,
+            reset_sleep_counter = 71,
+            set_subzone_entry_point_distance = 72,
+            enable_disable_debug = 73,
+            reset_uart = 74,
+            development = 75,
+            coprocessor_sensors_mode_control = 76,
+            sd_card_manage = 77,
+            enable_disable_usb_debug = 78,
+            Get_bit_results = 79,
+            final_test_beep = 80,
+        }
+
+        public enum MiscellaneousEepromParameterType
+        {
+            eeprom_param_number = 1,
+            eeprom_string_number = 2
+        }
+
+        public enum EepromParameterId
+        {
+            API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP = 55
+        }
+
+        /// <summary>
+        /// String ids the eeprom string decoder copies into Robot_info (RsAPI.cs)
+        /// </summary>
+        public enum EepromStringId
+        {
+            API_EEPROM_STRING_ID_MAINBOARD_VERSION_NAME = 0,
+            API_EEPROM_STRING_ID_ROBOT_SERIAL_NUMBER = 1,
+            API_EEPROM_STRING_ID_MAINBOARD_SERIAL_NUMBER = 2
+        }
     }
 }
