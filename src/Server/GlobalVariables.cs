@@ -60,7 +60,6 @@ namespace Server
         public enum RobotType
         {
             None = 0,
-            No_robot = None,
             RS_robot = 1,
             RC_robot = 2,
             RX_robot = 3,
@@ -210,7 +209,6 @@ namespace Server
         public enum RobotMessageType
         {
             Robot,
-            Status_update = Robot,
             User_message,
             System_failure,
             Stop_reason

@@ -797,7 +797,7 @@ namespace Server
                             Robot_api = new RxAPI(connection_type, com_port);
                             break;
                         case RobotType.RT_robot:
-                            Robot_api = new RxAPI(connection_type, com_port);
+                            Robot_api = new RtAPI(connection_type, com_port);
                             break;
                         case RobotType.RK_robot:
                             Robot_api = new RkAPI(connection_type, com_port);

@@ -500,7 +500,7 @@ namespace Server
                         case RobotType.RK_robot:
                             return "Server.RkAPI";
                         case RobotType.RT_robot:
-                            return "Server.RxAPI";
+                            return "Server.RtAPI";
                         default: return "";
                     }
                 case DeviceType.Mulitimeter:
@@ -510,7 +510,7 @@ namespace Server
                     return "Server.AteAPI";
 
                 case DeviceType.Docking_station:
-                    return "Server.DockingStationApi";
+                    return "Server.DockingStationAPI";
 
                 default: return "";
             }
