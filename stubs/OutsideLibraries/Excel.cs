@@ -60,7 +60,7 @@ namespace Microsoft.Office.Interop.Excel
             this.application = application;
         }
 
-        public int Count => workbooks.Count;
+        internal int Count => workbooks.Count;
 
         /// <summary>A new workbook with one empty sheet ("Sheet1"); the template argument is ignored.</summary>
         public Workbook Add(object Template)
@@ -117,11 +117,11 @@ namespace Microsoft.Office.Interop.Excel
             Sheets = new Sheets(this);
         }
 
-        public Application Application { get; }
+        internal Application Application { get; }
         /// <summary>The workbook's worksheets (the same collection as <see cref="Sheets"/>: a workbook here has no chart sheets).</summary>
         public Sheets Worksheets => Sheets;
         public Sheets Sheets { get; }
-        public string FullName { get; internal set; } = string.Empty;
+        internal string FullName { get; set; } = string.Empty;
         internal Worksheet Active_sheet { get; set; }
 
         /// <summary>Writes the workbook as an .xlsx file (the only format taken). Passwords and the other options are not supported.</summary>
@@ -369,7 +369,6 @@ namespace Microsoft.Office.Interop.Excel
             this.kind = kind;
         }
 
-        public Worksheet Worksheet => sheet;
         /// <summary>Row number of the first cell.</summary>
         public int Row => first_row;
         /// <summary>Column number of the first cell.</summary>
@@ -504,8 +503,6 @@ namespace Microsoft.Office.Interop.Excel
 #pragma warning restore IDE1006
 
         public object get_Value(object RangeValueDataType) => Value;
-
-        public void set_Value(object RangeValueDataType, object value) => Value = value;
     }
 
     /// <summary>Cell values between the stand-in's model and ClosedXML's.</summary>
