@@ -123,6 +123,30 @@ namespace Server.Tests
             File.Delete(file);
         }
 
+        [Fact]
+        public void Programmers_report_a_port_they_cannot_open_through_m_result()
+        {
+            string image = Path.Combine(dir, "image.bin");
+            File.WriteAllBytes(image, Bytes(600, 3));
+            string port = Path.Combine(dir, "no-such-port");
+            string[] args = { "False", image, port, "True", "COMPort", "115200", "0", "1" };
+
+            var rs_programmer = new SW_Version_Programmer.FormMain(args);
+            rs_programmer.Start_programming();
+            for (int i = 0; i < 100 && rs_programmer.m_result == 1; i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.Equal(5, rs_programmer.m_result); // port error; 2 would be success
+            Assert.Contains(port, rs_programmer.user_info_str);
+            Assert.Equal(3, rs_programmer.Get_total_pages_number()); // 600 bytes in 256-byte pages
+            Assert.Equal(0, rs_programmer.Get_received_pages_number());
+
+            var rx_programmer = new STM_Software_Programmer.FormMain(null);
+            rx_programmer.Start(true, args);
+            rx_programmer.Start(true, args);
+            rx_programmer.Software_version_program_start();
+            Assert.Equal(5, rx_programmer.m_result);
+        }
+
         /// <summary>
         /// A small AES Crypt version 2 encryptor written from the public format description, to make input for the decryptor:
         /// "AES" 2 0 | extensions ending in 00 00 | IV1 | AES-CBC(K, IV1)(IV2 || key2) | HMAC(K) | AES-CBC(key2, IV2)(data) |
