@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -24,6 +25,67 @@ namespace Server.Tests
         public void Is_valid_email_accepts_only_one_plain_address(string email, bool expected)
         {
             Assert.Equal(expected, MailAPI.Is_valid_email(email));
+        }
+
+        [Fact]
+        public void Send_mail_delivers_to_and_cc_with_the_attachments_that_exist()
+        {
+            string attached = Path.Combine(Path.GetTempPath(), "services_test_" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(attached, "attached log");
+            TcpListener smtp_listener = new TcpListener(IPAddress.Loopback, 0);
+            smtp_listener.Start();
+            try
+            {
+                Task<string> received = Task.Run(() => Receive_one_mail(smtp_listener));
+                MailAPI mail_api = new MailAPI("robotools@mail.example", "", "", "127.0.0.1", ((IPEndPoint)smtp_listener.LocalEndpoint).Port);
+                mail_api.Send_Mail(new List<string> { "dev@feedback.example" }, "Feedback", "line 1</br>line 2",
+                                   new List<string> { "cc@feedback.example" }, new List<string> { attached, attached + ".missing" }, "Ariel", "15");
+
+                Assert.True(received.Wait(10000));
+                string mail = received.Result;
+                Assert.Contains("RCPT TO:<dev@feedback.example>", mail);
+                Assert.Contains("RCPT TO:<cc@feedback.example>", mail);
+                Assert.Contains("Subject: Feedback", mail);
+                Assert.Contains("line 1</br>line 2", mail);
+                Assert.Contains(Convert.ToBase64String(Encoding.ASCII.GetBytes("attached log")), mail);
+                Assert.DoesNotContain(".missing", mail);
+            }
+            finally
+            {
+                smtp_listener.Stop();
+                File.Delete(attached);
+            }
+        }
+
+        /// <summary>
+        /// A minimal SMTP receiver: accepts one session and returns everything the client sent
+        /// </summary>
+        private static string Receive_one_mail(TcpListener smtp_listener)
+        {
+            StringBuilder session = new StringBuilder();
+            using (TcpClient client = smtp_listener.AcceptTcpClient())
+            using (NetworkStream stream = client.GetStream())
+            using (StreamReader reader = new StreamReader(stream, Encoding.ASCII))
+            using (StreamWriter writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
+            {
+                writer.WriteLine("220 mail.example ready");
+                bool in_data = false;
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    session.AppendLine(line);
+                    if (in_data)
+                    {
+                        if (line == ".") { in_data = false; writer.WriteLine("250 queued"); }
+                        continue;
+                    }
+                    string verb = line.Length >= 4 ? line.Substring(0, 4).ToUpperInvariant() : line.ToUpperInvariant();
+                    if (verb == "DATA") { in_data = true; writer.WriteLine("354 go ahead"); }
+                    else if (verb == "QUIT") { writer.WriteLine("221 bye"); break; }
+                    else writer.WriteLine("250 ok");
+                }
+            }
+            return session.ToString();
         }
 
         [Fact]
