@@ -103,6 +103,9 @@ namespace Server
                 }
             }
 
+            // Mono has no WMI port captions: its port list is GetPortNames' device paths.
+            if (Type.GetType("Mono.Runtime") != null) Computer_comports.AddRange(All_ports);
+
             try
             {
                 if (arrival is null || removal is null)
