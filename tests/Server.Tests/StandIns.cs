@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
+using static Server.GlobalVariables;
 
 namespace Server.Tests
 {
@@ -25,6 +26,25 @@ namespace Server.Tests
         public void Dispose()
         {
             Run("stop");
+        }
+
+        private static string connected_port;
+
+        /// <summary>
+        /// Connects Manager to the stand-in robot on the port, as a client does, unless it is connected there already.
+        /// </summary>
+        public static RobotConfigurationInfo Connect_robot(string port, RobotType robot_type)
+        {
+            if (connected_port != port || Manager.Get_robot_info()?.Robot_type != robot_type)
+            {
+                Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+                Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
+                Manager.Find_robot(true, port);
+                connected_port = port;
+            }
+            Assert.True(Wait_until(() => Manager.Get_robot_info()?.Robot_type == robot_type
+                && !string.IsNullOrEmpty(Manager.Get_robot_info().Robot_serial_number)), "no " + robot_type + " on " + port);
+            return Manager.Get_robot_info();
         }
 
         public static bool Wait_until(Func<bool> condition, int timeout_ms = 10000)
