@@ -37,7 +37,7 @@ namespace SqlServerStandIn
                     var w = new TdsWriter();
                     switch (type)
                     {
-                        case PreLogin: AnswerPreLogin(w); break;
+                        case PreLogin: AnswerPreLogin(message, w); break;
                         case Login7: if (!AnswerLogin(message, w)) { Send(w); return; } break;
                         case SqlBatch: RunBatch(message, w); break;
                         case Rpc: RunRpc(message, w); break;
@@ -57,29 +57,93 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>One MARS session of the Session Multiplexing Protocol (SMP) that SqlClient runs once MARS is agreed.</summary>
+        class Smp { public uint Sent, Received; public MemoryStream Pending = new MemoryStream(); }
+
+        const byte SmpId = 0x53, SmpSyn = 0x01, SmpAck = 0x02, SmpFin = 0x04, SmpData = 0x08;
+        bool mars;
+        int sid = -1;
+        readonly Dictionary<int, Smp> smp = new Dictionary<int, Smp>();
+
+        /// <summary>The next complete request; under MARS <see cref="sid"/> names the SMP session it came on.</summary>
         byte[] ReadMessage(out byte type)
         {
-            type = 0;
-            var data = new MemoryStream();
-            var header = new byte[8];
-            do
+            var outside = new MemoryStream();
+            while (true)
             {
-                if (!ReadExactly(header, 8)) return null;
-                type = header[0];
-                lastStatus = header[1];
-                int length = header[2] << 8 | header[3];
-                var body = new byte[length - 8];
-                if (!ReadExactly(body, body.Length)) return null;
-                data.Write(body, 0, body.Length);
-            } while ((lastStatus & StatusEom) == 0);
+                var first = new byte[1];
+                if (!ReadExactly(first, 1)) { type = 0; return null; }
+                byte[] packet;
+                if (mars && first[0] == SmpId)
+                {
+                    var h = new byte[16];
+                    h[0] = SmpId;
+                    if (!ReadExactly(h, 15, 1)) { type = 0; return null; }
+                    int id = BitConverter.ToUInt16(h, 2);
+                    var payload = new byte[BitConverter.ToInt32(h, 4) - 16];
+                    if (!ReadExactly(payload, payload.Length)) { type = 0; return null; }
+                    if (h[1] == SmpSyn) { smp[id] = new Smp(); SendSmp(id, SmpAck, new byte[0]); continue; }
+                    if (h[1] == SmpFin) { smp.Remove(id); continue; }
+                    if (h[1] != SmpData || !smp.TryGetValue(id, out var session)) continue;
+                    session.Received = BitConverter.ToUInt32(h, 8);
+                    session.Pending.Write(payload, 0, payload.Length);
+                    if ((payload[1] & StatusEom) == 0) { SendSmp(id, SmpAck, new byte[0]); continue; }
+                    sid = id;
+                    packet = session.Pending.ToArray();
+                    session.Pending = new MemoryStream();
+                }
+                else
+                {
+                    var header = new byte[8];
+                    header[0] = first[0];
+                    if (!ReadExactly(header, 7, 1)) { type = 0; return null; }
+                    var body = new byte[(header[2] << 8 | header[3]) - 8];
+                    if (!ReadExactly(body, body.Length)) { type = 0; return null; }
+                    outside.Write(header, 0, 8);
+                    outside.Write(body, 0, body.Length);
+                    if ((header[1] & StatusEom) == 0) continue;
+                    sid = -1;
+                    packet = outside.ToArray();
+                }
+                return Unpack(packet, out type);
+            }
+        }
+
+        /// <summary>The payload of a run of TDS packets (each with its 8-byte header).</summary>
+        byte[] Unpack(byte[] packets, out byte type)
+        {
+            type = packets[0];
+            lastStatus = 0;
+            var data = new MemoryStream();
+            for (int at = 0; at < packets.Length;)
+            {
+                int length = packets[at + 2] << 8 | packets[at + 3];
+                lastStatus |= packets[at + 1];
+                data.Write(packets, at + 8, length - 8);
+                at += length;
+            }
             return data.ToArray();
         }
 
-        bool ReadExactly(byte[] buffer, int count)
+        void SendSmp(int id, byte flags, byte[] payload)
+        {
+            var s = smp[id];
+            var h = new byte[16 + payload.Length];
+            h[0] = SmpId;
+            h[1] = flags;
+            BitConverter.GetBytes((ushort)id).CopyTo(h, 2);
+            BitConverter.GetBytes(h.Length).CopyTo(h, 4);
+            BitConverter.GetBytes(flags == SmpData ? ++s.Sent : s.Sent).CopyTo(h, 8);
+            BitConverter.GetBytes(s.Received + 4).CopyTo(h, 12);
+            payload.CopyTo(h, 16);
+            stream.Write(h, 0, h.Length);
+        }
+
+        bool ReadExactly(byte[] buffer, int count, int offset = 0)
         {
             for (int done = 0; done < count;)
             {
-                int n = stream.Read(buffer, done, count - done);
+                int n = stream.Read(buffer, offset + done, count - done);
                 if (n <= 0) return false;
                 done += n;
             }
@@ -102,22 +166,25 @@ namespace SqlServerStandIn
                 packet[3] = (byte)(n + 8);
                 packet[6] = packetId++;
                 Array.Copy(data, offset, packet, 8, n);
-                stream.Write(packet, 0, packet.Length);
+                if (sid >= 0 && smp.ContainsKey(sid)) SendSmp(sid, SmpData, packet);
+                else stream.Write(packet, 0, packet.Length);
                 if (last) break;
             }
             stream.Flush();
         }
 
-        /// <summary>PRELOGIN answer: version, no encryption, instance matched, no MARS.</summary>
-        void AnswerPreLogin(TdsWriter w)
+        /// <summary>PRELOGIN answer: version, no encryption, instance matched, MARS as the client asks.</summary>
+        void AnswerPreLogin(byte[] m, TdsWriter w)
         {
+            for (int at = 0; at + 5 <= m.Length && m[at] != 0xFF; at += 5)
+                if (m[at] == 4 && (m[at + 3] << 8 | m[at + 4]) > 0) mars = m[m[at + 1] << 8 | m[at + 2]] == 1;
             var options = new List<(byte token, byte[] data)>
             {
                 (0, new byte[] { 15, 0, 0x10, 0x00, 0, 0 }),   // VERSION 15.0.4096
                 (1, new byte[] { 2 }),                        // ENCRYPTION: ENCRYPT_NOT_SUP
                 (2, new byte[] { 0 }),                        // INSTOPT: instance matches
                 (3, new byte[0]),                             // THREADID
-                (4, new byte[] { 0 }),                        // MARS: off, the client then runs the session without it
+                (4, new byte[] { (byte)(mars ? 1 : 0) }),     // MARS
             };
             int offset = options.Count * 5 + 1;
             foreach (var o in options)
