@@ -43,7 +43,6 @@ namespace SqlServerStandIn
             var batches = Regex.Split(File.ReadAllText(seedFile), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase);
             using (var session = new Session(this, Databases[0]))
             {
-                var errors = new List<string>();
                 var writer = new TdsWriter();
                 foreach (var batch in batches.Where(b => b.Trim().Length > 0))
                     if (!session.RunBatch(batch, new Dictionary<string, object>(), new Output(writer, false)))

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Stand-in for SQL Server: builds the TDS stand-in if needed, points the code's *.example SQL server names at 127.0.0.1
-# in /etc/hosts, and starts it in the background on 127.0.0.1:1010 (SQLite files under $SQL_STANDIN_DATA).
+# (and the seed's smtp.example) in /etc/hosts, and starts it in the background on 127.0.0.1:1010 (SQLite files under $SQL_STANDIN_DATA).
 #   start-sql.sh           start (a no-op when it already runs)
 #   start-sql.sh stop      stop it
 #   start-sql.sh reset     stop, rebuild the databases from seed.sql, start
@@ -13,7 +13,7 @@ data="${SQL_STANDIN_DATA:-$state/data}"
 pidfile="$state/sql-standin.pid"
 log="$state/sql-standin.log"
 exe="$here/bin/Release/net48/SqlServerStandIn.exe"
-hosts=(sqlmain.example sqlback1.example sqlback2.example)
+hosts=(sqlmain.example sqlback1.example sqlback2.example smtp.example)   # smtp.example: the mail row of seed.sql
 
 running() { [[ -f "$pidfile" ]] && kill -0 "$(cat "$pidfile")" 2>/dev/null; }
 
