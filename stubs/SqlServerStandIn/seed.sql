@@ -1,4 +1,5 @@
--- Stand-in for SQL Server: schema and seed rows of SW_ROBOTOOLS, SW_TESTING, SW_DATA_GENERAL, SW_PRODUCT_LINE and BI_AGGR_DB.
+-- Stand-in for SQL Server: schema and seed rows of SW_ROBOTOOLS, SW_TESTING, SW_DATA_GENERAL, SW_PRODUCT_LINE and BI_AGGR_DB
+-- (SW_ROBOTESTS and SW_RNDTOOLS stay empty).
 -- T-SQL as SQL Server takes it; the stand-in runs it through its own translator into one SQLite file per database.
 -- Batches are separated by GO lines. Enum columns are 4-byte int, as the code's (Enum)(int) unboxing needs.
 -- Numbers the tree does not fix (CommandFunctions, TestState, MailFeedbackType, ClientType) follow declaration order from 0.
