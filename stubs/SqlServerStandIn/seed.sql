@@ -162,11 +162,30 @@ INSERT INTO [Model] VALUES (1, 1, 'RS 630', 'RS line'), (1, 2, 'RS 800', 'RS lin
 GO
 
 USE BI_AGGR_DB
--- The history classes that read these tables are missing from the tree: the columns are a guess.
-CREATE TABLE [T_OperationStatus_RS_Inc_1] ([Id] int IDENTITY(1,1) NOT NULL, [RobotSerialNumber] nvarchar(50) NOT NULL, [StatusDate] datetime NULL, [OperationStatus] int NULL, [BatteryVoltage] int NULL)
-INSERT INTO [T_OperationStatus_RS_Inc_1] ([RobotSerialNumber], [StatusDate], [OperationStatus], [BatteryVoltage]) VALUES ('RS1751024068', '2024-05-01 10:00:00', 1, 25400), ('RS1751024068', '2024-05-01 11:00:00', 2, 24100)
-CREATE TABLE [RS_ToolKit] ([Id] int IDENTITY(1,1) NOT NULL, [RobotSerialNumber] nvarchar(50) NOT NULL, [OperationDate] datetime NULL, [OperationHours] float NULL, [MowingHours] float NULL, [Charges] int NULL)
-INSERT INTO [RS_ToolKit] ([RobotSerialNumber], [OperationDate], [OperationHours], [MowingHours], [Charges]) VALUES ('RS1751024068', '2024-05-01', 120.5, 98.25, 75)
+-- Read by src/Server/Data_History (DataHistoryAPI and its RS/RC/RK subclasses), with the columns its comment names.
+-- Rows for the stand-in robots' serial numbers (stubs/DeviceStandIn/Robot.cs: RS1000123, RC2000123, RK5000123); the reason ids
+-- are those of the SW_DATA_GENERAL reference tables.
+CREATE TABLE [T_OperationStatus_RS_Inc_1] ([SerialNumber] nvarchar(50) NOT NULL, [OperationId] int NOT NULL, [OperationStart] datetime NULL, [OperationEnd] datetime NULL, [ZoneId] int NULL,
+    [DepartureDisableReasonId] int NULL, [NearWireEndReasonId] int NULL, [StopReasonId] int NULL, [StopStateId] int NULL, [StopEventTypeId] int NULL)
+CREATE TABLE [T_OperationStatus_RC_Inc_1] ([SerialNumber] nvarchar(50) NOT NULL, [OperationId] int NOT NULL, [OperationStart] datetime NULL, [OperationEnd] datetime NULL, [ZoneId] int NULL,
+    [DepartureDisableReasonId] int NULL, [NearWireEndReasonId] int NULL, [StopReasonId] int NULL, [StopStateId] int NULL, [StopEventTypeId] int NULL)
+CREATE TABLE [T_OperationStatus_RK_Inc_1] ([SerialNumber] nvarchar(50) NOT NULL, [OperationId] int NOT NULL, [OperationStart] datetime NULL, [OperationEnd] datetime NULL, [ZoneId] int NULL,
+    [DepartureDisableReasonId] int NULL, [NearWireEndReasonId] int NULL, [StopReasonId] int NULL, [StopStateId] int NULL, [StopEventTypeId] int NULL)
+INSERT INTO [T_OperationStatus_RS_Inc_1] VALUES
+    ('RS1000123', 1, '2024-05-01 09:00:00', '2024-05-01 10:30:00', 1, NULL, 0, 1, 0, 0),
+    ('RS1000123', 2, '2024-05-02 09:00:00', '2024-05-02 09:40:00', 2, 1, 1, 2, 1, 1),
+    ('RS1751024068', 1, '2024-05-01 10:00:00', '2024-05-01 11:00:00', 1, NULL, NULL, 0, 0, 0)
+INSERT INTO [T_OperationStatus_RC_Inc_1] VALUES ('RC2000123', 1, '2024-05-01 09:00:00', '2024-05-01 10:00:00', 1, NULL, 0, 0, 0, 0)
+INSERT INTO [T_OperationStatus_RK_Inc_1] VALUES
+    ('RK5000123', 1, '2024-06-01 08:00:00', '2024-06-01 09:15:00', 1, NULL, 0, 1, 0, 0),
+    ('RK5000123', 2, '2024-06-02 08:00:00', '2024-06-02 08:20:00', 2, 1, NULL, 2, 1, 1),
+    ('RK5000123', 3, '2024-06-03 08:00:00', '2024-06-03 09:00:00', 1, 1, 1, 1, 0, 0)
+CREATE TABLE [RS_ToolKit] ([SerialNumber] nvarchar(50) NOT NULL, [ZoneId] int NOT NULL, [ZoneArea] int NULL, [LastUpdate] datetime NULL)
+CREATE TABLE [RC_ToolKit] ([SerialNumber] nvarchar(50) NOT NULL, [ZoneId] int NOT NULL, [ZoneArea] int NULL, [LastUpdate] datetime NULL)
+CREATE TABLE [RK_ToolKit] ([SerialNumber] nvarchar(50) NOT NULL, [ZoneId] int NOT NULL, [ZoneArea] int NULL, [LastUpdate] datetime NULL)
+INSERT INTO [RS_ToolKit] VALUES ('RS1000123', 1, 450, '2024-05-02 09:40:00'), ('RS1000123', 2, 120, '2024-05-02 09:40:00')
+INSERT INTO [RC_ToolKit] VALUES ('RC2000123', 1, 300, '2024-05-01 10:00:00')
+INSERT INTO [RK_ToolKit] VALUES ('RK5000123', 1, 800, '2024-06-03 09:00:00'), ('RK5000123', 2, 250, '2024-06-02 08:20:00')
 GO
 
 USE SW_TESTING
@@ -194,7 +213,11 @@ INSERT INTO [Test] ([TestName], [RobotType], [RobotConfiguration], [RequiredLoop
 VALUES (N'Robot analog values', 1, '1,2', 1, '00:02:00', N'Analog', 'Buttons Icon/analog.png', N'Keep the robot on the bench', 'Test Images/bench.png',
         1, 0, 0, 0, 1, N'Reads the robot A2d values and checks the battery voltage', 'Always', 512, 0, 1, 1),
        (N'Test station parameters', 0, NULL, 1, '00:01:00', N'Station', 'Buttons Icon/station.png', N'Connect the test station', 'Test Images/station.png',
-        1, 1, 0, 0, 2, N'Asks the test station for its parameters', 'Always', 0, 0, 0, 1)
+        1, 1, 0, 0, 2, N'Asks the test station for its parameters', 'Always', 0, 0, 0, 1),
+       (N'Robot telemetry and station garden', 5, '1', 1, '00:02:00', N'Telemetry', 'Buttons Icon/telemetry.png', N'Put the robot on the test station', 'Test Images/station.png',
+        1, 0, 0, 0, 3, N'Reads the RK telemetry and opens garden B of the test station', 'Always', 203, 0, 1, 1),
+       (N'Operator check', 5, '1', 1, '00:01:00', N'Operator', 'Buttons Icon/operator.png', N'Stand by the robot', 'Test Images/lift.png',
+        1, 0, 0, 0, 4, N'Asks the operator to lift the RK robot', 'Always', 203, 0, 1, 1)
 CREATE TABLE [TestDevice] (
     [TestDeviceID] int NOT NULL,
     [TestID] int NOT NULL,
@@ -204,8 +227,9 @@ CREATE TABLE [TestDevice] (
     [DefaultCOM] nvarchar(50) NULL,
     [ConnectionTypeID] int NOT NULL,
     PRIMARY KEY ([TestID], [TestDeviceID]))
--- Device ports: the socat links of the device stand-ins (/dev/ttyUSB7 robot, /dev/ttyUSB8 test station).
-INSERT INTO [TestDevice] VALUES (1, 1, 0, 1, 'Robot', '/dev/ttyUSB7', 1), (1, 2, 1, 0, 'Test station', '/dev/ttyUSB8', 1)
+-- Device ports: the socat links of the device stand-ins (stubs/start.sh: /dev/ttyUSB7 RK robot, /dev/ttyUSB8 RS robot, /dev/ttyUSB9 test station).
+INSERT INTO [TestDevice] VALUES (1, 1, 0, 1, 'Robot', '/dev/ttyUSB8', 1), (1, 2, 1, 0, 'Test station', '/dev/ttyUSB9', 1),
+    (1, 3, 0, 5, 'Robot', '/dev/ttyUSB7', 1), (2, 3, 1, 0, 'Test station', '/dev/ttyUSB9', 1), (1, 4, 0, 5, 'Robot', '/dev/ttyUSB7', 1)
 CREATE TABLE [TestCommand] (
     [TestCommandID] int IDENTITY(1,1) NOT NULL,
     [TestID] int NOT NULL,
@@ -222,12 +246,17 @@ CREATE TABLE [TestCommand] (
     [OkButtonText] nvarchar(20) NULL, [CancelButtonText] nvarchar(20) NULL,
     [InternalCommandID] int NULL, [InternalTestID] int NULL, [MaxCommunicationRetry] int NULL, [CommandDelay] int NULL,
     [IsCancelButtonStopTest] bit NULL)
--- CommandFunctionID 3 = Api; message 1 = A2d (robot), message 22 sub-type 77 = Get_ate_parameters (test station).
+-- CommandFunctionID 1 = User_message, 3 = Api; robot messages 1 = A2d, 2 = Telemetry (RK); station message 22 (Miscellaneous) type 74 =
+-- Ate_config_garden with the CommandParameters 'index,...=value,...' (garden type B, 200 m, 1 ohm, open), type 77 = Get_ate_parameters.
+-- Loops count from 1 (Testing.Start_test starts at loop 1).
 INSERT INTO [TestCommand] ([TestID], [CommandID], [LoopID], [TestDeviceID], [CommandFunctionID], [CommandName], [APIMessageID], [APIMessageType], [SubAPIMessageType],
     [WaitForResult], [CommandParameters], [UserMessage], [ImagePath], [PassNextCommand], [FailNextCommand], [PassUserMessage], [FailUserMessage], [PassImagePath], [FailImagePath],
     [OkButtonText], [CancelButtonText], [InternalCommandID], [InternalTestID], [MaxCommunicationRetry], [CommandDelay], [IsCancelButtonStopTest])
-VALUES (1, 1, 0, 1, 3, N'Read A2d', 1, 0, 0, 1, 'FF', NULL, NULL, -1, '-1', N'Analog values are good', N'Analog values are out of range', NULL, NULL, 'Ok', 'None', 0, 0, 3, 100, 0),
-       (2, 1, 0, 1, 3, N'Get station parameters', 22, 77, 0, 1, NULL, NULL, NULL, -1, '-1', N'Station answered', N'Station did not answer', NULL, NULL, 'Ok', 'Cancel', 0, 0, 3, 0, 1)
+VALUES (1, 1, 1, 1, 3, N'Read A2d', 1, 0, 0, 1, NULL, NULL, NULL, -1, '-1', N'Analog values are good', N'Analog values are out of range', NULL, NULL, 'Ok', 'None', 0, 0, 3, 100, 0),
+       (3, 1, 1, 1, 3, N'Read telemetry', 2, 0, 0, 1, NULL, NULL, NULL, 2, '-1', NULL, N'Telemetry values are out of range', NULL, NULL, 'Ok', 'None', 0, 0, 3, 100, 0),
+       (3, 2, 1, 2, 3, N'Open garden B', 22, 74, 0, 1, '0,1,2,3=2,2,1,1', NULL, NULL, -1, '-1', N'Station garden is open', N'Station did not answer', NULL, NULL, 'Ok', 'None', 0, 0, 3, 0, 0),
+       (4, 1, 1, 1, 1, N'Lift the robot', 0, 0, 0, 0, NULL, N'Lift the robot and press Ok', 'Test Images/lift.png', -1, '-1', NULL, NULL, NULL, NULL, 'Ok', 'Cancel', 0, 0, 1, 0, 1),
+       (2, 1, 1, 1, 3, N'Get station parameters', 22, 77, 0, 1, NULL, NULL, NULL, -1, '-1', N'Station answered', N'Station did not answer', NULL, NULL, 'Ok', 'Cancel', 0, 0, 3, 0, 1)
 CREATE TABLE [TestCommandParams] (
     [TestCommandParamsID] int IDENTITY(1,1) NOT NULL,
     [TestID] int NOT NULL,
@@ -241,11 +270,15 @@ CREATE TABLE [TestCommandParams] (
     [ExpectedValues] nvarchar(200) NULL, [InputMask] nvarchar(100) NULL, [MaxRetry] int NULL)
 INSERT INTO [TestCommandParams] ([TestID], [CommandID], [ParamIndex], [ParamName], [MinExpectedValue], [MaxExpectedValue], [AnalizeFunction],
     [SamplingTime], [SamplingNumber], [SamplingDelay], [SamplingTimeout], [RequiredValueMin], [RequiredValueMax], [ExpectedValues], [InputMask], [MaxRetry])
-VALUES (1, 1, 0, N'Battery voltage', 22000, 29000, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2),
-       (1, 1, 1, N'Charge current', 0, 2000, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2),
-       (2, 1, 0, N'Garden type', NULL, NULL, 0, 0, 1, 0, NULL, NULL, NULL, '0,1,2', NULL, 1)
+-- ParamIndex: the RS stand-in's A2d values (battery mV at 7, charge current at 14); RK TelemetryIndex (battery_voltage 35,
+-- mainboard_temperature 47).
+VALUES (1, 1, 7, N'Battery voltage', 22000, 29000, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2),
+       (1, 1, 14, N'Charge current', 0, 2000, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2),
+       (2, 1, 0, N'Garden type', NULL, NULL, 0, 0, 1, 0, NULL, NULL, NULL, '0,1,2', NULL, 1),
+       (3, 1, 35, N'Battery voltage', 22000, 29000, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2),
+       (3, 1, 47, N'Mainboard temperature', 0, 80, 0, 1000, 3, 100, 5000, NULL, NULL, '', NULL, 2)
 CREATE TABLE [ClientTest] ([ClientTestID] int IDENTITY(1,1) NOT NULL, [ClientID] int NOT NULL, [ProjectID] int NOT NULL, [TestID] int NOT NULL)
-INSERT INTO [ClientTest] ([ClientID], [ProjectID], [TestID]) VALUES (1, 1, 1), (1, 3, 1), (1, 1, 2), (2, 1, 1), (2, 1, 2)
+INSERT INTO [ClientTest] ([ClientID], [ProjectID], [TestID]) VALUES (1, 1, 1), (1, 3, 1), (1, 1, 2), (2, 1, 1), (2, 1, 2), (1, 1, 3), (1, 1, 4)
 CREATE TABLE [BIT] (
     [TestID] bigint NOT NULL,
     [RobotType] int NOT NULL,
@@ -259,7 +292,10 @@ INSERT INTO [BIT] VALUES
     (1001, 1, '1,2', 1, 1, N'Drive motors', '[{"Name":"Speed","Value":50},{"Name":"Duration","Value":3}]', '["Left current","Right current"]',
      '[{"ID":1,"Message":"Left motor current too high"},{"ID":2,"Message":"Right motor current too high"}]',
      '[{"Message_id":1,"Message":"Lift the robot","Image_path":"Test Images/lift.png","OK_button_text":"Ok","Cancel_button_text":"Cancel"}]', 512, 0, 1, 1),
-    (1002, 5, '1', 2, 2, N'Tilt sensor', '[]', '["Tilt angle"]', '[{"ID":1,"Message":"Tilt sensor does not answer"}]', '[]', 203, 0, 1, 1)
+    (1002, 5, '1', 2, 2, N'Tilt sensor', '[]', '["Tilt angle"]', '[{"ID":1,"Message":"Tilt sensor does not answer"}]', '[]', 203, 0, 1, 1),
+    -- A normal (BITType 1) RK test for RkAPI.Robot_start_bit; the RK stand-in sets error bit k when input k is negative.
+    (1003, 5, '1', 3, 1, N'Blade motor', '[{"Name":"Speed","Value":40},{"Name":"Duration","Value":2}]', '["Blade current","Blade speed"]',
+     '[{"ID":1,"Message":"Blade current too high"},{"ID":2,"Message":"Blade speed too low"}]', '[]', 203, 0, 1, 1)
 CREATE TABLE [ClientTestResult] (
     [ClientTestResultID] int IDENTITY(1,1) NOT NULL,
     [ClientID] int NOT NULL,
