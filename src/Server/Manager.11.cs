@@ -135,15 +135,15 @@ namespace Server
                                 test_command_param_row["CommandID"] = test_command_param.Command_id;
                                 test_command_param_row["ParamIndex"] = test_command_param.Result_index;
                                 test_command_param_row["ParamName"] = test_command_param.Result_name;
-                                test_command_param_row["MinExpectedValue"] = test_command_param.Min_expected_value;
-                                test_command_param_row["MaxExpectedValue"] = test_command_param.Max_expected_value;
+                                test_command_param_row["MinExpectedValue"] = (object)test_command_param.Min_expected_value ?? DBNull.Value;
+                                test_command_param_row["MaxExpectedValue"] = (object)test_command_param.Max_expected_value ?? DBNull.Value;
                                 test_command_param_row["AnalizeFunction"] = test_command_param.Analize_function.GetHashCode();
                                 test_command_param_row["SamplingTime"] = test_command_param.Sampling_time;
                                 test_command_param_row["SamplingNumber"] = test_command_param.Sampling_number;
                                 test_command_param_row["SamplingDelay"] = test_command_param.Sampling_delay;
-                                test_command_param_row["SamplingTimeout"] = test_command_param.Sampling_timeout;
-                                test_command_param_row["RequiredValueMin"] = test_command_param.Required_value_min;
-                                test_command_param_row["RequiredValueMax"] = test_command_param.Required_value_max;
+                                test_command_param_row["SamplingTimeout"] = (object)test_command_param.Sampling_timeout ?? DBNull.Value;
+                                test_command_param_row["RequiredValueMin"] = (object)test_command_param.Required_value_min ?? DBNull.Value;
+                                test_command_param_row["RequiredValueMax"] = (object)test_command_param.Required_value_max ?? DBNull.Value;
                                 test_command_param_row["ExpectedValues"] = expected_values;
                                 test_command_param_row["InputMask"] = test_command_param.Input_mask;
                                 test_command_param_row["MaxRetry"] = test_command_param.Max_retry;
@@ -516,7 +516,7 @@ namespace Server
                     if (data_table.Columns.Contains("MaxRetry") && row["MaxRetry"] != DBNull.Value)
                         test_result.Max_retry = (int)row["MaxRetry"];
 
-                    Test_list.Find(test => test.Test_id == test_result.Test_id).Test_commands.Find(command => command.Command_id == test_result.Command_id && command.Loop_id == test_result.Loop_id)
+                    Test_list.Find(test => test.Test_id == test_result.Test_id).Test_commands.Find(command => command.Command_id == test_result.Command_id)
                         .Test_param_list.Add(test_result);
                 }
             }
