@@ -375,6 +375,7 @@ namespace Server
                         command.Add(Incho_to_byte[0]);
                         command.Add(Incho_to_byte[1]);
                     }
+                    if (params_to_change != null)
                     foreach (var item in Current_bit.Params_to_change)
                     {
                         var Incho_to_byte = GlobalFunctions.Convert_short_value_to_byte_array(short.Parse(item.Value));
