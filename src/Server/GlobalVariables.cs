@@ -193,7 +193,14 @@ namespace Server
 
         public enum LanguagesType
         {
-            English
+            English,
+            German,
+            Danish,
+            French,
+            Italian,
+            Norwegian,
+            Swedish,
+            Dutch
         }
 
         public enum MainboardType
