@@ -217,6 +217,7 @@ namespace Server
             while (true)
             {
                 Robot_background_thread_pause_event.WaitOne(Timeout.Infinite);
+                Robot_background_thread_pause_event.Reset();
 
                 #region force reprocess test
 
@@ -312,8 +313,6 @@ namespace Server
                 #endregion             
 
                 Run_background_thread_states();
-
-                Robot_background_thread_pause_event.Reset();
             }
         }
 
