@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Threading;
 using Server.API;
 using Server.Events;
 using Xunit;
@@ -20,6 +19,7 @@ namespace Server.Tests
     {
         private const int RK_TEST_ID = 3, OPERATOR_CHECK_TEST_ID = 4, RK_BLADE_BIT_ID = 3;
         private readonly List<BaseEventArgs> events = new List<BaseEventArgs>();
+        private readonly int renew_communication_retry = Manager.Renew_communication_retry;
 
         public DatabaseJobsTests()
         {
@@ -32,6 +32,7 @@ namespace Server.Tests
         public void Dispose()
         {
             Publisher.Instance.Raise_custom_event -= Collect;
+            Manager.Renew_communication_retry = renew_communication_retry;
         }
 
         private void Collect(object sender, BaseEventArgs e)
@@ -49,6 +50,14 @@ namespace Server.Tests
             Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
             Manager.Check_network_connection();
             Assert.True(Manager.Remote_sql_server_connection, "no SQL server stand-in at sqlmain.example");
+        }
+
+        private static RobotConfigurationInfo Connect_robot_and_station()
+        {
+            var robot = StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
+            if (Manager.Ate_api == null) Manager.Add_new_device(DeviceType.Ate, ConnectionType.Serial_port, RobotType.None, StandIns.ATE_PORT);
+            Connect_sql();
+            return robot;
         }
 
         /// <summary>Runs a production test as the client does, answering Ok to each message it shows.</summary>
@@ -218,9 +227,7 @@ namespace Server.Tests
         [Fact]
         public void A_test_built_through_Insert_new_test_runs_on_the_robot_and_station_and_its_result_is_saved()
         {
-            var robot = StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
-            if (Manager.Ate_api == null) Manager.Add_new_device(DeviceType.Ate, ConnectionType.Serial_port, RobotType.None, StandIns.ATE_PORT);
-            Connect_sql();
+            var robot = Connect_robot_and_station();
             var built = New_rk_station_test(22000, 29000);
 
             Manager.Insert_new_test(new List<Test> { built }, (int)ClientType.Robotools, 1);
@@ -247,8 +254,7 @@ namespace Server.Tests
         [Fact]
         public void A_measurement_out_of_range_fails_the_test_and_the_failure_is_saved()
         {
-            StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
-            Connect_sql();
+            Connect_robot_and_station();
             var built = New_rk_station_test(0, 1000);
             Manager.Insert_new_test(new List<Test> { built }, (int)ClientType.Robotools, 1);
             Connect_sql();
@@ -256,8 +262,10 @@ namespace Server.Tests
 
             Assert.Equal(TestState.Finish_Fail, Run_test(test.Test_id));
 
-            var saved = ((DataTable)Test_results(test.Test_id)["ClientTestResult"]).Rows.Cast<DataRow>().Single();
-            Assert.Equal((int)TestState.Finish_Fail, saved["Result"]);
+            var results = Test_results(test.Test_id);
+            Assert.Equal((int)TestState.Finish_Fail, ((DataTable)results["ClientTestResult"]).Rows.Cast<DataRow>().Single()["Result"]);
+            var measured = ((DataTable)results["ClientTestResultDetails"]).Rows.Cast<DataRow>().Single()["MeasuredResultJSON"];
+            Assert.InRange(Newtonsoft.Json.Linq.JObject.Parse((string)measured).Value<int>("Measured_result"), 1001, int.MaxValue);
         }
 
         // 11: a BIT run on the RK robot, its result in the BIT table, its error bits named.
@@ -288,25 +296,15 @@ namespace Server.Tests
             StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
             Connect_sql();
             int last_result = Manager.Sql_get_current_identity("ClientTestResult");
-            var asked = new ManualResetEventSlim();
-            EventHandler<BaseEventArgs> on_question = (s, e) => { if ((e as TestResultEvent)?.Message == "Lift the robot and press Ok") asked.Set(); };
-            Publisher.Instance.Raise_custom_event += on_question;
-            try
-            {
-                var run = Manager.Start_test(OPERATOR_CHECK_TEST_ID);
-                Assert.True(asked.Wait(10000), "the test did not ask its question");
 
-                Manager.Cancel_diagnostic_process();
+            var run = Manager.Start_test(OPERATOR_CHECK_TEST_ID);
+            Assert.True(StandIns.Wait_until(() => Last<TestResultEvent>()?.Message == "Lift the robot and press Ok"), "the test did not ask its question");
+            Manager.Cancel_diagnostic_process();
 
-                Assert.True(run.Wait(10000), "the test did not end");
-                Assert.Equal(TestState.Canceled, Testing.Get_test_result().Test_state);
-                Assert.Equal(last_result + 1, Manager.Sql_get_current_identity("ClientTestResult"));
-                Assert.Equal((int)TestState.Canceled, ((DataTable)Test_results(OPERATOR_CHECK_TEST_ID)["ClientTestResult"]).Rows.Cast<DataRow>().Last()["Result"]);
-            }
-            finally
-            {
-                Publisher.Instance.Raise_custom_event -= on_question;
-            }
+            Assert.True(run.Wait(10000), "the test did not end");
+            Assert.Equal(TestState.Canceled, Testing.Get_test_result().Test_state);
+            Assert.Equal(last_result + 1, Manager.Sql_get_current_identity("ClientTestResult"));
+            Assert.Equal((int)TestState.Canceled, ((DataTable)Test_results(OPERATOR_CHECK_TEST_ID)["ClientTestResult"]).Rows.Cast<DataRow>().Last()["Result"]);
         }
     }
 }
