@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Server;
+using Server.Events;
+using Xunit;
+using static Server.GlobalVariables;
+
+namespace Server.Tests
+{
+    /// <summary>
+    /// Manager against the host stand-ins of stubs/hosts (files servers, ERP web service, SMTP), as a client calls it.
+    /// </summary>
+    [Collection("Stand-ins")]
+    public class HostsTests
+    {
+        private static readonly string Mail_folder = Path.Combine(Environment.GetEnvironmentVariable("STANDIN_RUN_DIR") ?? "/tmp/standins", "mail");
+
+        [Fact]
+        public void Check_network_connection_reaches_the_main_files_servers_and_the_erp()
+        {
+            Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            // Without a remote SQL server the method falls back to the local database: in Access mode that makes an
+            // OleDbConnection, whose finalizer throws NotImplementedException under Mono and ends the process; in
+            // SQL Express mode LocalDB is simply refused here.
+            bool sql_express = IsWorkingWithSQLExpress;
+            IsWorkingWithSQLExpress = true;
+            try
+            {
+                Manager.Check_network_connection();
+            }
+            finally
+            {
+                IsWorkingWithSQLExpress = sql_express;
+            }
+
+            Assert.True(Manager.Remote_files_server_connection);
+            Assert.Equal("http://fsmain.example/rt/Files/", Manager.Http_server_folder_path);
+            Assert.Equal("ftp://fsmain.example:2120/Files/", Manager.Ftp_server_folder_path);
+            Assert.True(Manager.Priotity_connection);
+        }
+
+        [Fact]
+        public void Erp_checks_use_the_robots_of_the_erp_stand_in()
+        {
+            Assert.True(Manager.Check_priority_connection());
+            Assert.True(Manager.Check_robot_serial_vs_priority("RS1000123"));
+            Assert.False(Manager.Check_robot_serial_vs_priority("RS1999999"));
+            Assert.False(Manager.Check_robot_serial_vs_priority("R?"));
+            Assert.Equal(RobotType.RC_robot, Manager.Check_robot_type_vs_priority("RC2000123"));
+            Assert.Equal(RobotType.RK_robot, Manager.Check_robot_type_vs_priority("RK5000123"));
+        }
+
+        [Fact]
+        public void Send_feedback_delivers_a_mail_that_the_smtp_stand_in_keeps()
+        {
+            Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            string subject = "Feedback " + Guid.NewGuid().ToString("N");
+            var responses = new List<SendFeedbackResponseEvent>();
+            EventHandler<BaseEventArgs> on_event = (sender, e) => { if (e is SendFeedbackResponseEvent r) lock (responses) responses.Add(r); };
+            Publisher.Instance.Raise_custom_event += on_event;
+            bool network_connection = Manager.Network_connection;
+            try
+            {
+                // what Check_network_connection and the [Mail Configuration] table give a connected client
+                Manager.Network_connection = true;
+                Manager.Mails_configuration = new List<MailConfigurationType>
+                {
+                    new MailConfigurationType
+                    {
+                        Application_type = "tests", Feedback_type = 0, Source_mail = "robotools@mail.example", User_name = "robotools",
+                        Password = "mail-password", Smtp = "smtp.example", Port = 2525, Max_size = 10485760,
+                        Mail_adresses = new List<string> { "support@mail.example", "qa@mail.example" }
+                    }
+                };
+                Manager.Send_feedback_mail_api = null;
+
+                Manager.Send_Feedback(subject, "line 1</br>line 2", false, "0");
+
+                string mail = null;
+                Assert.True(StandIns.Wait_until(() => (mail = Directory.GetFiles(Mail_folder, "*.eml").Select(File.ReadAllText)
+                                                                        .FirstOrDefault(m => m.Contains(subject))) != null));
+                Assert.Contains("X-Envelope-To: support@mail.example, qa@mail.example", mail);
+                Assert.Contains("From: robotools@mail.example", mail);
+                Assert.Contains("line 1</br>line 2", mail);
+                lock (responses) Assert.Contains(responses, r => r.Success);
+            }
+            finally
+            {
+                Publisher.Instance.Raise_custom_event -= on_event;
+                Manager.Network_connection = network_connection;
+                Manager.Send_feedback_mail_api = null;
+            }
+        }
+    }
+}
