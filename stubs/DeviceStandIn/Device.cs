@@ -55,6 +55,8 @@ namespace DeviceStandIn
         }
 
         protected double Seconds => (DateTime.UtcNow - Started).TotalSeconds;
+        /// <summary>True while a request frame is being received (its bytes are the frame's, whatever their value).</summary>
+        protected bool Framing => pending.Count > 0 && (DateTime.UtcNow - lastByte).TotalMilliseconds <= 200;
 
         public static byte Checksum(IList<byte> frame, int count) => (byte)(frame.Take(count).Sum(b => b) & 0xFF ^ 0xFF);
 

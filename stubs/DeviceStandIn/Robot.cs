@@ -5,7 +5,8 @@
  * version, motors, battery, clock, user/failure/stop messages, BIT runs, the weekly program, the SD card (a
  * folder) and its stored firmware image (the ROM CRC is computed over it). An RK robot (and any robot started
  * with --long) answers in long frames, takes RK BIT requests and switches to its boot loader (RkBootLoader.cs)
- * on message 36; the others answer in short frames and take firmware pages (message 37, see PageWrite).
+ * on message 36; the others answer in short frames and take a firmware image from their programmer in the page
+ * protocol of stubs/OutsideLibraries/PageProtocol.cs (PageLoader.cs).
  */
 using System;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace DeviceStandIn
     public sealed class Robot : Device
     {
         const int HighestParameterId = 550, HighestStringId = 17, Empty = -1;
-        const int BootModeMessage = 36, PageWriteMessage = 37;
+        const int BootModeMessage = 36;
         const int Idle = 0, Operating = 1, Sleeping = 2, Charging = 3, FinalTest = 4;
         static readonly string[] Kinds = { "RS", "RC", "RX", "RT", "RK" }; // RobotType 1..5 (protocol.md §3)
         // RK log columns (RkAPI.5.cs:430-500): first id of each 10-slot column; the first column is the date (-1 = free slot).
@@ -41,10 +42,9 @@ namespace DeviceStandIn
         readonly string[] strings;
         readonly string[] stringDefaults;
         readonly RkBootLoader bootLoader;
-        readonly SortedDictionary<int, byte[]> pages = new SortedDictionary<int, byte[]>();
+        readonly PageLoader pageLoader;
         readonly Timer debugTimer;
         byte[] image;
-        int pageCount;
 
         // Configuration (protocol.md §6.1, worked examples §11).
         int softwareConfiguration = 3, softwareRelease = 0x0102, mainboardVersion = 4, modelId = 0x0010, brandId = 1, softwareTestId = 7;
@@ -89,6 +89,12 @@ namespace DeviceStandIn
                 bootLoader.Install(3, Generated(8192, 13), uiSoftwareId >> 8, uiSoftwareId & 0xFF, 0);
                 bootLoader.Left += BootLoaderLeft;
             }
+            else
+            {
+                pageLoader = new PageLoader(link, kind == "RS" || kind == "RC" ? 'R' : 'T');
+                pageLoader.Programmed += PagesProgrammed;
+                pageLoader.Run += Reset;
+            }
             SeedSdCard();
             debugTimer = new Timer(_ => DebugTick(), null, 500, 500);
         }
@@ -101,9 +107,13 @@ namespace DeviceStandIn
             {
                 lock (Sync)
                     bootLoader.Feed(b);
+                return;
             }
-            else
-                base.Feed(b);
+            if (pageLoader != null && !Framing)
+                lock (Sync)
+                    if (pageLoader.Take(b))
+                        return;
+            base.Feed(b);
         }
 
         protected override void Handle(Request r)
@@ -151,7 +161,6 @@ namespace DeviceStandIn
                     bootLoader.Enter(); // no answer: the host switches to DFU frames (protocol.md §9.1)
                     Console.WriteLine("boot mode");
                     break;
-                case PageWriteMessage when bootLoader == null: PageWrite(r); break;
                 case 5: SetSleepCounter(sleepCounter); Ack(r); break; // Dummy keeps the robot awake
                 case 10:
                 case 20:
@@ -753,33 +762,12 @@ namespace DeviceStandIn
             return bytes;
         }
 
-        /// <summary>
-        /// Page-wise firmware upload for RS, RC, RX and RT (PROPOSED by this stand-in; the programmers do not exist yet):
-        /// request 37 with payload u16 page index, u16 page count, page bytes. Each page is acknowledged; page 0 (or a
-        /// new count) starts a new image; when all pages are in, they replace the stored image and the ROM CRC follows it.
-        /// </summary>
-        void PageWrite(Request r)
+        /// <summary>The programmer's pages are in and their CRC matched: they are the stored image now (the ROM CRC follows it).</summary>
+        void PagesProgrammed(byte[] programmed)
         {
-            int index = r.U16(0), count = r.U16(2);
-            if (count == 0 || index >= count || r.Data.Length <= 4)
-            {
-                Ack(r, Failed);
-                return;
-            }
-            if (index == 0 || count != pageCount)
-            {
-                pages.Clear();
-                pageCount = count;
-            }
-            pages[index] = r.Data.Skip(4).ToArray();
-            Ack(r);
-            if (pages.Count == pageCount)
-            {
-                image = pages.Values.SelectMany(p => p).ToArray();
-                pages.Clear();
-                pageCount = 0;
-                Console.WriteLine($"image stored: {image.Length} bytes, ROM CRC {RomCrc(image):X4}");
-            }
+            image = programmed;
+            StopMotors();
+            Console.WriteLine($"image stored: {image.Length} bytes, ROM CRC {RomCrc(image):X4}");
         }
 
         /// <summary>Back from the boot loader: the configuration reports the versions now installed.</summary>
