@@ -17,6 +17,9 @@ namespace Server.Tests
         public const string ATE_PORT = "/dev/ttyUSB9";
         public const string DOCKING_PORT = "/dev/ttyUSB10";
         public const string MULTIMETER_PORT = "/dev/ttyUSB11";
+        public const string RX_PORT = "/dev/ttyUSB12";
+        /// <summary>The README's devices plus an RX robot, the one robot kind the STM programmer (RX/RT) burns.</summary>
+        private const string DEVICES = "RK:7 RS:8 ATE:9 DOCK:10 METER:11 RX:12";
 
         public StandIns()
         {
@@ -37,10 +40,16 @@ namespace Server.Tests
         {
             if (connected_port != port || Manager.Get_robot_info()?.Robot_type != robot_type)
             {
-                Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
-                Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
-                Manager.Find_robot(true, port);
-                connected_port = port;
+                // the connection is up when Manager has started the robot's communication: it then publishes the calibration state
+                using (var started = new Published<Events.CalibrationStateEvent>())
+                {
+                    Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+                    Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // a client closes the robot it leaves
+                    Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
+                    Manager.Find_robot(true, port);
+                    connected_port = port;
+                    Assert.True(started.Last(timeout_ms: 30000) != null, "no " + robot_type + " on " + port);
+                }
             }
             Assert.True(Wait_until(() => Manager.Get_robot_info()?.Robot_type == robot_type
                 && !string.IsNullOrEmpty(Manager.Get_robot_info().Robot_serial_number)), "no " + robot_type + " on " + port);
@@ -68,6 +77,8 @@ namespace Server.Tests
                 RedirectStandardError = true,
                 WorkingDirectory = root
             };
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_DEVICES")))
+                start.EnvironmentVariables["STANDIN_DEVICES"] = DEVICES;
             using (var process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
