@@ -225,6 +225,7 @@ namespace Server
                         else
                         {
                             Publish(new BurningResponseEvent(false, "You must choose rks file or files contains monitor or controller"));
+                            Robot_api.Communication_device.Open(5);
                             return;
                         }
 
@@ -245,6 +246,7 @@ namespace Server
                         if (fw_info.Count == 0)
                         {
                             Publish(new BurningResponseEvent(false, "Cannot generate burning file"));
+                            Robot_api.Communication_device.Open(5);
                             return;
                         }
 

@@ -593,7 +593,7 @@ namespace Server
                 path = software_version_local_full_path;
             }
 
-            await Burn_new_software_verion(robot_type, baud_rate, path, com_port, false);
+            await Burn_new_software_verion(robot_type, baud_rate, path, com_port, verify);
             Robot_enable_periodic_communication(true);
             Get_robot_eeprom_strings(0, 3);
         }

@@ -75,21 +75,21 @@ namespace Server
 
         public RkSoftwareProgrammer(ref CommunicationType communication_device)
         {
-            //start comunication incoming thread
-            incoming_communication_buffer_handler_thread = new Thread(Incoming_communication_handler);
-            incoming_communication_buffer_handler_thread.Start();
             // create auto reset event object
             incoming_packet_auto_reset_event = new AutoResetEvent(false);
             communication_device.Incoming_byte_software_programmer_auto_reset_event = new AutoResetEvent(false);
             Incoming_auto_reset_event = communication_device.Incoming_byte_software_programmer_auto_reset_event;
             Communication_device = communication_device;
             instance = this;
+            //start comunication incoming thread
+            incoming_communication_buffer_handler_thread = new Thread(Incoming_communication_handler);
+            incoming_communication_buffer_handler_thread.Start();
         }
 
         public void Incoming_communication_handler()
         {
             byte incoming_data = 0;
-            int incomming_buffer_next_index = 0x00;
+            int incomming_buffer_next_index = Communication_device.Receive_buffer_cyclic_index;
 
             byte[] packet_buffer = new byte[505];
             byte incoming_packet_stage = 0;
@@ -428,7 +428,7 @@ namespace Server
                 Dfu_message.GetFwXstatus = new GetFwTransferStatus();
                 Dfu_message.GetFwXstatus.WhichFw = (FwType)file.target;
                 Dfu_message.GetFwXstatus.Type = TransferType.Fbuff;
-
+                packet_handled = false;
                 for (int retry_counter = 0; retry_counter < 3; retry_counter++)
                 {
                     Write_packet(build_message_packet(Dfu_message.ToByteArray()));
