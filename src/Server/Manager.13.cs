@@ -96,7 +96,7 @@ namespace Server
         {
             if (Ate_api == null) return false;
             bool res = false;
-            res = Ate_api.Ate_config_garden(garden_type, garden_length, wire_thicknes, true);
+            res = Ate_api.Ate_config_garden(garden_type, garden_length, wire_thicknes, open);
 
             return res;
         }

@@ -391,9 +391,9 @@ namespace Server
             packet.AddRange(parameters);
             packet[1] = (byte)(packet.Count() + 1);
             packet.Add(GlobalFunctions.Check_sum(packet.ToArray(), packet[1]));
-            Robot_api.Api_params_returned.Reset();
+            (Devices[(int)device.Device_type] as RobotAPI).Api_params_returned.Reset();
             (Devices[(int)device.Device_type] as RobotAPI).Robot_packet_send(packet.ToArray());
-            if (Robot_api.Api_params_returned.WaitOne(max_waiting_time))
+            if ((Devices[(int)device.Device_type] as RobotAPI).Api_params_returned.WaitOne(max_waiting_time))
             {
                 return true;
             }

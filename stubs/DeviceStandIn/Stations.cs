@@ -36,7 +36,7 @@ namespace DeviceStandIn
             switch (r.Id)
             {
                 case 1:
-                    var values = new List<int> { GardenCurrent, Wave(24000, 60, 50, 20), leds, Bitmap(57, 62), Bitmap(86, 91, 92, 80, 34, 29),
+                    var values = new List<int> { GardenCurrent, Wave(24000, 60, 50, 20), leds, Bitmap(57, 58, 59, 60, 61, 62), Bitmap(86, 91, 92, 80, 34, 29),
                         Bitmap(83, 84, 88, 90), leftDirection << 8 | leftPwm, rightDirection << 8 | rightPwm,
                         gardenA, gardenB, gardenType, gardenLength, wire, inverse };
                     var body = new Bytes().U8(values.Count);
