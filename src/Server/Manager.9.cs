@@ -235,7 +235,7 @@ namespace Server
             {
                 if (Application_local_folder_path == null) Application_local_folder_path = @"C:\RenbeLio\Robotools\Project\Files\";
                 Log_file_messages.Add(DateTime.Now.ToString("HH.mm.ss.ffff - dd") + ": " + header + ": " + data + "." + Environment.NewLine);
-                for (int i = 0; i < Log_file_messages.Count(); i++)
+                for (int i = 0; i < Log_file_messages.Count(); )
                 {
                     File.AppendAllText(Application_local_folder_path + @"Logs\" + Start_application_date_time + ".txt", Log_file_messages[i]);
                     Log_file_messages.Remove(Log_file_messages[i]);

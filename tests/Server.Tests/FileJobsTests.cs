@@ -175,7 +175,8 @@ namespace Server.Tests
             string line = "job 26 " + Guid.NewGuid().ToString("N");
             Manager.Add_line_to_log_file("Test", line);
             string logs = Path.GetFullPath(Manager.Application_local_folder_path + @"Logs\");
-            Assert.Contains(Directory.GetFiles(Environment.CurrentDirectory), f => f.StartsWith(logs) && File.ReadAllText(f).Contains(": Test: " + line + "."));
+            Assert.True(StandIns.Wait_until(() => Directory.GetFiles(Environment.CurrentDirectory)
+                .Any(f => f.StartsWith(logs) && File.ReadAllText(f).Contains(": Test: " + line + ".")), 2000), "line not in the log");
 
             string old_log = Write(Path.Combine("logs", "old.txt"), "old"), new_log = Write(Path.Combine("logs", "new.txt"), "new");
             File.SetCreationTime(old_log, DateTime.Now.AddDays(-10));

@@ -45,6 +45,7 @@ namespace Server.Tests
         {
             using (var burn = new Published<BurningResponseEvent>())
             {
+                Manager.Robot_enable_periodic_communication(false); // the client pauses the robot's traffic; the burn resumes it
                 Manager.Robot_burnning(robot_type, "57600", path, null, verify);
                 return burn.Last(timeout_ms: 60000);
             }
@@ -114,12 +115,15 @@ namespace Server.Tests
         public void Rk_burn_refuses_a_bin_whose_name_names_no_target()
         {
             StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
+            using (var changes = new Published<ConnectedRobotChangeEvent>())
+            {
+                var result = Burn(RobotType.RK_robot, Image("firmware.bin", 400, 5));
 
-            var result = Burn(RobotType.RK_robot, Image("firmware.bin", 400, 5));
-
-            Assert.False(result.Success);
-            Assert.Equal("Cannot generate burning file", result.Message);
-            Assert.True(Manager.Get_robot_eeprom_parameter_by_index(10), "the robot's port was left closed");
+                Assert.False(result.Success);
+                Assert.Equal("Cannot generate burning file", result.Message);
+                Assert.True(Manager.Robot_api.Communication_device.Is_open(), "the robot's port was left closed");
+                Assert.DoesNotContain(changes.Events, e => e.Robot_type == RobotType.None);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Xunit;
 using static Server.GlobalVariables;
 
@@ -40,15 +41,32 @@ namespace Server.Tests
         {
             if (connected_port != port || Manager.Get_robot_info()?.Robot_type != robot_type)
             {
-                // the connection is up when Manager has started the robot's communication: it then publishes the calibration state
-                using (var started = new Published<Events.CalibrationStateEvent>())
+                // The connection is up when Manager has started this robot's communication: it then publishes the calibration
+                // state. Its search finds the robot once per serial device in Manager.Devices, so wait until those rounds are over.
+                var started = new ManualResetEventSlim();
+                DateTime last = DateTime.MaxValue;
+                EventHandler<Events.BaseEventArgs> handler = (sender, e) =>
+                {
+                    if (e is Events.CalibrationStateEvent && Manager.Robot_info.Robot_type == robot_type)
+                    {
+                        last = DateTime.Now;
+                        started.Set();
+                    }
+                };
+                Publisher.Instance.Raise_custom_event += handler;
+                try
                 {
                     Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
                     Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // a client closes the robot it leaves
                     Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
                     Manager.Find_robot(true, port);
                     connected_port = port;
-                    Assert.True(started.Last(timeout_ms: 30000) != null, "no " + robot_type + " on " + port);
+                    Assert.True(started.Wait(30000), "no " + robot_type + " on " + port);
+                    Wait_until(() => (DateTime.Now - last).TotalMilliseconds > 1500, 30000);
+                }
+                finally
+                {
+                    Publisher.Instance.Raise_custom_event -= handler;
                 }
             }
             Assert.True(Wait_until(() => Manager.Get_robot_info()?.Robot_type == robot_type
