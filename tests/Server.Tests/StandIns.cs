@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Xunit;
 using static Server.GlobalVariables;
 
@@ -17,6 +18,9 @@ namespace Server.Tests
         public const string ATE_PORT = "/dev/ttyUSB9";
         public const string DOCKING_PORT = "/dev/ttyUSB10";
         public const string MULTIMETER_PORT = "/dev/ttyUSB11";
+        public const string RX_PORT = "/dev/ttyUSB12";
+        /// <summary>The README's devices plus an RX robot, the one robot kind the STM programmer (RX/RT) burns.</summary>
+        private const string DEVICES = "RK:7 RS:8 ATE:9 DOCK:10 METER:11 RX:12";
 
         public StandIns()
         {
@@ -37,10 +41,33 @@ namespace Server.Tests
         {
             if (connected_port != port || Manager.Get_robot_info()?.Robot_type != robot_type)
             {
-                Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
-                Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
-                Manager.Find_robot(true, port);
-                connected_port = port;
+                // The connection is up when Manager has started this robot's communication: it then publishes the calibration
+                // state. Its search finds the robot once per serial device in Manager.Devices, so wait until those rounds are over.
+                var started = new ManualResetEventSlim();
+                DateTime last = DateTime.MaxValue;
+                EventHandler<Events.BaseEventArgs> handler = (sender, e) =>
+                {
+                    if (e is Events.CalibrationStateEvent && Manager.Robot_info.Robot_type == robot_type)
+                    {
+                        last = DateTime.Now;
+                        started.Set();
+                    }
+                };
+                Publisher.Instance.Raise_custom_event += handler;
+                try
+                {
+                    Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+                    Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // a client closes the robot it leaves
+                    Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
+                    Manager.Find_robot(true, port);
+                    connected_port = port;
+                    Assert.True(started.Wait(30000), "no " + robot_type + " on " + port);
+                    Wait_until(() => (DateTime.Now - last).TotalMilliseconds > 1500, 30000);
+                }
+                finally
+                {
+                    Publisher.Instance.Raise_custom_event -= handler;
+                }
             }
             Assert.True(Wait_until(() => Manager.Get_robot_info()?.Robot_type == robot_type
                 && !string.IsNullOrEmpty(Manager.Get_robot_info().Robot_serial_number)), "no " + robot_type + " on " + port);
@@ -68,6 +95,8 @@ namespace Server.Tests
                 RedirectStandardError = true,
                 WorkingDirectory = root
             };
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_DEVICES")))
+                start.EnvironmentVariables["STANDIN_DEVICES"] = DEVICES;
             using (var process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
