@@ -24,7 +24,7 @@ namespace Server.Tests
         public DatabaseJobsTests()
         {
             Publisher.Instance.Raise_custom_event += Collect;
-            // Without the FTP/HTTP/ERP hosts Network_connection stays false, and the background thread would run
+            // Should a files server or ERP check fail, Network_connection stays false and the background thread would run
             // Check_network_connection again next to the test's own call and fill Test_list twice over.
             Manager.Renew_communication_retry = 3;
         }
@@ -162,8 +162,7 @@ namespace Server.Tests
         public void Select_language_loads_its_translations_and_Add_language_key_reaches_the_database()
         {
             Connect_sql();
-            // Get_selected_language and the translation thread need Network_connection, which also asks for the FTP/HTTP/ERP hosts.
-            Manager.Network_connection = true;
+            Assert.True(Manager.Network_connection, "Get_selected_language and the translation thread need the network connection");
             try
             {
                 Manager.Select_language(LanguagesType.German);
@@ -193,7 +192,6 @@ namespace Server.Tests
             finally
             {
                 Manager.Select_language(LanguagesType.English);
-                Manager.Network_connection = false;
             }
         }
 
