@@ -46,7 +46,8 @@ namespace Server.Tests
             // what the station now drives, read back through its A2d: LEDs, pistons, high-current relays, output relays, motors, inverse flag
             Assert.True(Manager.Device_send_api_message(Device(DeviceType.Ate), 1, new List<byte> { 0xFF }, true));
             int[] a2d = Manager.Ate_api.A2d_parameters;
-            Assert.Equal(new[] { 2, 4, 2, 4, 1 << 8 | 30, 2 << 8 | 40 }, a2d.Skip(2).Take(6));
+            // an earlier command's late answer can end the wait before the A2d reply is decoded
+            Assert.True(StandIns.Wait_until(() => a2d.Skip(2).Take(6).SequenceEqual(new[] { 2, 4, 2, 4, 1 << 8 | 30, 2 << 8 | 40 }), 2000));
             Assert.Equal(1, a2d[13]);
 
             Assert.True(Manager.Set_garden_parameters(AteAPI.GardenType.A, AteAPI.GardenLength.Three_hundred_meter, AteAPI.WireThickness.Two_ohm, open: false));
