@@ -34,8 +34,8 @@ namespace Server
         public static List<ClientTestType> Client_test_type_table;
         public static List<RobotModel> Robot_models_table;
         public static List<RobotUserMessageType> Robot_user_messages;
-        public static string[] Operation_stop_reason_type_name;
-        public static string[] Zone_name;
+        public static string[] Operation_stop_reason_type_name = new string[0];
+        public static string[] Zone_name = { "Main Zone", "Zone A", "Zone B", "Subzone 1", "Subzone 2", "Subzone 3", "Subzone 4" };
 
         public enum ConnectionType
         {

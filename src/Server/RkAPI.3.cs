@@ -607,7 +607,7 @@ namespace Server
 						}
 						else if (Manager.Robot_info.Robot_type == RobotType.RK_robot)
 						{
-							user_message = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9).ToString();
+							user_message = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13).ToString();
 
 							if (user_message != "0") Manager.Send_robot_message_Notification(user_message, RobotMessageType.System_failure);
 						}
@@ -630,7 +630,7 @@ namespace Server
 						}
 						else if (Manager.Robot_info.Robot_type == RobotType.RK_robot)
 						{
-							user_message = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9).ToString();
+							user_message = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11).ToString();
 
 							if (user_message != "0") Manager.Send_robot_message_Notification(user_message, RobotMessageType.Stop_reason);
 						}

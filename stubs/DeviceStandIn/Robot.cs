@@ -59,7 +59,6 @@ namespace DeviceStandIn
         bool gsmOn, debugOn, debugOverUsb;
         DateTime lastDebugSwitch = DateTime.MinValue, sleepCounterSet = DateTime.UtcNow, operationStarted, booted = DateTime.UtcNow;
         TimeSpan clockOffset;
-        int debugRow;
         byte[] weeklyProgram = { 0xFF, 0x01, 0x15, 0x21, 0x43, 0x65, 0x07, 0x01, 0x02, 0x58, 0x04, 0xB0, 0x00, 0x3C, 0x00, 0x78 };
 
         // Waiting for the next user_message request (protocol.md §6.9): bit0 status message, bit1 failure, bit2 stop reason.
@@ -244,6 +243,7 @@ namespace DeviceStandIn
         // ---------------------------------------------------------------- logs (RK EEPROM columns)
 
         static int Days(DateTime t) => (int)(t.Date - new DateTime(1970, 1, 1)).TotalDays;
+        static int LogDate(DateTime t) => Days(t) * 86400; // the log date columns hold seconds since 1970 (GlobalFunctions.Convert_date_robot_to_pc)
 
         void SeedLogs()
         {
@@ -251,8 +251,8 @@ namespace DeviceStandIn
             for (int i = 0; i < 5; i++)
             {
                 var day = today.AddDays(i - 5);
-                AppendLog(OperationLog, Days(day), 100 + i, 9 * 60 + 15 * i, 25000 - 100 * i, 60 + 5 * i, 1, 0);
-                AppendLog(BatteryLog, Days(day), 25200 - 50 * i, 8 * 60, 100 + i, 480 + 10 * i);
+                AppendLog(OperationLog, LogDate(day), 100 + i, 9 * 60 + 15 * i, 25000 - 100 * i, 60 + 5 * i, 1, 0);
+                AppendLog(BatteryLog, LogDate(day), 25200 - 50 * i, 8 * 60, 100 + i, 480 + 10 * i);
             }
         }
 
@@ -278,7 +278,7 @@ namespace DeviceStandIn
                 return;
             var now = RobotClock;
             int minutes = (int)(DateTime.UtcNow - operationStarted).TotalMinutes;
-            AppendLog(OperationLog, Days(now), Days(now) - Days(booted), (int)now.TimeOfDay.TotalMinutes, BatteryMv, minutes, reason, operationZone);
+            AppendLog(OperationLog, LogDate(now), Days(now) - Days(booted), (int)now.TimeOfDay.TotalMinutes, BatteryMv, minutes, reason, operationZone);
         }
 
         void AppendBatteryLog()
@@ -287,7 +287,7 @@ namespace DeviceStandIn
                 return;
             var now = RobotClock;
             int runMinutes = (int)(DateTime.UtcNow - booted).TotalMinutes;
-            AppendLog(BatteryLog, Days(now), BatteryMv, (int)now.TimeOfDay.TotalMinutes, Days(now) - Days(booted), runMinutes);
+            AppendLog(BatteryLog, LogDate(now), BatteryMv, (int)now.TimeOfDay.TotalMinutes, Days(now) - Days(booted), runMinutes);
         }
 
         // ---------------------------------------------------------------- motors, power, readings
@@ -594,7 +594,7 @@ namespace DeviceStandIn
             Console.WriteLine("debug " + (debugOn ? "on" : "off") + (debugOverUsb ? " (usb)" : ""));
         }
 
-        /// <summary>While debug is on: a Debug_text line and a Debug_binary row (i16: prefix 100, type 1, row, values) every 500 ms.</summary>
+        /// <summary>While debug is on: a Debug_text line and a Debug_binary row (i16: prefix 100, type 1, row 1, values) every 500 ms.</summary>
         void DebugTick()
         {
             lock (Sync)
@@ -606,7 +606,7 @@ namespace DeviceStandIn
                     + $" mow={mowPwm} state={operationState}\r\n";
                 SendShort(DebugText, Encoding.ASCII.GetBytes(line));
                 var values = new Bytes().U8(2);
-                foreach (int v in new[] { 100, 1, debugRow++ & 0x7FFF, BatteryMv / 10, leftPwm, rightPwm, mowPwm, Temperature })
+                foreach (int v in new[] { 100, 1, 1, BatteryMv / 10, leftPwm, rightPwm, mowPwm, Temperature })
                     values.U16(v);
                 SendShort(DebugBinary, values);
             }
