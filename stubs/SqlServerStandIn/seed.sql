@@ -76,7 +76,7 @@ INSERT INTO [Debug Parameters] ([product family id], [Debug Type], [Debug Name],
 VALUES (1, 1, 'Navigation', 'NAV', 1, 3, 'NAV,%d,%d,%d', 'Drive', 'Left speed', 'Right speed', 'Heading'),
        (1, 1, 'Navigation', 'NAV2', 2, 2, 'NAV2,%d,%d', 'Drive', 'Wire signal', 'Wire side', NULL),
        (1, 2, 'Battery', 'BAT', 1, 3, 'BAT,%d,%d,%d', 'Power', 'Voltage', 'Current', 'Temperature'),
-       (5, 1, 'Motors', 'MOT', 1, 2, 'MOT,%d,%d', 'Drive', 'Left current', 'Right current', NULL)
+       (5, 1, 'Motors', '100', 1, 2, 'MOT,%d,%d', 'Drive', 'Left current', 'Right current', NULL)
 
 CREATE TABLE [Mail Configuration] (
     [Id] int IDENTITY(1,1) NOT NULL,

@@ -37,8 +37,9 @@ if [[ ! -f "$exe" || -n "$(find "$here" -maxdepth 1 \( -name '*.cs' -o -name '*.
     dotnet build "$here/SqlServerStandIn.csproj" -c Release -nologo -v quiet >"$state/build.log" 2>&1 \
         || { cat "$state/build.log" >&2; exit 1; }
 fi
-# A changed seed.sql rebuilds the databases.
-if [[ -d "$data" && "$here/seed.sql" -nt "$data" ]]; then rm -rf "$data"; fi
+# Databases built from another seed.sql (a changed one, or another checkout's sharing $data) are rebuilt.
+seed_sum=$(sha1sum "$here/seed.sql" | cut -d' ' -f1)
+if [[ -d "$data" && "$(cat "$data/seed.sha1" 2>/dev/null)" != "$seed_sum" ]]; then rm -rf "$data"; fi
 
 for host in "${hosts[@]}"; do
     grep -qE "^127\.0\.0\.1[[:space:]]+$host([[:space:]]|\$)" /etc/hosts || echo "127.0.0.1 $host" >>/etc/hosts
@@ -48,6 +49,7 @@ nohup mono "$exe" --port "$port" --data "$data" --seed "$here/seed.sql" >"$log" 
 echo $! >"$pidfile"
 for _ in $(seq 100); do
     if (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then
+        echo "$seed_sum" >"$data/seed.sha1"
         echo "SQL Server stand-in listens on 127.0.0.1:$port (pid $(cat "$pidfile"), log $log)"
         exit 0
     fi
