@@ -215,7 +215,6 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Analyze_incoming_eeprom_params_get_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			Eeprom_params_received.Set();
 			if (incoming_packet[6] == API_MSG_TYPE_RK_TELEMETRY_SYSTEM_SWITCH_VOLTAGE && incoming_packet[7] == API_MSG_TYPE_RK_TELEMETRY_SYSTEM_SWITCH_VOLTAGE)
 			{
 				int parameter_index = 1;
@@ -234,6 +233,7 @@ namespace Server
 
 				}
 			}
+			Eeprom_params_received.Set();
 		}
 
 		/// <summary>

@@ -807,8 +807,6 @@ namespace Server
         /// <param name="indication_byte_2">Byte 2</param>
         public virtual void Analyze_incoming_eeprom_params_get_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
         {
-            Eeprom_params_received.Set();
-
             if (incoming_packet[4] == 0x5a && incoming_packet[5] == 0x5a)
             {
                 int api_params_count = 1;
@@ -824,6 +822,7 @@ namespace Server
                     api_params_count++;
                 }
             }
+            Eeprom_params_received.Set();
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Server.Events;
 using Xunit;
@@ -23,11 +22,8 @@ namespace Server.Tests
         readonly List<BaseEventArgs> published = new List<BaseEventArgs>();
 
         public RobotJobsTests() => Publisher.Instance.Raise_custom_event += Record;
-
         public void Dispose() => Publisher.Instance.Raise_custom_event -= Record;
-
         void Record(object sender, BaseEventArgs e) { lock (published) published.Add(e); }
-
         List<T> Published<T>() where T : BaseEventArgs { lock (published) return published.OfType<T>().ToList(); }
 
         T Wait_for<T>(Func<T, bool> match, int timeout_ms = 10000) where T : BaseEventArgs
@@ -57,10 +53,8 @@ namespace Server.Tests
                 Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // as a client does before it adds another robot
             StandIns.Connect_robot(port, type);
             if (change)
-            {
                 Wait_for<CalibrationStateEvent>(e => true, 40000); // an SD-card transfer pauses the connection thread for 25 s
-                Wait_for<EepromParametersResponseEvent>(e => !e.Clear && e.All_received, 40000); // the library's own reading of all settings
-            }
+            StandIns.Wait_until(() => !Manager.Robot_get_setting_enable, 20000); // the library's own reading of all settings
             Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info()?.Robot_serial_number == serial), "serial number of " + type);
             Thread.Sleep(200);
             lock (published) published.Clear();
@@ -91,37 +85,27 @@ namespace Server.Tests
         static string Start_client_again(string save, bool first_start = false)
         {
             var domain = AppDomain.CreateDomain(AppDomain.CurrentDomain.FriendlyName, null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.SetData("save", save);
-                domain.SetData("first start", first_start);
-                domain.DoCallBack(Read_and_save_server_settings);
-                return (string)domain.GetData("read");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.SetData("save", save);
+            domain.SetData("first start", first_start);
+            domain.DoCallBack(Read_and_save_server_settings);
+            string read = (string)domain.GetData("read");
+            AppDomain.Unload(domain);
+            return read;
         }
 
         static void Read_and_save_server_settings()
         {
-            if ((bool)AppDomain.CurrentDomain.GetData("first start")) // no user settings stored yet (Mono keeps them in <company>/<domain>_<evidence>/user.config)
+            var domain = AppDomain.CurrentDomain;
+            if ((bool)domain.GetData("first start")) // no user settings yet (Mono keeps them in <company>/<domain>_<evidence>/user.config)
                 foreach (string company in Directory.GetDirectories(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)))
-                    foreach (string folder in Directory.GetDirectories(company, AppDomain.CurrentDomain.FriendlyName + "_*"))
+                    foreach (string folder in Directory.GetDirectories(company, domain.FriendlyName + "_*"))
                         File.Delete(Path.Combine(folder, "user.config"));
             var settings = Manager.Get_server_settings();
-            AppDomain.CurrentDomain.SetData("read", string.Join("|", settings.update_version_baud_rate, string.Join(",", settings.Last_used_com_ports), settings.distance_format_feet));
-            if (AppDomain.CurrentDomain.GetData("save") is string save)
-            {
-                string[] parts = save.Split('|');
-                Manager.Set_server_settings(new ServerSettingsInfo
-                {
-                    update_version_baud_rate = parts[0],
-                    Last_used_com_ports = parts[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
-                    distance_format_feet = bool.Parse(parts[2])
-                });
-            }
+            domain.SetData("read", string.Join("|", settings.update_version_baud_rate, string.Join(",", settings.Last_used_com_ports), settings.distance_format_feet));
+            string[] save = ((string)domain.GetData("save"))?.Split('|');
+            if (save != null)
+                Manager.Set_server_settings(new ServerSettingsInfo { update_version_baud_rate = save[0], distance_format_feet = bool.Parse(save[2]),
+                    Last_used_com_ports = save[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList() });
         }
 
         [Theory]
@@ -165,7 +149,7 @@ namespace Server.Tests
             }
             Wait_for<ConnectedRobotChangeEvent>(e => e.Robot_type == type);
             Wait_for<CalibrationStateEvent>(e => true); // communication started again
-            Thread.Sleep(300);
+            Thread.Sleep(200);
             Assert.Equal(serial, Manager.Get_robot_info().Robot_serial_number);
         }
 
