@@ -44,13 +44,13 @@ namespace Server.Tests
 
         RobotConfigurationInfo Rk() => Connect(StandIns.RK_PORT, RobotType.RK_robot, "RK5000123");
 
-        /// <summary>Connects the robot; after a change of robot, waits until the library has started its communication and
-        /// read all its settings, so that the test's requests do not cross the library's own.</summary>
+        /// <summary>Connects the robot (releasing the other robot's port first, as a client does) and waits until the library
+        /// has started its communication and read all the robot's settings, so that the test's requests do not cross its own.</summary>
         RobotConfigurationInfo Connect(string port, RobotType type, string serial)
         {
             bool change = Manager.Get_robot_info()?.Robot_type != type;
             if (change && Manager.Robot_api != null)
-                Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // as a client does before it adds another robot
+                Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port);
             StandIns.Connect_robot(port, type);
             if (change)
                 Wait_for<CalibrationStateEvent>(e => true, 40000); // an SD-card transfer pauses the connection thread for 25 s
