@@ -530,6 +530,10 @@ namespace Server
                 Robot_info.Is_connected = true;
                 if (!Robot_api.Communication_device.Is_open())
                 {
+                    // a robot API made for a remote robot opens the session Remote_access saved
+                    if (Devices[0].Connection_type == ConnectionType.Http_client)
+                        Robot_api.Communication_device.Update_port_parameters(Properties.Settings.Default.Remote_access_robot_serial_number,
+                            Properties.Settings.Default.Remote_access_staion_name, Properties.Settings.Default.Remote_access_session_id, false);
                     Robot_api.Communication_device.Open(5, false);
                 }
 
