@@ -29,6 +29,7 @@ namespace Server
                 instance.Set_Connection_Type(connection_type, com_port);
             }
 
+            GlobalVariables.Eeprom_string_dictionary = Enum.GetValues(typeof(EepromStringId)).Cast<EepromStringId>().ToDictionary(id => id.ToString(), id => (int)id);
             return instance;
         }
 

@@ -20,7 +20,8 @@ class Session:
         self.fd = os.open(port, os.O_RDWR | os.O_NOCTTY | os.O_NONBLOCK)
         tty.setraw(self.fd, termios.TCSANOW)
         self.received, self.lock, self.open = bytearray(), threading.Lock(), True
-        threading.Thread(target=self._read, daemon=True).start()
+        self.reader = threading.Thread(target=self._read, daemon=True)
+        self.reader.start()
 
     def _read(self):
         while self.open:
@@ -50,7 +51,10 @@ class Session:
         return data
 
     def close(self):
+        # the reader ends first: a new session of the robot may get the same fd number, and two readers of one
+        # terminal would take each other's bytes
         self.open = False
+        self.reader.join()
         os.close(self.fd)
 
 

@@ -93,5 +93,39 @@ namespace Server.Tests
                 Manager.Send_feedback_mail_api = null;
             }
         }
+
+        [Fact]
+        public void Remote_access_reaches_the_relay_robot_and_closes_its_session()
+        {
+            var events = new List<BaseEventArgs>();
+            EventHandler<BaseEventArgs> on_event = (sender, e) => { lock (events) events.Add(e); };
+            Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port);
+            Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, RobotType.RC_robot);
+            Publisher.Instance.Raise_custom_event += on_event;
+            try
+            {
+                // the relay's RC robot, started by stubs/start.sh
+                Manager.Remote_access(true, "RC2000123", "station 1");
+                Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info()?.Robot_serial_number == "RC2000123", 30000));
+                Assert.Equal(RobotType.RC_robot, Manager.Get_robot_info().Robot_type);
+                lock (events) Assert.Contains(events.OfType<RemoteAccessEvent>(), r => r.Is_open && !r.Progress && r.Session_id > 0);
+                Manager.Remote_access(false, "", "");
+                Assert.Null(Manager.Get_robot_info());
+
+                // no station name, then a robot the relay does not know
+                lock (events) events.Clear();
+                Manager.Remote_access(true, "RC2000123", "");
+                Assert.True(StandIns.Wait_until(() => { lock (events) return events.OfType<UserMessageEvent>().Any(); }));
+                Manager.Remote_access(true, "RC2999999", "station 1");
+                Assert.True(StandIns.Wait_until(() => { lock (events) return events.OfType<RemoteAccessEvent>().Any(r => !r.Is_open); }));
+                lock (events) Assert.DoesNotContain(events.OfType<RemoteAccessEvent>(), r => r.Is_open);
+            }
+            finally
+            {
+                Publisher.Instance.Raise_custom_event -= on_event;
+                Manager.Remote_access(false, "", "");
+            }
+        }
     }
 }
