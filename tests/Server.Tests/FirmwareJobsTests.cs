@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Server.Events;
 using Xunit;
 using static Server.GlobalVariables;
@@ -92,6 +93,42 @@ namespace Server.Tests
             Assert.Contains("Controller : upgarde success", result.Message);
             Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info().Software_test_id == 3 && Manager.Get_robot_info().Software_release_id == 0),
                 "version after the burn: " + Manager.Get_robot_info().Software_release_id + "." + Manager.Get_robot_info().Software_test_id);
+        }
+
+        [Fact]
+        public void Rk_robot_is_burnt_from_a_controller_hex_whose_data_becomes_the_stored_image()
+        {
+            StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
+            var data = new byte[1000];
+            new Random(6).NextBytes(data);
+            var hex = new StringBuilder();
+            Action<int, int, byte[]> record = (address, kind, payload) =>
+            {
+                var r = new List<byte> { (byte)payload.Length, (byte)(address >> 8), (byte)address, (byte)kind };
+                r.AddRange(payload);
+                r.Add((byte)(256 - r.Sum(b => b) % 256));
+                hex.Append(':').Append(BitConverter.ToString(r.ToArray()).Replace("-", "")).Append("\r\n");
+            };
+            record(0, 4, new byte[] { 0x08, 0x00 }); // the data runs from 0x08000100
+            for (int i = 0; i < data.Length; i += 16)
+                record(0x100 + i, 0, data.Skip(i).Take(16).ToArray());
+            record(0, 1, new byte[0]);
+            string path = Path.Combine(dir, "controller.hex");
+            File.WriteAllText(path, hex.ToString());
+            File.Delete(@"C:\RenbeLio\Robotools\Project\Files\Temp\controller.bin"); // hex2bin's output of an earlier run must not stand in for this one
+            uint crc = 0xFFFFFFFF; // the robot's CRC-32 (04C11DB7, not reflected) of the image it stored
+            foreach (byte b in data)
+            {
+                crc ^= (uint)b << 24;
+                for (int k = 0; k < 8; k++)
+                    crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
+            }
+
+            var result = Burn(RobotType.RK_robot, path);
+
+            Assert.True(result.Success, result.Message);
+            Assert.Contains("Controller : upgarde success", result.Message);
+            Assert.Contains($"target 0 installed: {data.Length} bytes, CRC {crc:X8}", Log("rk"));
         }
 
         [Fact]
