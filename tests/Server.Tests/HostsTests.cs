@@ -42,6 +42,38 @@ namespace Server.Tests
         }
 
         [Fact]
+        public void Check_network_connection_reports_the_sql_server_down_and_no_local_database_to_fall_back_on()
+        {
+            Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            var messages = new List<ServerPropertiesEvent>();
+            EventHandler<BaseEventArgs> on_event = (sender, e) => { if (e is ServerPropertiesEvent p && p.Message != null) lock (messages) messages.Add(p); };
+            bool sql_express = IsWorkingWithSQLExpress;
+            IsWorkingWithSQLExpress = true; // see above: LocalDB, the SQL Express mirror, is refused here
+            StandIns.Run("stop", "SqlServerStandIn/start-sql.sh");
+            System.Data.SqlClient.SqlConnection.ClearAllPools(); // as in a client started while the server is down
+            Publisher.Instance.Raise_custom_event += on_event;
+            try
+            {
+                Assert.False(Manager.Check_network_connection());
+                Assert.True(Manager.Remote_files_server_connection);
+                Assert.False(Manager.Work_offline);
+                lock (messages)
+                {
+                    Assert.Contains("SQL server connection test fail.", messages.Last().Message);
+                    Assert.Contains("Local SQL connection test fail.", messages.Last().Message);
+                    Assert.False(messages.Last().Network_connection);
+                }
+            }
+            finally
+            {
+                Publisher.Instance.Raise_custom_event -= on_event;
+                StandIns.Run("", "SqlServerStandIn/start-sql.sh");
+                Assert.True(Manager.Check_network_connection());
+                IsWorkingWithSQLExpress = sql_express;
+            }
+        }
+
+        [Fact]
         public void Erp_checks_use_the_robots_of_the_erp_stand_in()
         {
             Assert.True(Manager.Check_priority_connection());

@@ -85,10 +85,11 @@ namespace Server.Tests
             return true;
         }
 
-        private static void Run(string argument)
+        /// <summary>Runs a start script of stubs/ (the README's one unless told) with the argument.</summary>
+        public static void Run(string argument, string script = "start.sh")
         {
             string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
-            var start = new ProcessStartInfo("bash", Path.Combine(root, "stubs", "start.sh") + " " + argument)
+            var start = new ProcessStartInfo("bash", Path.Combine(root, "stubs", script) + " " + argument)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -102,7 +103,7 @@ namespace Server.Tests
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
                 process.WaitForExit();
                 if (process.ExitCode != 0)
-                    throw new InvalidOperationException("stubs/start.sh " + argument + " failed: " + output);
+                    throw new InvalidOperationException("stubs/" + script + " " + argument + " failed: " + output);
             }
         }
     }
