@@ -492,6 +492,7 @@ namespace Server
                     break;
 
                 Robot_api.Api_params_returned.Reset();
+                Robot_api.Received_string_id = -1;
                 Robot_api.Robot_get_eeprom_string(string_index, false, SHORT_TIME_FOR_ROBOT_RESPONSE);
 
                 while ((Robot_api.Api_params_returned.WaitOne(wait_for_string_recive) == false || Robot_api.Received_string_id != string_index) 
