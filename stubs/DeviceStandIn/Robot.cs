@@ -202,12 +202,13 @@ namespace DeviceStandIn
             Reply(r, values);
         }
 
-        /// <summary>1 software, 4 release, 5 out of the box, 6 upgrade: defaults; 2 hardware: strings too; 3 erase: empty EEPROM.</summary>
+        /// <summary>1 software, 2 hardware, 4 release, 6 upgrade: defaults; 5 out of the box: strings too; 3 erase: empty EEPROM.
+        /// A hardware default keeps the serial numbers: the mainboard replacement writes the robot's just before it (Manager.5.cs).</summary>
         void FactoryDefault(int type)
         {
             for (int id = 0; id <= HighestParameterId; id++)
                 parameters[id] = type == 3 ? Empty : defaults[id];
-            if (type == 2 || type == 5)
+            if (type == 5)
                 Array.Copy(stringDefaults, strings, strings.Length);
         }
 
