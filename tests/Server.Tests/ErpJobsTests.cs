@@ -8,8 +8,8 @@ using static Server.GlobalVariables;
 namespace Server.Tests
 {
     /// <summary>
-    /// The jobs that go through the ERP ("Priority") stand-in, with the RK robot stand-in connected: the mainboard replacement
-    /// and the stolen-robot alert. The ERP keeps its robots in its data file; each test puts the file back as it found it.
+    /// The mainboard replacement through the ERP ("Priority") stand-in, with the RK robot stand-in connected (the stolen-robot
+    /// alert is in NotificationJobsTests). The ERP keeps its robots in its data file; the test puts the file back as it found it.
     /// </summary>
     [Collection("Stand-ins")]
     public class ErpJobsTests
@@ -69,28 +69,6 @@ namespace Server.Tests
             {
                 Manager.Set_robot_eeprom_string(Mainboard_serial, "MB5000456");
                 Manager.Set_robot_eeprom_string(Robot_serial, "RK5000123");
-                File.WriteAllText(Erp_file, erp);
-            }
-        }
-
-        [Fact]
-        public void A_robot_the_erp_reports_stolen_gets_the_stolen_alert()
-        {
-            Rk();
-            string erp = File.ReadAllText(Erp_file);
-            try
-            {
-                JObject data = JObject.Parse(erp);
-                data["Robots"]["RK5000123"]["Stolen"] = "True";
-                File.WriteAllText(Erp_file, data.ToString());
-                using (var notifications = new Published<UserNotificationEvent>())
-                {
-                    Manager.Check_for_notifications();
-                    Assert.NotNull(notifications.Last(n => n.Notification.Contains("this robot has reported as stolen")));
-                }
-            }
-            finally
-            {
                 File.WriteAllText(Erp_file, erp);
             }
         }
