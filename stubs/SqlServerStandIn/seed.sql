@@ -32,7 +32,7 @@ CREATE TABLE [Software Versions Beta] (
 -- "Cpu Memory Size" stays NULL: the names of RobotCpuMemorySize are not in the tree (Enum.Parse, Manager.12.cs:100).
 INSERT INTO [Software Versions] ([Robot Type], [Configuration], [Mainboard Versions], [Software Version Path], [Software Version Release Id], [Software Version Test Id], [ESB], [Comments], [ROM CRC])
 VALUES (1, 1, '1,2', 'Software Versions/RS/RS_5_12.hex', 512, 0, 'ESB1,ESB2', N'RS release 5.12', 12345),
-       (5, 1, '1', 'Software Versions/RK/RK_2_03.bin', 203, 0, NULL, N'RK release 2.03', 23456)
+       (5, 1, '1,4', 'Software Versions/RK/RK_2_03.bin', 203, 0, NULL, N'RK release 2.03', 23456)
 INSERT INTO [Software Versions Beta] ([Robot Type], [Configuration], [Mainboard Versions], [Software Version Path], [Software Version Release Id], [Software Version Test Id], [ESB], [Comments], [ROM CRC])
 VALUES (1, 1, '1,2', 'Software Versions/RS/RS_5_13_beta.hex', 512, 13, 'ESB1', N'RS beta 5.13', 12346),
        (5, 1, '1', 'Software Versions/RK/RK_2_04_beta.bin', 203, 4, NULL, N'RK beta 2.04', 23457)

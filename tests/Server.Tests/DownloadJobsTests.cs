@@ -50,5 +50,20 @@ namespace Server.Tests
                 IsWorkingWithSQLExpress = sql_express;
             }
         }
+
+        [Fact]
+        public void Software_update_check_offers_the_release_for_the_robot_mainboard_from_the_files_server()
+        {
+            StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot); // mainboard version 4, software 258.7
+            using (var updates = new Published<Events.SoftwareUpdatesEvent>())
+            {
+                Manager.Check_for_software_update();
+                var update = updates.Last();
+                Assert.False(update.Error, update.Error_message);
+                Assert.True(update.Software_update);
+                Assert.Equal("203.0", update.Upgrade_version);
+                Assert.Equal("http://fsmain.example/rt/Files/Software Versions/RK/RK_2_03.bin", Manager.Robot_info.Software_update_version_path);
+            }
+        }
     }
 }
