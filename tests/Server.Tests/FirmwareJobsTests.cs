@@ -116,13 +116,9 @@ namespace Server.Tests
             string path = Path.Combine(dir, "controller.hex");
             File.WriteAllText(path, hex.ToString());
             File.Delete(@"C:\RenbeLio\Robotools\Project\Files\Temp\controller.bin"); // hex2bin's output of an earlier run must not stand in for this one
-            uint crc = 0xFFFFFFFF; // the robot's CRC-32 (04C11DB7, not reflected) of the image it stored
-            foreach (byte b in data)
-            {
-                crc ^= (uint)b << 24;
-                for (int k = 0; k < 8; k++)
-                    crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
-            }
+            int offset = 0;
+            var words = new List<int>();
+            uint crc = new RkSoftwareProgrammerCrc(0x04c11db7, 0xffffffff).Crc_compute(data, ref offset, ref words, "stm32fast"); // the robot's CRC of the image it stored
 
             var result = Burn(RobotType.RK_robot, path);
 
