@@ -381,6 +381,7 @@ namespace Server.Events
         {
             Error = error;
             Software_update = software_update;
+            Have_update = software_update;
             Error_message = error_message;
             Upgrade_version = upgrade_version;
         }

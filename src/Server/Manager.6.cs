@@ -400,6 +400,22 @@ namespace Server
                                 Remote_server_files_to_download.Remove(file.Key);
                                 File_download_http(file.Key, file.Value).Wait();
                                 break;
+                            case BackgroundThreadState.Extract_zip_tamlates:
+                                Extract_zip_file(Application_local_folder_path + "Local DB Tamplate.zip", Application_local_folder_path + @"Local DB\");
+                                break;
+                            case BackgroundThreadState.Download_stm_files:
+                                string stm_folder_path = Ftp_server_folder_path + "STM Software Programmer/";
+                                foreach (FtpFileInfoType stm_file in new FtpAPI("<user-name>", "<password>").Get_all_files(stm_folder_path))
+                                    Download_file_from_ftp(stm_folder_path + stm_file.Path.Trim('/'), @"C:\RenbeLio\STM Software Programmer\");
+                                Stm_files_exist = true;
+                                break;
+                            case BackgroundThreadState.Install_ble_drivers:
+                                Extract_ble_zip();
+                                Install_com0com_driver();
+                                break;
+                            case BackgroundThreadState.Install_dongle_drivers:
+                                Install_ble_dongle_driver();
+                                break;
                             case BackgroundThreadState.Save_debug_param:
                                 var debug_row = Debug_selection_data_to_save[0];
                                 Add_debug_row_to_excel(debug_row);
@@ -525,15 +541,19 @@ namespace Server
             }
             else
             {
+                RobotAPI previous_api = Devices[0] as RobotAPI;
                 Devices[0] = Robot_api;
                 Robot_info.Robot_type = robot_type;
                 Robot_info.Is_connected = true;
                 if (!Robot_api.Communication_device.Is_open())
                 {
-                    // a robot API made for a remote robot opens the session Remote_access saved
+                    // a robot API made for a remote robot opens the session Remote_access saved, once the previous robot API's device is closed
                     if (Devices[0].Connection_type == ConnectionType.Http_client)
+                    {
+                        if (previous_api != Robot_api) previous_api?.Communication_device.Close("Set_robot_type");
                         Robot_api.Communication_device.Update_port_parameters(Properties.Settings.Default.Remote_access_robot_serial_number,
                             Properties.Settings.Default.Remote_access_staion_name, Properties.Settings.Default.Remote_access_session_id, false);
+                    }
                     Robot_api.Communication_device.Open(5, false);
                 }
 

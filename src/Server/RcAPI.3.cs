@@ -20,6 +20,19 @@ namespace Server
         private const int API_MSG_TYPE_RC_TELEMETRY_TILT_ANGLE_VERTICAL = 100;
         private const int API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_2_ABSOLUTE_VOLT = 148;
         private static volatile RcAPI instance;
+
+        public override string[] Lawn_options_table_columns { get { return lawn_options_table_columns; } }
+
+        string[] lawn_options_table_columns = {
+            "Zone", "State", "Area", "Level", "Mow Cycle Interval", "Yes/No Option", "Option 1", "Number 1", "Number 2", "Program", "Option 2"
+        };
+
+        public override string[] Zone_area_name_in_meters { get { return zone_area_name_in_meters; } }
+        public override string[] Zone_area_name_in_feet { get { return zone_area_name_in_feet; } }
+
+        // A zone's area as the robot keeps it, in square meters up to 10000 (Convert_area_robot_to_pc shows a larger one as the first)
+        static readonly string[] zone_area_name_in_meters = Enumerable.Range(0, 10001).Select(area => area + " m²").ToArray();
+        static readonly string[] zone_area_name_in_feet = Enumerable.Range(0, 10001).Select(area => Math.Round(area * 10.7639) + " ft²").ToArray();
         private static readonly object lockObj = new object();
 
         public static RcAPI Instance(GlobalVariables.ConnectionType connection_type, string com_port = null)
@@ -40,6 +53,7 @@ namespace Server
             }
 
             GlobalVariables.Eeprom_string_dictionary = Enum.GetValues(typeof(EepromStringId)).Cast<EepromStringId>().ToDictionary(id => id.ToString(), id => (int)id);
+            GlobalVariables.Eeprom_param_values = Enum.GetValues(typeof(EepromParameterId)).Cast<EepromParameterId>().Select(id => new GlobalVariables.APIEepromParameterType(id.ToString(), (int)id)).ToList();
             return instance;
         }
 
@@ -180,9 +194,86 @@ namespace Server
             eeprom_string_number = 2
         }
 
+        /// <summary>
+        /// The parameters the robot's EEPROM list keeps (Instance). Besides the debug bitmap, those that the lawn-options
+        /// table and info read (RCAPI.2.cs), named after the column or info field that shows them, in RkAPI's zone layout
+        /// (MAIN, A, B, then the main zone's subzones 1 to 4)
+        /// </summary>
         public enum EepromParameterId
         {
-            API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP = 55
+            API_EEPROM_PARAM_ID_DEBUG_MISC_BITMAP = 55,
+            API_EEPROM_PARAM_ID_AREA_ZONE_MAIN = 199,
+            API_EEPROM_PARAM_ID_AREA_ZONE_A = 200,
+            API_EEPROM_PARAM_ID_AREA_ZONE_B = 201,
+            API_EEPROM_PARAM_ID_AREA_ZONE_MAIN_SUBZONE_1 = 202,
+            API_EEPROM_PARAM_ID_AREA_ZONE_MAIN_SUBZONE_2 = 203,
+            API_EEPROM_PARAM_ID_AREA_ZONE_MAIN_SUBZONE_3 = 204,
+            API_EEPROM_PARAM_ID_AREA_ZONE_MAIN_SUBZONE_4 = 205,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_MAIN = 226,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_A = 227,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_B = 228,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_MAIN_SUBZONE_1 = 229,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_MAIN_SUBZONE_2 = 230,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_MAIN_SUBZONE_3 = 231,
+            API_EEPROM_PARAM_ID_LEVEL_ZONE_MAIN_SUBZONE_4 = 232,
+            API_EEPROM_PARAM_ID_MOW_CYCLE_INTERVAL_ZONE_MAIN = 147,
+            API_EEPROM_PARAM_ID_MOW_CYCLE_INTERVAL_ZONE_A = 148,
+            API_EEPROM_PARAM_ID_MOW_CYCLE_INTERVAL_ZONE_B = 149,
+            API_EEPROM_PARAM_ID_YES_NO_OPTION_ZONE_MAIN = 291,
+            API_EEPROM_PARAM_ID_YES_NO_OPTION_ZONE_A = 292,
+            API_EEPROM_PARAM_ID_YES_NO_OPTION_ZONE_B = 293,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_MAIN = 305,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_A = 306,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_B = 307,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_MAIN_SUBZONE_1 = 449,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_MAIN_SUBZONE_2 = 450,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_MAIN_SUBZONE_3 = 451,
+            API_EEPROM_PARAM_ID_OPTION_1_ZONE_MAIN_SUBZONE_4 = 452,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_MAIN = 272,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_A = 408,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_B = 409,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_MAIN_SUBZONE_1 = 410,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_MAIN_SUBZONE_2 = 411,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_MAIN_SUBZONE_3 = 412,
+            API_EEPROM_PARAM_ID_NUMBER_1_ZONE_MAIN_SUBZONE_4 = 413,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_MAIN = 484,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_A = 485,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_B = 486,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_MAIN_SUBZONE_1 = 487,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_MAIN_SUBZONE_2 = 488,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_MAIN_SUBZONE_3 = 489,
+            API_EEPROM_PARAM_ID_NUMBER_2_ZONE_MAIN_SUBZONE_4 = 490,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_MAIN = 295,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_A = 296,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_B = 297,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_MAIN_SUBZONE_1 = 298,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_MAIN_SUBZONE_2 = 299,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_MAIN_SUBZONE_3 = 300,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_ZONE_MAIN_SUBZONE_4 = 301,
+            API_EEPROM_PARAM_ID_OPTION_2_ZONE_MAIN = 478,
+            API_EEPROM_PARAM_ID_OPTION_2_ZONE_A = 479,
+            API_EEPROM_PARAM_ID_OPTION_2_ZONE_B = 480,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN = 509,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_A = 510,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_B = 511,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN_SUBZONE_1 = 512,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN_SUBZONE_2 = 513,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN_SUBZONE_3 = 514,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN_SUBZONE_4 = 515,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_A = 6,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_B = 7,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_1 = 8,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_2 = 9,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_3 = 10,
+            API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_4 = 11,
+            API_EEPROM_PARAM_ID_ENABLE_PROGRAM = 290,
+            API_EEPROM_PARAM_ID_PROGRAM_INACTIVE_DAYS = 233,
+            API_EEPROM_PARAM_ID_ENABLE_INACTIVE_TIME_1 = 311,
+            API_EEPROM_PARAM_ID_ENABLE_INACTIVE_TIME_2 = 312,
+            API_EEPROM_PARAM_ID_INACTIVE_TIME_FROM_1 = 79,
+            API_EEPROM_PARAM_ID_INACTIVE_TIME_FROM_2 = 80,
+            API_EEPROM_PARAM_ID_INACTIVE_TIME_TO_1 = 81,
+            API_EEPROM_PARAM_ID_INACTIVE_TIME_TO_2 = 82
         }
 
         /// <summary>

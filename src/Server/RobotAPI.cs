@@ -237,7 +237,7 @@ namespace Server
 
             Manager.Add_line_to_log_file("Set Robot Connection Type", "Connection Type - " + connection_type.ToString());
 
-            Robot_connection_type = connection_type;
+            Connection_type = Robot_connection_type = connection_type;
 
             switch (connection_type)
             {

@@ -39,6 +39,7 @@ namespace Server
             }
 
             GlobalVariables.Eeprom_string_dictionary = Enum.GetValues(typeof(EepromStringId)).Cast<EepromStringId>().ToDictionary(id => id.ToString(), id => (int)id);
+            GlobalVariables.Eeprom_param_values = Enum.GetValues(typeof(EepromParameterId)).Cast<EepromParameterId>().Select(id => new GlobalVariables.APIEepromParameterType(id.ToString(), (int)id)).ToList();
             return instance;
         }
 

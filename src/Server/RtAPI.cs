@@ -30,6 +30,7 @@ namespace Server
             }
 
             GlobalVariables.Eeprom_string_dictionary = Enum.GetValues(typeof(EepromStringId)).Cast<EepromStringId>().ToDictionary(id => id.ToString(), id => (int)id);
+            GlobalVariables.Eeprom_param_values = Enum.GetValues(typeof(EepromParameterId)).Cast<EepromParameterId>().Select(id => new GlobalVariables.APIEepromParameterType(id.ToString(), (int)id)).ToList();
             return instance;
         }
 
@@ -67,6 +68,14 @@ namespace Server
         public override void Robot_reset_sleep_counter(int parameter_id = 0)
         {
             base.Robot_reset_sleep_counter((int)MiscellaneousType.reset_sleep_counter);
+        }
+
+        public override void Analyze_incoming_eeprom_string_get_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
+        {
+            base.Analyze_incoming_eeprom_string_get_message(incoming_packet, message_size, packet_type, message_id, indication_byte_1, indication_byte_2);
+            Manager.Robot_info.Robot_serial_number = Response_info[9].api_parameters[1].parameter_string;
+            Manager.Robot_info.Mainboard_serial_number = Response_info[9].api_parameters[2].parameter_string;
+            Manager.Robot_info.Mainboard_version_name = Response_info[9].api_parameters[0].parameter_string;
         }
 
         /// <summary>

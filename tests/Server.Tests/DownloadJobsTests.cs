@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Xunit;
 using static Server.GlobalVariables;
@@ -9,7 +10,8 @@ namespace Server.Tests
     /// <summary>
     /// The files check of Manager's background thread: with the network down it renews the connection, lists the FTP
     /// files tree (Check_for_new_files_to_download) and downloads what is missing or stale over HTTP from the files
-    /// servers (stubs/hosts ftp.py and web.py) into Application_local_folder_path (one file name each under Mono).
+    /// servers (stubs/hosts ftp.py and web.py) into Application_local_folder_path (one file name each under Mono); it also
+    /// downloads the STM programmer's files over FTP and extracts the local database templates.
     /// </summary>
     [Collection("Stand-ins")]
     public class DownloadJobsTests
@@ -25,23 +27,59 @@ namespace Server.Tests
             File.Delete(missing);
             File.WriteAllText(stale, "an older copy");
 
+            byte[] served_png = File.ReadAllBytes(Path.Combine(Served, "Test Images", "RS", "front.png"));
+            byte[] served_notes = File.ReadAllBytes(Path.Combine(Served, "Robotools Release Notes.txt"));
+            Assert.True(Run_background_thread_until(() => File.Exists(missing) && File.ReadAllBytes(missing).SequenceEqual(served_png)
+                                                          && File.ReadAllBytes(stale).SequenceEqual(served_notes)),
+                        "files not downloaded; files servers found: " + Manager.Remote_files_server_connection);
+            Assert.Equal("ftp://fsmain.example:2120/Files/", Manager.Ftp_server_folder_path);
+        }
+
+        [Fact]
+        public void Background_thread_downloads_the_stm_programmer_files_and_extracts_the_local_db_templates()
+        {
+            Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            string zip = Manager.Application_local_folder_path + "Local DB Tamplate.zip";
+            string[] templates = { "tests_a.mdf", "tests_a_log.ldf" };
+            string[] extracted = templates.Select(name => Path.Combine(Manager.Application_local_folder_path + @"Local DB\", name)).ToArray();
+            string stm_file = @"C:\RenbeLio\STM Software Programmer\" + "\\placeholder.txt"; // Download_file_from_ftp's path, one name under Mono
+            Array.ForEach(extracted.Concat(new[] { zip, stm_file }).ToArray(), File.Delete);
+            using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+                foreach (string template in templates)
+                    using (var entry = new StreamWriter(archive.CreateEntry(template).Open()))
+                        entry.Write("template " + template);
+            try
+            {
+                Manager.Check_for_local_files(); // the programmer's folder is missing or incomplete
+                Assert.False(Manager.Stm_files_exist);
+                Assert.True(Run_background_thread_until(() => Manager.Stm_files_exist && File.Exists(stm_file) && extracted.All(File.Exists)),
+                            "stm files or templates missing");
+                Assert.Equal(File.ReadAllBytes(Path.Combine(Served, "STM Software Programmer", "placeholder.txt")), File.ReadAllBytes(stm_file));
+                Assert.Equal("template tests_a_log.ldf", File.ReadAllText(extracted[1]));
+            }
+            finally
+            {
+                File.Delete(zip);
+                Array.ForEach(extracted, File.Delete);
+            }
+        }
+
+        /// <summary>
+        /// Wakes the background thread with the connection down, as at start-up, so that it renews it and checks the files
+        /// servers before the other states; waits for the condition.
+        /// </summary>
+        static bool Run_background_thread_until(Func<bool> condition)
+        {
             bool network_connection = Manager.Network_connection, sql_express = IsWorkingWithSQLExpress;
             int renew_communication_retry = Manager.Renew_communication_retry;
             try
             {
-                // the connection is down, as at start-up: the next wake of the background thread renews it and checks
-                // the files servers; SQL Express keeps a failed remote SQL check off OleDb (see HostsTests)
+                // SQL Express keeps a failed remote SQL check off OleDb (see HostsTests)
                 IsWorkingWithSQLExpress = true;
                 Manager.Network_connection = false;
                 Manager.Renew_communication_retry = 0;
                 Manager.Robot_enable_get_settings();   // a client call that wakes the background thread
-
-                byte[] served_png = File.ReadAllBytes(Path.Combine(Served, "Test Images", "RS", "front.png"));
-                byte[] served_notes = File.ReadAllBytes(Path.Combine(Served, "Robotools Release Notes.txt"));
-                Assert.True(StandIns.Wait_until(() => File.Exists(missing) && File.ReadAllBytes(missing).SequenceEqual(served_png)
-                                                      && File.ReadAllBytes(stale).SequenceEqual(served_notes), 60000),
-                            "files not downloaded; files servers found: " + Manager.Remote_files_server_connection);
-                Assert.Equal("ftp://fsmain.example:2120/Files/", Manager.Ftp_server_folder_path);
+                return StandIns.Wait_until(condition, 60000);
             }
             finally
             {

@@ -8,7 +8,7 @@ using static Server.GlobalVariables;
 namespace Server.Tests
 {
     /// <summary>
-    /// The mainboard replacement through the ERP ("Priority") stand-in, with the RK robot stand-in connected (the stolen-robot
+    /// The mainboard replacement through the ERP ("Priority") stand-in, with the RK or RX robot stand-in connected (the stolen-robot
     /// alert is in NotificationJobsTests). The ERP keeps its robots in its data file; the test puts the file back as it found it.
     /// </summary>
     [Collection("Stand-ins")]
@@ -69,6 +69,28 @@ namespace Server.Tests
             {
                 Manager.Set_robot_eeprom_string(Mainboard_serial, "MB5000456");
                 Manager.Set_robot_eeprom_string(Robot_serial, "RK5000123");
+                File.WriteAllText(Erp_file, erp);
+            }
+        }
+
+        [Fact]
+        public void An_rx_robot_mainboard_replacement_tells_the_erp_its_board_serial_number()
+        {
+            StandIns.Connect_robot(StandIns.RX_PORT, RobotType.RX_robot);
+            string erp = File.ReadAllText(Erp_file);
+            try
+            {
+                Assert.True(Manager.Set_robot_eeprom_string(Mainboard_serial, "MB3000777")); // a new mainboard
+                using (var done = new Published<MainboardReplecementEvent>())
+                {
+                    Manager.Robot_mainboard_replacement("RX3000123");
+                    Assert.StartsWith("Mainboard Replacement procedure Finished Successfully.", done.Last(timeout_ms: 0)?.Message);
+                }
+                Assert.Equal("MB3000777", (string)JObject.Parse(File.ReadAllText(Erp_file))["Robots"]["RX3000123"]["MainboardSerialNumber"]);
+            }
+            finally
+            {
+                Manager.Set_robot_eeprom_string(Mainboard_serial, "MB3000456");
                 File.WriteAllText(Erp_file, erp);
             }
         }

@@ -159,5 +159,23 @@ namespace Server.Tests
                 Manager.Remote_access(false, "", "");
             }
         }
+
+        [Fact]
+        public void Remote_access_from_a_client_with_an_rs_robot_reads_the_relay_robot()
+        {
+            StandIns.Connect_robot(StandIns.RS_PORT, RobotType.RS_robot);
+            try
+            {
+                Manager.Remote_access(true, "RC2000123", "station 1");
+                Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info()?.Robot_type == RobotType.RC_robot
+                    && Manager.Get_robot_info().Robot_serial_number == "RC2000123", 30000), "relay robot not read");
+                StandIns.Wait_until(() => !Manager.Robot_get_setting_enable, 20000); // the library's own reading of all settings
+                Assert.Equal((20 * 37 + 11) % 200, Manager.Get_robot_eeprom_parameter_value_by_index(20)); // the stand-in's default rule
+            }
+            finally
+            {
+                Manager.Remote_access(false, "", "");
+            }
+        }
     }
 }

@@ -9,8 +9,8 @@ namespace Server.Tests
 {
     /// <summary>
     /// The notification jobs as a client meets them: Check_for_notifications asks the ERP stand-in (stubs/hosts/web.py,
-    /// priority_robots.json) whether the connected robot is reported stolen; robot messages and clearing are published as
-    /// UserNotificationEvents.
+    /// priority_robots.json) whether the connected robot is reported stolen and tells of a newer robot software; robot messages
+    /// and clearing are published as UserNotificationEvents.
     /// </summary>
     [Collection("Stand-ins")]
     public class NotificationJobsTests
@@ -49,6 +49,25 @@ namespace Server.Tests
                 }
             }
             Assert.Equal(serial, Manager.Get_robot_info().Robot_serial_number);
+        }
+
+        [Fact]
+        public void A_robot_with_older_software_than_the_release_is_told_once_that_new_software_is_available()
+        {
+            StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot); // its software (release 0x0102) is older than the seed's RK release 2.03
+            StandIns.Wait_until(() => !Manager.Robot_get_setting_enable, 20000);
+            using (var notifications = new Published<UserNotificationEvent>())
+            {
+                Manager.Clear_notification();
+                for (int check = 1; check <= 2; check++)
+                {
+                    int mark = File.ReadAllText(ERP_LOG).Length;
+                    Manager.Check_for_notifications();
+                    Assert.True(StandIns.Wait_until(() => File.ReadAllText(ERP_LOG).Substring(mark).Contains("CheckStolenRobot"))); // the check's last step
+                }
+                Thread.Sleep(300);
+                Assert.Single(notifications.Events, e => e.Notification == "A new robot software is available");
+            }
         }
 
         [Fact]

@@ -253,6 +253,32 @@ namespace Server.Tests
             Assert.Equal("", Wait_for<EepromParameterResponseEvent>(e => e.Parameter_id == 999).Parameter_name);
         }
 
+        [Fact]
+        public void An_rs_robot_settings_read_completes_with_its_own_eeprom_parameters()
+        {
+            Connect(StandIns.RS_PORT, RobotType.RS_robot, "RS1000123");
+            Manager.Robot_enable_get_settings();
+            Assert.True(StandIns.Wait_until(() => Received_all_robot_settings, 30000), "settings not read");
+            Assert.Equal(new[] { 55 }, Eeprom_param_values.Select(p => p.Parameter_id)); // RsAPI.EepromParameterId, the robot's own list
+        }
+
+        [Fact]
+        public void An_rc_robot_lawn_options_show_its_zones_from_its_eeprom()
+        {
+            Connect(StandIns.RC_PORT, RobotType.RC_robot, "RC2000123");
+            Assert.True(Manager.Get_robot_eeprom_parameters(false, 0, 515)); // the lawn-options parameters (RC reports no count)
+            Manager.Get_lawn_options_data();
+            var lawn = Wait_for<LawnOptionsResponseEvent>(e => true);
+            Func<int, int> eeprom = id => (id * 37 + 11) % 200; // the stand-in's default rule
+            DataRow main_zone = lawn.Lawn_options_table.Rows[0];
+            Assert.Equal(new object[] { "Main Zone", "Active", Manager.Robot_api.Convert_area_robot_to_pc(eeprom(199)), (eeprom(226) + 100).ToString() },
+                main_zone.ItemArray.Take(4));
+            Assert.Equal((eeprom(484) + 1).ToString(), main_zone["Number 2"]);
+            Assert.Equal(7, lawn.Lawn_options_table.Rows.Count);
+            Assert.Equal(new TimeSpan(0, eeprom(79), 0), lawn.Lawn_options_info.inactive_hour_from_1);
+            Assert.Equal((eeprom(233) & 0x02) == 2, lawn.Lawn_options_info.inactive_days[(int)Days.Monday]);
+        }
+
         // ---------------------------------------------------------------- 5. robot commands
 
         [Theory]

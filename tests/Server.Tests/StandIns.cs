@@ -19,8 +19,10 @@ namespace Server.Tests
         public const string DOCKING_PORT = "/dev/ttyUSB10";
         public const string MULTIMETER_PORT = "/dev/ttyUSB11";
         public const string RX_PORT = "/dev/ttyUSB12";
-        /// <summary>The README's devices plus an RX robot, the one robot kind the STM programmer (RX/RT) burns.</summary>
-        private const string DEVICES = "RK:7 RS:8 ATE:9 DOCK:10 METER:11 RX:12";
+        public const string RC_PORT = "/dev/ttyUSB13";
+        /// <summary>The README's devices plus an RX robot, the one robot kind the STM programmer (RX/RT) burns, and an RC robot,
+        /// the one kind with lawn options.</summary>
+        private const string DEVICES = "RK:7 RS:8 ATE:9 DOCK:10 METER:11 RX:12 RC:13";
 
         public StandIns()
         {
