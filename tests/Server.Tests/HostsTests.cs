@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Server;
 using Server.Events;
 using Xunit;
@@ -176,6 +177,10 @@ namespace Server.Tests
             {
                 Manager.Remote_access(false, "", "");
             }
+            Thread.Sleep(500);
+            int mark = File.ReadAllText("/tmp/standins/relay.log").Length;
+            Thread.Sleep(1000);
+            Assert.DoesNotContain("/rx ", File.ReadAllText("/tmp/standins/relay.log").Substring(mark)); // no device keeps polling the relay
         }
     }
 }
