@@ -360,6 +360,7 @@ namespace Server.Tests
             {
                 Manager.Get_sd_card_files_name();
                 Assert.Equal(text.Length, Wait_for<SdCardEvent>(e => e.Command == SdCardCommand.Get_files_name && e.Files.Any(f => f.Name == name)).Files.Single(f => f.Name == name).Size);
+                Thread.Sleep(500); // the list's closing END entry comes after the files: a content request before it would take it as content
                 Manager.Get_sd_card_files_content(name);
                 Assert.Equal(text, Wait_for<SdCardEvent>(e => e.Command == SdCardCommand.Get_file_content && e.Process_end).Content);
                 Manager.Delete_sd_card_files(new List<string> { name });
