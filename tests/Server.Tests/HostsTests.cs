@@ -27,6 +27,7 @@ namespace Server.Tests
             // SQL Express mode LocalDB is simply refused here.
             bool sql_express = IsWorkingWithSQLExpress;
             IsWorkingWithSQLExpress = true;
+            Manager.Renew_communication_retry = 3; // the background thread's own renewal would reset the flags under the call
             try
             {
                 Manager.Check_network_connection();
@@ -50,6 +51,7 @@ namespace Server.Tests
             EventHandler<BaseEventArgs> on_event = (sender, e) => { if (e is ServerPropertiesEvent p && p.Message != null) lock (messages) messages.Add(p); };
             bool sql_express = IsWorkingWithSQLExpress;
             IsWorkingWithSQLExpress = true; // see above: LocalDB, the SQL Express mirror, is refused here
+            Manager.Renew_communication_retry = 3; // see above
             StandIns.Run("stop", "SqlServerStandIn/start-sql.sh");
             System.Data.SqlClient.SqlConnection.ClearAllPools(); // as in a client started while the server is down
             Publisher.Instance.Raise_custom_event += on_event;
