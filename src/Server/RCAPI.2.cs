@@ -317,5 +317,40 @@ namespace Server
             info.program_zones_enabled[(int)Zones.Subzone_4] = Get_eeprom_value_by_id(515, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_CURRENT, Eeprom_param_values) == -1 ? false : true;
             return info;
         }
+
+        /// <summary>
+        /// Writes each lawn option back to the EEPROM parameter that Get_lawn_options_info reads it from, in the same encoding
+        /// </summary>
+        /// <returns>True when the robot acknowledged every write</returns>
+        public override bool Send_lawn_options_info(LawnOptionsInfo lawn_options_info)
+        {
+            int inactive_days = 0;
+            for (int day = 0; day < lawn_options_info.inactive_days.Length; day++)
+                inactive_days |= lawn_options_info.inactive_days[day] ? 1 << day : 0;
+
+            var values = new Dictionary<EepromParameterId, int>
+            {
+                { EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_PROGRAM, lawn_options_info.program_enable ? 1 : 0 },
+                { EepromParameterId.API_EEPROM_PARAM_ID_PROGRAM_INACTIVE_DAYS, inactive_days },
+                { EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_INACTIVE_TIME_1, lawn_options_info.incative_time1_enable ? 1 : 0 },
+                { EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_INACTIVE_TIME_2, lawn_options_info.incative_time2_enable ? 1 : 0 },
+                { EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_FROM_1, (int)lawn_options_info.inactive_hour_from_1.TotalMinutes },
+                { EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_TO_1, (int)lawn_options_info.inactive_hour_to_1.TotalMinutes },
+                { EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_FROM_2, (int)lawn_options_info.inactive_hour_from_2.TotalMinutes },
+                { EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_TO_2, (int)lawn_options_info.inactive_hour_to_2.TotalMinutes }
+            };
+            for (int zone = (int)Zones.Main_Zone; zone <= (int)Zones.Subzone_4; zone++)
+                values.Add(EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_PROGRAM_SCHEDULE_ZONE_MAIN + zone, lawn_options_info.program_zones_enabled[zone] ? 1 : 0);
+
+            bool all_acknowledged = true;
+            foreach (var value in values)
+            {
+                if (Robot_set_eeprom_param((int)value.Key, (uint)value.Value, true))
+                    Eeprom_param_values.Find(parameter => parameter.Parameter_id == (int)value.Key).Parameter_value = value.Value;
+                else
+                    all_acknowledged = false;
+            }
+            return all_acknowledged;
+        }
     }
 }

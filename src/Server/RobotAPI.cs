@@ -933,7 +933,14 @@ namespace Server
         /// <param name="indication_byte_2">Byte 2</param>
         virtual public void Analyze_incoming_miscellaneous_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
         {
-
+            // RS, RC, RX and RT robots: the parameter and string counts, as RkAPI decodes them (short frame, sub-type at [6])
+            int miscellaneous_type = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 6);
+            Response_info[message_id].api_parameters[0].parameter = miscellaneous_type;
+            if (miscellaneous_type == Manager.Get_index_of_enum_value("MiscellaneousType", "eeprom_param_id_number", GetType().FullName))
+            {
+                Response_info[message_id].api_parameters[1].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
+                Response_info[message_id].api_parameters[2].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+            }
         }
 
         /// <summary>

@@ -40,28 +40,18 @@ namespace Server.Tests
         {
             Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
             string zip = Manager.Application_local_folder_path + "Local DB Tamplate.zip";
-            string[] templates = { "tests_a.mdf", "tests_a_log.ldf" };
-            string[] extracted = templates.Select(name => Path.Combine(Manager.Application_local_folder_path + @"Local DB\", name)).ToArray();
+            string extracted = Path.Combine(Manager.Application_local_folder_path + @"Local DB\", "Local DB placeholder.txt"); // the served zip's one file
             string stm_file = @"C:\RenbeLio\STM Software Programmer\" + "\\placeholder.txt"; // Download_file_from_ftp's path, one name under Mono
-            Array.ForEach(extracted.Concat(new[] { zip, stm_file }).ToArray(), File.Delete);
-            using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
-                foreach (string template in templates)
-                    using (var entry = new StreamWriter(archive.CreateEntry(template).Open()))
-                        entry.Write("template " + template);
-            try
-            {
-                Manager.Check_for_local_files(); // the programmer's folder is missing or incomplete
-                Assert.False(Manager.Stm_files_exist);
-                Assert.True(Run_background_thread_until(() => Manager.Stm_files_exist && File.Exists(stm_file) && extracted.All(File.Exists)),
-                            "stm files or templates missing");
-                Assert.Equal(File.ReadAllBytes(Path.Combine(Served, "STM Software Programmer", "placeholder.txt")), File.ReadAllBytes(stm_file));
-                Assert.Equal("template tests_a_log.ldf", File.ReadAllText(extracted[1]));
-            }
-            finally
-            {
-                File.Delete(zip);
-                Array.ForEach(extracted, File.Delete);
-            }
+            Array.ForEach(new[] { zip, extracted, stm_file }, File.Delete);
+
+            Manager.Check_for_local_files(); // the programmer's folder is missing or incomplete
+            Assert.False(Manager.Stm_files_exist);
+            Assert.True(Run_background_thread_until(() => Manager.Stm_files_exist && File.Exists(stm_file) && File.Exists(extracted)),
+                        "stm files or templates missing");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Served, "STM Software Programmer", "placeholder.txt")), File.ReadAllBytes(stm_file));
+            using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(Served, "Local DB Tamplate.zip")))
+            using (var served = new StreamReader(archive.Entries.Single().Open()))
+                Assert.Equal(served.ReadToEnd(), File.ReadAllText(extracted));
         }
 
         /// <summary>

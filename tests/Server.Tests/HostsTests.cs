@@ -135,6 +135,7 @@ namespace Server.Tests
             var events = new List<BaseEventArgs>();
             EventHandler<BaseEventArgs> on_event = (sender, e) => { lock (events) events.Add(e); };
             Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+            StandIns.Wait_for_settings_read();
             Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port);
             Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, RobotType.RC_robot);
             Publisher.Instance.Raise_custom_event += on_event;
@@ -172,7 +173,7 @@ namespace Server.Tests
                 Manager.Remote_access(true, "RC2000123", "station 1");
                 Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info()?.Robot_type == RobotType.RC_robot
                     && Manager.Get_robot_info().Robot_serial_number == "RC2000123", 30000), "relay robot not read");
-                StandIns.Wait_until(() => !Manager.Robot_get_setting_enable, 20000); // the library's own reading of all settings
+                StandIns.Wait_for_settings_read();
                 Assert.Equal((20 * 37 + 11) % 200, Manager.Get_robot_eeprom_parameter_value_by_index(20)); // the stand-in's default rule
             }
             finally

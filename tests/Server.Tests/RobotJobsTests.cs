@@ -50,11 +50,14 @@ namespace Server.Tests
         {
             bool change = Manager.Get_robot_info()?.Robot_type != type;
             if (change && Manager.Robot_api != null)
+            {
+                StandIns.Wait_for_settings_read();
                 Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port);
+            }
             StandIns.Connect_robot(port, type);
             if (change)
                 Wait_for<CalibrationStateEvent>(e => true, 40000); // an SD-card transfer pauses the connection thread for 25 s
-            StandIns.Wait_until(() => !Manager.Robot_get_setting_enable, 20000); // the library's own reading of all settings
+            StandIns.Wait_for_settings_read();
             Assert.True(StandIns.Wait_until(() => Manager.Get_robot_info()?.Robot_serial_number == serial), "serial number of " + type);
             Thread.Sleep(200);
             lock (published) published.Clear();
@@ -265,8 +268,7 @@ namespace Server.Tests
         [Fact]
         public void An_rc_robot_lawn_options_show_its_zones_from_its_eeprom()
         {
-            Connect(StandIns.RC_PORT, RobotType.RC_robot, "RC2000123");
-            Assert.True(Manager.Get_robot_eeprom_parameters(false, 0, 515)); // the lawn-options parameters (RC reports no count)
+            Connect(StandIns.RC_PORT, RobotType.RC_robot, "RC2000123"); // the library reads every parameter the robot counts
             Manager.Get_lawn_options_data();
             var lawn = Wait_for<LawnOptionsResponseEvent>(e => true);
             Func<int, int> eeprom = id => (id * 37 + 11) % 200; // the stand-in's default rule
@@ -277,6 +279,32 @@ namespace Server.Tests
             Assert.Equal(7, lawn.Lawn_options_table.Rows.Count);
             Assert.Equal(new TimeSpan(0, eeprom(79), 0), lawn.Lawn_options_info.inactive_hour_from_1);
             Assert.Equal((eeprom(233) & 0x02) == 2, lawn.Lawn_options_info.inactive_days[(int)Days.Monday]);
+            Assert.True(lawn.Lawn_options_info.show_program_enable); // the stand-in counts 550 parameters
+        }
+
+        [Fact]
+        public void An_rc_robot_takes_the_lawn_options_a_client_sends()
+        {
+            Connect(StandIns.RC_PORT, RobotType.RC_robot, "RC2000123");
+            LawnOptionsInfo before = Manager.Robot_api.Get_lawn_options_info();
+            var sent = new LawnOptionsInfo { program_enable = true, incative_time2_enable = true,
+                inactive_hour_from_1 = new TimeSpan(7, 30, 0), inactive_hour_to_2 = new TimeSpan(22, 0, 0) };
+            sent.inactive_days[(int)Days.Monday] = sent.inactive_days[(int)Days.Saturday] = true;
+            sent.program_zones_enabled[(int)Zones.Zone_B] = true;
+            try
+            {
+                Assert.True(Manager.Send_lawn_options_data(sent));
+                Manager.Get_lawn_options_data();
+                var info = Wait_for<LawnOptionsResponseEvent>(e => true).Lawn_options_info;
+                Assert.Equal(sent.inactive_days, info.inactive_days);
+                Assert.Equal(new[] { sent.inactive_hour_from_1, sent.inactive_hour_to_2 }, new[] { info.inactive_hour_from_1, info.inactive_hour_to_2 });
+                Assert.Equal(sent.program_zones_enabled, info.program_zones_enabled);
+                Assert.Equal(0x42, Manager.Get_robot_eeprom_parameter_value_by_index(233)); // Monday and Saturday, in the robot
+            }
+            finally
+            {
+                Manager.Send_lawn_options_data(before);
+            }
         }
 
         // ---------------------------------------------------------------- 5. robot commands

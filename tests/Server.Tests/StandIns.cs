@@ -59,12 +59,14 @@ namespace Server.Tests
                 try
                 {
                     Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
+                    Wait_for_settings_read(); // the robot it leaves
                     Manager.Release_device(DeviceType.Robot, ConnectionType.Serial_port); // a client closes the robot it leaves
                     Manager.Add_new_device(DeviceType.Robot, ConnectionType.Serial_port, robot_type, port);
                     Manager.Find_robot(true, port);
                     connected_port = port;
                     Assert.True(started.Wait(30000), "no " + robot_type + " on " + port);
                     Wait_until(() => (DateTime.Now - last).TotalMilliseconds > 1500, 30000);
+                    Wait_for_settings_read();
                 }
                 finally
                 {
@@ -75,6 +77,12 @@ namespace Server.Tests
                 && !string.IsNullOrEmpty(Manager.Get_robot_info().Robot_serial_number)), "no " + robot_type + " on " + port);
             return Manager.Get_robot_info();
         }
+
+        /// <summary>
+        /// Waits until the library's own reading of all the robot's settings is over: requests sent meanwhile, or a switch to
+        /// another robot, would cross it.
+        /// </summary>
+        public static void Wait_for_settings_read() => Wait_until(() => !Manager.Robot_get_setting_enable, 30000);
 
         public static bool Wait_until(Func<bool> condition, int timeout_ms = 10000)
         {
