@@ -152,7 +152,8 @@ namespace Server.Tests
             }
             Wait_for<ConnectedRobotChangeEvent>(e => e.Robot_type == type);
             Wait_for<CalibrationStateEvent>(e => true); // communication started again
-            Thread.Sleep(200);
+            // its search finds the robot once per serial device (see StandIns.Connect_robot): the next test's search must not cross those rounds
+            StandIns.Wait_until(() => { int found = Published<CalibrationStateEvent>().Count; Thread.Sleep(1500); return Published<CalibrationStateEvent>().Count == found; }, 30000);
             Assert.Equal(serial, Manager.Get_robot_info().Robot_serial_number);
         }
 
