@@ -11,6 +11,12 @@ namespace Server
     public partial class RsAPI:RobotAPI
     {
         private static readonly object lockObj = new object();
+
+        public override string[] Battery_run_time_log_table_columns { get { return battery_run_time_log_table_columns; } }
+
+        string[] battery_run_time_log_table_columns = {
+                    "Index", "Date", "Time", "Battery Voltage", "Battery Capacity", "Operation Time"
+                 };
                
         public enum A2dIndex
         {
@@ -310,6 +316,44 @@ namespace Server
 
             return bit_command;
         }        
+
+        public override void Robot_start_bit(byte bit_type, string bit_name, Dictionary<int, string> params_to_change = null, bool wait_for_ack = false, int max_waiting_time = 1000, int max_retry = 3)
+        {
+            Robot_start_bit(bit_type, (int)Enum.Parse(typeof(BitNormalType), bit_name), params_to_change, wait_for_ack, max_waiting_time, max_retry);
+        }
+
+        public override void Robot_start_bit(byte bit_type, int bit_id, Dictionary<int, string> params_to_change = null, bool wait_for_ack = false, int max_waiting_time = 1000, int max_retry = 10)
+        {
+            List<byte> var_list = new List<byte> { bit_type, (byte)bit_id };
+
+            if (bit_type == 1)
+            {
+                Current_bit = GlobalVariables.BIT_table.Find(bit => bit.Robot_type == GlobalVariables.RobotType.RS_robot && bit.Bit_id == bit_id && (int)bit.Bit_type == bit_type);
+                if (params_to_change != null)
+                    Current_bit.Params_to_change = params_to_change;
+
+                var_list.Add((byte)Current_bit.Input_parameters.Count);
+                foreach (GlobalVariables.NameValue parameter in Current_bit.Input_parameters)
+                    var_list.AddRange(GlobalFunctions.Convert_short_value_to_byte_array((short)parameter.Value));
+                if (params_to_change != null)
+                    foreach (KeyValuePair<int, string> kv_pair in params_to_change)
+                    {
+                        byte[] tempshort = GlobalFunctions.Convert_short_value_to_byte_array(Int16.Parse(kv_pair.Value));
+                        var_list[kv_pair.Key * 2 + 3] = tempshort[0];
+                        var_list[kv_pair.Key * 2 + 4] = tempshort[1];
+                    }
+            }
+            Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit, 0x50, 0x50, var_list, 0, 0, 30));
+            if (wait_for_ack)
+            {
+                while (!Wait_for_bit_acknowledge(max_waiting_time) && max_retry > 0)
+                {
+                    Thread.Sleep(100);
+                    Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit, 0x50, 0x50, var_list, 0, 0, 30));
+                    max_retry--;
+                }
+            }
+        }
         
         public override void Erase_battery_run_time_log()
         {

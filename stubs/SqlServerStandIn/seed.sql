@@ -289,7 +289,7 @@ CREATE TABLE [BIT] (
     [InputParameters] nvarchar(max) NULL, [OutputParameters] nvarchar(max) NULL, [ErrorMessages] nvarchar(max) NULL, [UserMessages] nvarchar(max) NULL,
     [SoftwareReleaseID] int NULL, [SoftwareTestID] int NULL, [MainboardID] int NULL, [APIVersionID] int NULL)
 INSERT INTO [BIT] VALUES
-    (1001, 1, '1,2', 1, 1, N'Drive motors', '[{"Name":"Speed","Value":50},{"Name":"Duration","Value":3}]', '["Left current","Right current"]',
+    (1001, 1, '1,2', 1, 1, N'Drive motors', '[{"Name":"Speed","Value":50},{"Name":"Duration","Value":3}]', '["Left current","Right current","Errors","Warnings"]',
      '[{"ID":1,"Message":"Left motor current too high"},{"ID":2,"Message":"Right motor current too high"}]',
      '[{"Message_id":1,"Message":"Lift the robot","Image_path":"Test Images/lift.png","OK_button_text":"Ok","Cancel_button_text":"Cancel"}]', 512, 0, 1, 1),
     (1002, 5, '1', 2, 2, N'Tilt sensor', '[]', '["Tilt angle"]', '[{"ID":1,"Message":"Tilt sensor does not answer"}]', '[]', 203, 0, 1, 1),

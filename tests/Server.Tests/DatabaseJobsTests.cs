@@ -287,6 +287,25 @@ namespace Server.Tests
             Assert.Empty(Manager.Get_bit_error_ids(new BIT(), 3));                    // a BIT without messages
         }
 
+        // 20: a BIT run on an RC and on an RS robot, each through its own start and decoder, on the shared RS_robot row.
+        [Theory]
+        [InlineData(StandIns.RC_PORT, RobotType.RC_robot)]
+        [InlineData(StandIns.RS_PORT, RobotType.RS_robot)]
+        public void Start_bit_test_runs_a_smart_bit_on_an_rc_or_rs_robot(string port, RobotType type)
+        {
+            StandIns.Connect_robot(port, type);
+            Connect_sql();
+            var motors = Manager.Get_bit(1, RobotType.RS_robot).Single();
+
+            Manager.Start_bit_test(1, 1, new Dictionary<int, string> { { 0, "65" }, { 1, "4" } });
+            Assert.True(StandIns.Wait_until(() => motors.Test_pass && motors.Output_parameters[0].Value == 65), "the BIT did not pass");
+            Assert.Equal(new[] { 65, 4, 0, 0 }, motors.Output_parameters.Select(p => p.Value)); // as measured, then errors and warnings
+
+            Manager.Start_bit_test(1, 1, new Dictionary<int, string> { { 0, "-7" } });
+            Assert.True(StandIns.Wait_until(() => !motors.Test_pass && motors.Bit_error == 1), "the BIT did not fail");
+            Assert.Equal(new[] { "Left motor current too high" }, Manager.Get_bit_error_ids(motors, motors.Bit_error).Select(m => m.Message));
+        }
+
         // 11: Cancel_diagnostic_process ends a running test at its question, and the test is saved as canceled.
         [Fact]
         public void Cancel_diagnostic_process_ends_a_running_test_and_it_is_saved_as_canceled()

@@ -263,7 +263,7 @@ namespace Server.Tests
             Connect(StandIns.RS_PORT, RobotType.RS_robot, "RS1000123");
             Manager.Robot_enable_get_settings();
             Assert.True(StandIns.Wait_until(() => Received_all_robot_settings, 30000), "settings not read");
-            Assert.Equal(new[] { 55 }, Eeprom_param_values.Select(p => p.Parameter_id)); // RsAPI.EepromParameterId, the robot's own list
+            Assert.Equal(Enum.GetValues(typeof(RsAPI.EepromParameterId)).Cast<int>(), Eeprom_param_values.Select(p => p.Parameter_id)); // the robot's own list
         }
 
         [Fact]
@@ -423,6 +423,25 @@ namespace Server.Tests
             Manager.Erase_battery_run_time_log_data();
             var erased = Published<OperationLogResponseEvent>().Last();
             Assert.All(Dates(erased.Operation_events_log).Concat(Dates(erased.Battery_run_time_log)), date => Assert.Equal("Not Set", date));
+        }
+
+        [Fact]
+        public void An_rs_battery_log_shows_the_robot_values_and_its_erase_leaves_other_parameters()
+        {
+            Connect(StandIns.RS_PORT, RobotType.RS_robot, "RS1000123");
+            long parameter_0 = Manager.Get_robot_eeprom_parameter_value_by_index(0);
+            Assert.True(Manager.Set_robot_eeprom_param(43, 615, true));
+            Assert.True(Manager.Get_robot_eeprom_parameters()); // a new read
+            Manager.Get_operation_log_data();
+            var logs = Wait_for<OperationLogResponseEvent>(e => true);
+            Assert.Null(logs.Operation_events_log); // RsAPI has no operation events table
+            Assert.Equal("10:15", logs.Battery_run_time_log.Rows[1]["Time"]);
+            Assert.Equal(10, logs.Battery_run_time_log.Rows.Count);
+
+            Manager.Erase_battery_run_time_log_data();
+            var erased = Published<OperationLogResponseEvent>().Last().Battery_run_time_log;
+            Assert.All(erased.Rows.Cast<DataRow>().SelectMany(row => row.ItemArray.Skip(1)), cell => Assert.Equal("Not Set", cell));
+            Assert.Equal(parameter_0, Manager.Get_robot_eeprom_parameter_value_by_index(0));
         }
 
         static IEnumerable<string> Dates(DataTable log) => log.Rows.Cast<DataRow>().Select(row => row[1].ToString());
