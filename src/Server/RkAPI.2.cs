@@ -1,8 +1,8 @@
 /*
  * Decodes one telemetry packet from the mower into the TELEMETRY_INFO entry of Response_info, one
  * api_parameters slot per reading, then copies three identity values into Manager.Robot_info.
- * Every reading sits at a fixed byte offset and is decoded only when that offset is below the
- * configured telemetry data size; otherwise its slot gets a default. Single bytes are stored as
+ * Every reading sits at a fixed byte offset and is decoded only when that offset is below both the
+ * configured telemetry data size and the checksum byte of the packet received; otherwise its slot gets a default. Single bytes are stored as
  * they are, wider fields go through GlobalFunctions helpers, and a few status bytes are split into
  * separate bits. The Manager copy has to run last because it reads the slots this same call has
  * just written.
@@ -24,18 +24,17 @@ namespace Server
         /// Decoding depends only on the bytes of incoming_packet and on the offset constants, so
         /// the same packet always yields the same slot values. Each slot written here is
         /// overwritten on every call, so no value carries over from an earlier packet. The guards
-        /// compare offsets with a constant, not with incoming_packet.Length. The buffer must
-        /// therefore be at least as long as the highest offset read, or the array indexer throws
-        /// IndexOutOfRangeException.
+        /// compare offsets with the configured size, cut to the received message_size, so a field
+        /// that a shorter packet does not carry gets its default.
         /// </summary>
         public override void Analyze_incoming_telemetry_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
         {
 
-            // Upper bound for every offset check below. It comes from a constant rather than from
-            // message_size, so the set of fields decoded is fixed by configuration and not by how
-            // many bytes arrived. Example: if the constant were 20, offsets 8 through 19 would be
-            // decoded and every field starting at 20 or later would get its default.
-            int WRAPPER_SIZE_POST_V4 = API_MSG_TYPE_RK_TELEMETRY_DATA_SIZE;
+            // Upper bound for every offset check below: the configured size, or the offset of the
+            // checksum byte (message_size - 1) when fewer bytes arrived. Example: if the bound were
+            // 20, offsets 8 through 19 would be decoded and every field starting at 20 or later
+            // would get its default.
+            int WRAPPER_SIZE_POST_V4 = System.Math.Min(API_MSG_TYPE_RK_TELEMETRY_DATA_SIZE, message_size - 1);
 
 
  

@@ -249,8 +249,6 @@ namespace Server
 		{
 			if (incoming_packet[1] == (int)MoreDataIndicationType.Complete_information && incoming_packet[8] != (int)RobotType.None && Enum.IsDefined(typeof(RobotType), (int)incoming_packet[8]))
 			{
-				Find_robot_auto_reset_event.Set();
-
 				found_robot = (RobotType)incoming_packet[8];
 
 				Manager.Robot_info.Software_configuration_id = incoming_packet[9];
@@ -282,6 +280,8 @@ namespace Server
 				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
 				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
 				Response_info[Manager.Get_api_message_id("Robot_configuration", DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
+
+				Find_robot_auto_reset_event.Set();
 			}
 		}
 
@@ -513,14 +513,14 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Analyze_incoming_special_information_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			int input_parameter_size = (message_size - 8) / 2;
+			int input_parameter_size = (message_size - 10) / 2;
 
 			Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[8];
 			Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[1].parameter = input_parameter_size;
 
 			for (int i = 0; i < input_parameter_size; i++)
 			{
-				Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8 + i * 2));
+				Response_info[Manager.Get_api_message_id("special_information", DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9 + i * 2));
 			}
 		}
 

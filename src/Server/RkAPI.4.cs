@@ -164,13 +164,12 @@ namespace Server
                 }, null)); // Mow_motor
 
             // drive_motor interleaves direction and PWM for each side: left direction, left PWM,
-            // right direction, right PWM. The left direction is declared Short while the right is
-            // Byte. Both directions carry trailing numbers 0, 2, 2, and both PWMs carry 0, 0, 99
-            // as in Mow_motor.
+            // right direction, right PWM, one byte each. Both directions carry trailing numbers
+            // 0, 2, 2, and both PWMs carry 0, 0, 99 as in Mow_motor.
             ApiMessages.Add(new ApiMessageCommandType(ApiMessageId.drive_motor.ToString(), Convert.ToInt32(ApiMessageId.drive_motor), null,
                 new List<ApiMessageParameterType>()
                 {
-                    new ApiMessageParameterType("Left_Drive_Direction", ApiMessageParameterType.ParameterType.Short, ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2, 2),
+                    new ApiMessageParameterType("Left_Drive_Direction", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2, 2),
                     new ApiMessageParameterType("Left_PWM", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 0, 99),
                     new ApiMessageParameterType("Right_drive_direction", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2, 2),
                     new ApiMessageParameterType("Right_PWM", ApiMessageParameterType.ParameterType.Byte, ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 0, 99)

@@ -196,7 +196,7 @@ namespace Server
                     (int)ApiMessageId.drive_motor,
                     null,
                     new List<GlobalVariables.ApiMessageParameterType>(){//99PWM is the MAXIMUM!!!!!
-                            new GlobalVariables.ApiMessageParameterType("Left_Drive_Direction", GlobalVariables.ApiMessageParameterType.ParameterType.Short, GlobalVariables.ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2,2),
+                            new GlobalVariables.ApiMessageParameterType("Left_Drive_Direction", GlobalVariables.ApiMessageParameterType.ParameterType.Byte, GlobalVariables.ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2,2),
                             new GlobalVariables.ApiMessageParameterType("Left_PWM", GlobalVariables.ApiMessageParameterType.ParameterType.Byte, GlobalVariables.ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 0,99),
                             new GlobalVariables.ApiMessageParameterType("Right_drive_direction", GlobalVariables.ApiMessageParameterType.ParameterType.Byte, GlobalVariables.ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 2,2),
                             new GlobalVariables.ApiMessageParameterType("Right_PWM", GlobalVariables.ApiMessageParameterType.ParameterType.Byte, GlobalVariables.ApiMessageParameterType.ParameterOptions.Value, null, null, 0, 0,99),

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.Threading;
 using Server;
 using Xunit;
@@ -175,6 +176,55 @@ namespace Server.Tests
             Assert.True(request.Join(3000));
             Assert.True(result, "no acknowledge");
             Assert.Equal(new long[] { 2, 1, 1200, 28000 }, station.Response_info[22].api_parameters.Take(4).Select(p => p.parameter).ToArray());
+        }
+
+        /// <summary>An RK robot's decoders, without its constructor, which would replace the connected RK robot's shared tables.</summary>
+        private static RkAPI Rk_decoders()
+        {
+            Connected_robot(out MemoryLink link);
+            var rk = (RkAPI)FormatterServices.GetUninitializedObject(typeof(RkAPI));
+            rk.Response_info = Enumerable.Range(0, 37).Select(id => new GlobalVariables.ResponseInfoType { api_message_id = id }).ToList();
+            return rk;
+        }
+
+        [Fact]
+        public void Rk_special_information_reads_its_values_after_the_type_byte()
+        {
+            RkAPI rk = Rk_decoders();
+            byte[] frame = Frame(0xAA, 0x01, 0x00, 0x0E, 0x1F, 0x1C, 0x12, 0x34, 0x02, 0x00, 0x05, 0xFF, 0xFF);   // type 2: 5, -1
+            rk.Analyze_incoming_special_information_message(frame, frame.Length, 0x1F, 0x1C, 0x12, 0x34);
+            Assert.Equal(new long[] { 2, 2, 5, -1 }, rk.Response_info[28].api_parameters.Take(4).Select(p => p.parameter));
+        }
+
+        [Fact]
+        public void Rk_telemetry_shorter_than_the_full_size_leaves_the_fields_it_lacks_at_their_defaults()
+        {
+            RkAPI rk = Rk_decoders();
+            var info = Manager.Robot_info;
+            var identity = (info.Software_release_id, info.Software_test_id, info.Model_id);
+            byte[] packet = new byte[512];      // the parser's buffer: 184 bytes received, fields up to offset 182
+            packet[182] = 1;                    // lift_press_state
+            rk.Analyze_incoming_telemetry_message(packet, 184, 0x1F, 2, 0, 0);
+            (info.Software_release_id, info.Software_test_id, info.Model_id) = identity;
+            Assert.Equal(1, rk.Response_info[2].api_parameters[98].parameter);
+            Assert.Equal(-1, rk.Response_info[2].api_parameters[100].parameter);    // battery_percent, offset 185
+        }
+
+        [Theory]
+        [InlineData(typeof(RkAPI))]
+        [InlineData(typeof(AteAPI))]
+        public void Drive_motor_test_command_carries_one_byte_per_direction_and_pwm(Type device)
+        {
+            var api = (RobotAPI)FormatterServices.GetUninitializedObject(device);
+            var bits = GlobalVariables.BIT_table;
+            GlobalVariables.BIT_table = bits ?? new List<GlobalVariables.BIT>();     // the RK catalogue lists the BIT table's RK tests
+            var drive_motor = api.Build_api_messages().Single(m => m.Name == "drive_motor");
+            GlobalVariables.BIT_table = bits;
+            int[] values = { 1, 30, 2, 40 };
+            for (int i = 0; i < 4; i++)
+                drive_motor.Parameters[i].Calculated_value = values[i];
+            string parameters = Manager.Get_testing_param_to_change(24, drive_motor);
+            Assert.Equal(values, GlobalFunctions.Convert_db_complex_string_to_list(parameters).SelectMany(range => range.range2));
         }
     }
 }
