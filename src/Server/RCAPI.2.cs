@@ -54,6 +54,8 @@ namespace Server
             var_list.Add(tempShort[1]);//top byte 2 in ICD
             var_list.Add(left_pwm);//not in ICD
             var_list.Add(left_direction);//not in ICD
+            var_list.Add(right_pwm);
+            var_list.Add(right_direction);
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Mow_motor,
                 packet_id1: 0, packet_id2: 0, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
         }
@@ -109,8 +111,8 @@ namespace Server
             {
                 foreach (RobotCalibration id in Enum.GetValues(typeof(RobotCalibration)))
                 {
-                    Manager.Robot_api.Robot_start_bit((byte)2, id.GetHashCode(), null, false);
                     Bit_results_received.Reset();
+                    Manager.Robot_api.Robot_start_bit((byte)2, id.GetHashCode(), null, false);
                     // wait for data from the robot
                     if (Bit_results_received.WaitOne(1000) && Current_bit.Test_pass)
                     {
@@ -188,7 +190,7 @@ namespace Server
         {
             List<byte> var_list = new List<byte> { left_direction, left_pwm, right_direction, right_pwm };
 
-            Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Mow_motor,
+            Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.drive_motor,
                 packet_id1: 0, packet_id2: 0, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
         }
 

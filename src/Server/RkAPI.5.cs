@@ -245,6 +245,8 @@ namespace Server
             command.Add(time_byte[1]);
             command.Add(left_pwm);
             command.Add(left_direction);
+            command.Add(right_pwm);
+            command.Add(right_direction);
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Mow_motor, 0, 0, command));
         }
         /// <summary>
@@ -317,8 +319,8 @@ namespace Server
             {
                 foreach (RobotCalibration item in Enum.GetValues(typeof(RobotCalibration)))
                 {
-                    Manager.Robot_api.Robot_start_bit((byte)2, item.GetHashCode());
                     Bit_results_received.Reset();
+                    Manager.Robot_api.Robot_start_bit((byte)2, item.GetHashCode());
                     if (Bit_results_received.WaitOne(2500) && Response_info[3].api_parameters[0].parameter == 0)
                     {
                         calibrations_state.Add(item.GetHashCode(), true);

@@ -315,7 +315,7 @@ namespace Server.Tests
         [InlineData("dummy", @"rx id 5 ")]
         [InlineData("factory default", @"rx id 8 ids .. .. data \[01\]")]
         [InlineData("fake button", @"rx id 11 ids .. .. data \[03-FE\]")]
-        [InlineData("mow motors", @"rx id 19 ids .. .. data \[00-0A-3C-01\]")]
+        [InlineData("mow motors", @"rx id 19 ids .. .. data \[00-0A-3C-01-46-02\]")]
         [InlineData("drive motors", @"rx id 24 ids .. .. data \[01-1E-01-28\]")]
         [InlineData("mow pwm", @"rx id 19 ids .. .. data \[00-00-00-00-FF-05-01-32\]")]
         [InlineData("drive pwm", @"rx id 24 ids .. .. data \[01-14-01-19\]")]
@@ -336,6 +336,14 @@ namespace Server.Tests
             Assert.True(result, command);
         }
 
+        [Fact]
+        public void An_rc_robot_takes_the_drive_motors_as_drive_motor_and_both_mow_motors()
+        {
+            Connect(StandIns.RC_PORT, RobotType.RC_robot, "RC2000123");
+            Assert.Matches(@"rx id 24 ids .. .. data \[01-1E-01-28\]", Received(() => Manager.Robot_drive_motors_enable(1, 1, 30, 40), "rc"));
+            Assert.Matches(@"rx id 19 ids .. .. data \[00-0A-3C-01-46-02\]", Received(() => Manager.Robot_mow_motors_enable(10, 60, 70, 1, 2), "rc"));
+        }
+
         bool Command(string command)
         {
             switch (command)
@@ -346,7 +354,7 @@ namespace Server.Tests
                     Manager.Robot_factory_default(RobotAPI.FactoryDefaultType.Factory_default_software, true, show_message_to_user: true);
                     return Wait_for<FactoryDefaultEvent>(e => true).Result;
                 case "fake button": Manager.Robot_fake_button_press(3); return true;
-                case "mow motors": Manager.Robot_mow_motors_enable(10, 60, 60, 1, 1); return true;
+                case "mow motors": Manager.Robot_mow_motors_enable(10, 60, 70, 1, 2); return true;
                 case "drive motors": Manager.Robot_drive_motors_enable(1, 1, 30, 40); return true;
                 case "mow pwm": Manager.Robot_set_mow_pwm(50, 1); return true;
                 case "drive pwm": Manager.Robot_set_drive_pwm(20, 25, 1, 1); return true;
