@@ -24,7 +24,6 @@ namespace Server
             {
                 if (Search_enable)
                 {
-                    this.Robot_ble_list = new List<string>();
                     SerialPort sp = sender as SerialPort;
                     string indata = sp.ReadExisting();
                     var split= indata.Split(new char[] { ',' }).ToList();
@@ -57,6 +56,7 @@ namespace Server
         {
             try
             {
+                this.Robot_ble_list = new List<string>();
                 this.Search_enable = true;
                 byte[] buffer = new byte[6];
                 System.Text.Encoding.ASCII.GetBytes("$SCAN", 0, 5, buffer, 0);

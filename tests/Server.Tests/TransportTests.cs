@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Management;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -107,6 +109,35 @@ namespace Server.Tests
             {
                 base_urls[0] = main_url;
                 relay.Stop();
+            }
+        }
+
+        [Fact]
+        public void Ble_scan_keeps_the_robots_of_every_answer_chunk()
+        {
+            string link = "/tmp/ble-scan-" + Process.GetCurrentProcess().Id;
+            var bridge_pair = Process.Start("socat", "pty,raw,echo=0,link=" + link + ".host pty,raw,echo=0,link=" + link + ".dev");
+            try
+            {
+                Assert.True(StandIns.Wait_until(() => File.Exists(link + ".dev"), 5000), "no pty pair");
+                var ble = new BLE(new AutoResetEvent(false)) { Search_enable = true };
+                using (var port = new SerialPort(link + ".host"))
+                using (var bridge = new FileStream(link + ".dev", FileMode.Open, FileAccess.Write))
+                {
+                    port.Open();
+                    foreach (string chunk in new[] { "Mo0001,", "Mo0002\r\n" })   // the answer comes in two data events
+                    {
+                        bridge.Write(Encoding.ASCII.GetBytes(chunk), 0, chunk.Length);
+                        bridge.Flush();
+                        Assert.True(StandIns.Wait_until(() => port.BytesToRead == chunk.Length, 2000));
+                        ble.Incoming_Handler(port, null);
+                    }
+                }
+                Assert.Equal(new[] { "Mo0001", "Mo0002" }, ble.Robot_ble_list);
+            }
+            finally
+            {
+                bridge_pair.Kill();
             }
         }
     }
