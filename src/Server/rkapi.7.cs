@@ -200,13 +200,13 @@ namespace Server
 			Program_mow_time_required_ZONE_MAIN_SUBZONE_3_FALSE = 11,
 			Program_mow_time_required_ZONE_MAIN_SUBZONE_4_FALSE = 12,
 			Zone_mow_time_zone_MAIN = 13,
-			Zone_mow_time_zone_A = 13,
-			Zone_mow_time_zone_B = 14,
-			Zone_mow_time_zone_main_subzone_1 = 15,
-			Zone_mow_time_zone_main_subzone_2 = 16,
-			Zone_mow_time_zone_main_subzone_3 = 17,
-			Zone_mow_time_zone_main_subzone_4 = 18,
-			Automatic_operation_stop_reason = 19
+			Zone_mow_time_zone_A = 14,
+			Zone_mow_time_zone_B = 15,
+			Zone_mow_time_zone_main_subzone_1 = 16,
+			Zone_mow_time_zone_main_subzone_2 = 17,
+			Zone_mow_time_zone_main_subzone_3 = 18,
+			Zone_mow_time_zone_main_subzone_4 = 19,
+			Automatic_operation_stop_reason = 20
 		}
 
 		/// <summary>
