@@ -91,9 +91,9 @@ namespace Server
             All_ports = SerialPort.GetPortNames().ToList();
             ManagementObjectSearcher devices;
             // With WMI and WQL queries, it is possible to search devices that contain the "(COM" text.
-            devices = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity");
-
-            foreach (ManagementObject device in devices.Get())
+            using (devices = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity"))
+            using (ManagementObjectCollection found_devices = devices.Get())
+            foreach (ManagementObject device in found_devices)
             {
                 if (device["Caption"] != null && device["Caption"].ToString().Contains("(COM"))
                 {

@@ -437,10 +437,11 @@ namespace Server
                     }
                     GlobalVariables.OutgoingPacketsQueue.OutgoingPacketsQueueItem queue_item = outgoing_packets_queue.Dequeue(index);
                     byte[] outgoing_packet = null;
+                    CommunicationType communication_device = null;
                     if (queue_item != null)
                     {
                         outgoing_packet = queue_item.Values;
-                        Communication_device = (CommunicationType)queue_item.Communication;
+                        communication_device = (CommunicationType)queue_item.Communication;
                     }
                     if (outgoing_packet != null)
                     {
@@ -448,17 +449,17 @@ namespace Server
                         {
                             if (outgoing_packet.Count() >= outgoing_packet[1])
                             {
-                                if (Communication_device.Is_open())
+                                if (communication_device.Is_open())
                                 {
                                     if (Connection_type != GlobalVariables.ConnectionType.Ble)
                                     {
-                                        Communication_device.Write(outgoing_packet, 0, outgoing_packet[1]);
+                                        communication_device.Write(outgoing_packet, 0, outgoing_packet[1]);
                                     }
                                     else
                                     {
                                         for (int j = 0; j < outgoing_packet[1]; j += 10)
                                         {
-                                            Communication_device.Write(outgoing_packet, j, (outgoing_packet[1] - j > 10 ? 10 : outgoing_packet[1] - j));
+                                            communication_device.Write(outgoing_packet, j, (outgoing_packet[1] - j > 10 ? 10 : outgoing_packet[1] - j));
                                             Thread.Sleep(5);
                                         }
                                     }

@@ -20,10 +20,10 @@ namespace Server
         public override List<string> Get_available_port_names()
         {
             List<string> ports_name = new List<string>();
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\cimv2",
-                 "SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\"");
-
-            foreach (ManagementObject queryObj in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\cimv2",
+                 "SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\""))
+            using (ManagementObjectCollection query_objects = searcher.Get())
+            foreach (ManagementObject queryObj in query_objects)
             {
                 if (queryObj["Caption"].ToString().Contains("STMicro"))
                 {
