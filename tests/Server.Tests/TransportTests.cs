@@ -138,6 +138,8 @@ namespace Server.Tests
             finally
             {
                 bridge_pair.Kill();
+                File.Delete(link + ".host");
+                File.Delete(link + ".dev");
             }
         }
     }
