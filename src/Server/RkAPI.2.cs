@@ -1,11 +1,11 @@
 /*
  * Decodes one telemetry packet from the mower into the TELEMETRY_INFO entry of Response_info, one
  * api_parameters slot per reading, then copies three identity values into Manager.Robot_info.
- * Every reading sits at a fixed byte offset and is decoded only when that offset is below both the
- * configured telemetry data size and the checksum byte of the packet received; otherwise its slot gets a default. Single bytes are stored as
- * they are, wider fields go through GlobalFunctions helpers, and a few status bytes are split into
- * separate bits. The Manager copy has to run last because it reads the slots this same call has
- * just written.
+ * Every reading sits at a fixed byte offset and is decoded only when that offset is below the
+ * configured telemetry data size and before the packet's checksum byte; otherwise its slot gets a
+ * default. Single bytes are stored as they are, wider fields go through GlobalFunctions helpers,
+ * and a few status bytes are split into separate bits. The Manager copy has to run last because
+ * it reads the slots this same call has just written.
  */
 using System.Windows.Forms;
 using System.IO.Ports; 
