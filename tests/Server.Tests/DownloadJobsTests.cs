@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using Server.API;
 using Xunit;
 using static Server.GlobalVariables;
 
@@ -52,6 +54,18 @@ namespace Server.Tests
             using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(Served, "Local DB Tamplate.zip")))
             using (var served = new StreamReader(archive.Entries.Single().Open()))
                 Assert.Equal(served.ReadToEnd(), File.ReadAllText(extracted));
+        }
+
+        [Fact]
+        public void Ftp_lists_give_the_paths_inside_the_folder_and_failures_reach_the_caller()
+        {
+            const string files = "ftp://fsmain.example:2120/Files/", closed = "ftp://127.0.0.1:2119/";
+            var ftp = new FtpAPI("<user-name>", "<password>");
+            Assert.Equal(new[] { "RS/front.png", "ate_wiring.png" }, ftp.Get_all_files(files + "Test Images/").Select(f => f.Path).OrderBy(p => p, StringComparer.Ordinal));
+            Assert.Throws<WebException>(() => ftp.Get_all_files(files + "No Such Folder/"));
+            Assert.Throws<WebException>(() => ftp.Get_info_files(files + "No Such Folder/"));
+            Assert.Throws<WebException>(() => FtpAPI.Check_if_file_exist("a.txt", closed));
+            Assert.False(FtpAPI.Upload_file_to_ftp_server(closed, Path.Combine(Served, "Robotools Release Notes.txt"), "a.txt"));
         }
 
         /// <summary>

@@ -66,10 +66,12 @@ namespace Server.API
                     response = (FtpWebResponse)ftp_request.GetResponse();
                     GlobalVariables.FtpFileInfoType info = new GlobalVariables.FtpFileInfoType(file.Replace(path, string.Empty), last_modified, response.ContentLength);
                     file_list.Add(info);
+                    response.Close();
                 }
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -128,11 +130,13 @@ namespace Server.API
 
                         GlobalVariables.FtpFileInfoType info = new GlobalVariables.FtpFileInfoType(file, last_modified, response.ContentLength);
                         file_list.Add(info);
+                        response.Close();
                     }
                 }
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -158,11 +162,13 @@ namespace Server.API
             ftp_stream = response.GetResponseStream();
             reader = new StreamReader(ftp_stream);
             var list = reader.ReadToEnd().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            reader.Close();
+            response.Close();
             foreach (string d in list)
             {
                 if (Path.GetExtension(d) == string.Empty && _directory == string.Empty) Exclude_all_files_from_folder(ftp_request, response, ftp_stream, reader, path, d);
                 else if (_directory != string.Empty) all_files.Add(path + _directory + "/" + d.Split('/').Last());
-                else all_files.Add(path + "/" + d.Split('/').Last());
+                else all_files.Add(path + d.Split('/').Last());
             }
         }
 
@@ -257,6 +263,7 @@ namespace Server.API
                 FtpWebResponse ftp_response = exception.Response as FtpWebResponse;
                 string status = ftp_response != null ? ftp_response.StatusDescription : null;
                 Manager.Catch_exception(exception, "Upload_file_to_ftp_server", 341, status);
+                return false;
             }
 
             return true;
@@ -271,14 +278,16 @@ namespace Server.API
                 request.Method = WebRequestMethods.Ftp.GetFileSize;
 
                 FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+                response.Close();
             }
             catch (WebException ex)
             {
                 FtpWebResponse response = (FtpWebResponse)ex.Response;
-                if (response.StatusCode == FtpStatusCode.ActionNotTakenFileUnavailable)
+                if (response != null && response.StatusCode == FtpStatusCode.ActionNotTakenFileUnavailable)
                 {
                     return false;
                 }
+                throw;
             }
             return true;
         }
