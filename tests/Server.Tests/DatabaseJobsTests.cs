@@ -157,6 +157,17 @@ namespace Server.Tests
             Assert.Equal(Test_list.Max(t => t.Test_id), Manager.Sql_get_current_identity("Test"));
         }
 
+        [Fact]
+        public void Sql_column_type_takes_a_plain_table_name_and_failed_queries_reach_the_caller()
+        {
+            Connect_sql();
+            var sql = (SqlAPI)Manager.Database_api;
+            sql.Database_initial_catalog = "SW_ROBOTOOLS";
+            Assert.Equal("float", sql.Get_column_type("Translations", "Max Width"));
+            Assert.ThrowsAny<Exception>(() => sql.Send_query("SELECT * FROM [No Such Table]"));
+            Assert.ThrowsAny<Exception>(() => sql.Run_mars_stored_procedure("dbo.usp_NoSuchProcedure", new Dictionary<string, object>(), new List<string>()));
+        }
+
         // 17: translations from the Translations table, and a new key written to it by the background thread.
         [Fact]
         public void Select_language_loads_its_translations_and_Add_language_key_reaches_the_database()

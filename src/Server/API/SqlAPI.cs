@@ -357,9 +357,10 @@ namespace Server.API
                     resultSetParams.Add(dataTable.TableName, dataTable);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-
+                Disconnect();
+                throw;
             }
             Disconnect();
             return resultSetParams;
@@ -667,11 +668,13 @@ namespace Server.API
             }
             catch (Exception ex)
             {
+                Disconnect();
                 if (ex.Message.Contains("Execution Timeout Expired."))
                 {
                     //if the error is due to command timing the return will be null
                     return null;
                 }
+                throw;
             }
             return dt;
         }
@@ -682,7 +685,8 @@ namespace Server.API
             DataSet ds = new DataSet();
             DataTable dt = new DataTable();
             sql_params.Select_command.Connection = sql_params.Connection;
-            sql_params.Select_command.CommandText = "SELECT DATA_TYPE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = " + table_name + " AND COLUMN_NAME = @column_name";
+            sql_params.Select_command.CommandText = "SELECT DATA_TYPE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @table_name AND COLUMN_NAME = @column_name";
+            sql_params.Select_command.Parameters.AddWithValue("@table_name", table_name ?? string.Empty);
             sql_params.Select_command.Parameters.AddWithValue("@column_name", column_id_name ?? string.Empty);
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
             ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
