@@ -155,11 +155,11 @@ namespace Server
                 }
 
                 if (sheet_name.Contains(":"))
-                    sheet_name = sheet_name.Remove((sheet_name.Length - 1)); //Can't contain ':'
+                    sheet_name = sheet_name.Replace(":", string.Empty); //Can't contain ':'
                 if (sheet_name.Contains("/"))
                     sheet_name = sheet_name.Replace("/", "2"); //Can't contain '/'
 
-                excel_worksheet_focus = (Excel.Worksheet)excel_workbook.Worksheets[1];
+                excel_worksheet_focus = (Excel.Worksheet)excel_workbook.Worksheets[sheet_number];
                 excel_worksheet_focus.Activate();
                 excel_worksheet_focus.DisplayRightToLeft = false;
                 excel_worksheet_focus.Name = sheet_name;
@@ -263,6 +263,8 @@ namespace Server
 
                 if ((System.IO.File.Exists($@"{file_path}\{file_name}") & !override_file))
                 {
+                    if (!char.IsDigit(file_name, file_name.Length - 6))
+                        file_name = file_name.Insert(file_name.Length - 5, "0");
                     int current_file_name = Int32.Parse(file_name.Substring((file_name.Length - 6), 1)) + 1;
 
                     file_name = $"{file_name.Remove(file_name.Length - 6, 6)}{current_file_name.ToString()}.xlsx";
@@ -312,7 +314,7 @@ namespace Server
                 {
                     if (row_count == 1)
                     {
-                        table.Columns.Add(excel_Range.Cells[1, column_count].value);
+                        table.Columns.Add(Convert.ToString((object)excel_Range.Cells[1, column_count].value));
                     }
                     else
                     {

@@ -124,6 +124,26 @@ namespace Server.Tests
         }
 
         [Fact]
+        public void Excel_table_goes_to_its_sheet_and_a_save_without_override_takes_the_next_name()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Step");
+            table.Rows.Add("burn");
+            var excel = new ExcelAPI();
+            excel.Create_excel_application("first");
+            excel.Create_new_sheet("second");
+            Assert.True(excel.Add_table(table, 2, "run 10:30"));
+            Assert.True(excel.Add_row(1, new List<string> { "Time", "", "Result" })); // an empty header cell
+            Assert.True(excel.Save_excel(dir, "report", false));
+            Assert.True(excel.Save_excel(dir, "report", false));
+
+            string file = $@"{dir}\report1.xlsx";
+            Assert.Equal(new object[] { "burn" }, excel.Get_sheet_data_to_data_table(file, "run 1030").Rows[0].ItemArray);
+            Assert.Equal(new[] { "Time", "Column1", "Result" }, excel.Get_sheet_data_to_data_table(file, "first").Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Array.ForEach(new[] { file, $@"{dir}\report.xlsx" }, File.Delete);
+        }
+
+        [Fact]
         public void Programmers_report_a_port_they_cannot_open_through_m_result()
         {
             string image = Path.Combine(dir, "image.bin");
