@@ -78,7 +78,8 @@ namespace Server.API
             Connect();
             ole_db_params.Update_command.Connection = ole_db_params.Connection;
             ole_db_params.Update_command.CommandText = "UPDATE " + table_name + " SET " + column_name + "=" + cell_value +
-                                             " WHERE " + column_id_name + "=" + row_id + " ;  ";
+                                             " WHERE " + string.Join(" AND ", column_id_name.Select(x => "[" + x + "] = ?")) + " ;  ";
+            foreach (var id in row_id) ole_db_params.Update_command.Parameters.AddWithValue("?", id ?? string.Empty);
             ole_db_params.Data_adapter.UpdateCommand = ole_db_params.Update_command;
             ole_db_params.Data_adapter.UpdateCommand.ExecuteNonQuery();
             ole_db_params.Update_command.Dispose();
@@ -96,7 +97,7 @@ namespace Server.API
             uint counter = 0;
             foreach (var column in columns_names)
             {
-                columns_with_values = columns_with_values + column + " = " + cells_values[counter] + ",";
+                columns_with_values = columns_with_values + "[" + column + "] = ?,";
                 counter++;
             }
 
@@ -105,8 +106,9 @@ namespace Server.API
             Connect();
             ole_db_params.Update_command.Connection = ole_db_params.Connection;
             ole_db_params.Update_command.
-                CommandText = "UPDATE " + table_name + " SET " + columns_with_values + " WHERE " + column_id_name + "="
-                              + row_id + " ;  ";
+                CommandText = "UPDATE " + table_name + " SET " + columns_with_values + " WHERE "
+                              + string.Join(" AND ", column_id_name.Select(x => "[" + x + "] = ?")) + " ;  ";
+            foreach (var value in cells_values.Take(columns_names.Length).Concat(row_id)) ole_db_params.Update_command.Parameters.AddWithValue("?", value ?? string.Empty);
             ole_db_params.Data_adapter.UpdateCommand = ole_db_params.Update_command;
             ole_db_params.Data_adapter.UpdateCommand.ExecuteNonQuery();
             ole_db_params.Update_command.Dispose();
@@ -270,17 +272,15 @@ namespace Server.API
             List<object> first_column = new List<object>();
             ole_db_params.Select_command.Connection = ole_db_params.Connection;
 
-            ole_db_params.Select_command.CommandText = "SELECT * FROM sys.Tables WHERE name NOT IN ('sysdiagrams') AND name NOT LIKE 'Temp%' AND name NOT LIKE '%ReturnGrid%'";
-
             ole_db_params.Data_adapter.SelectCommand = ole_db_params.Select_command;
             dataSet.BeginInit();
+            dataTable = ole_db_params.Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
             dataTable.Locale = System.Globalization.CultureInfo.InvariantCulture;
-            ole_db_params.Data_adapter.Fill(dataTable);
-            var column = dataTable.Rows;
+            var column = dataTable.Select("TABLE_NAME NOT IN ('sysdiagrams') AND TABLE_NAME NOT LIKE 'Temp%' AND TABLE_NAME NOT LIKE '%ReturnGrid%'");
             int i = 0;
             foreach (DataRow row in column)
             {
-                first_column.Add(column[i][0]);
+                first_column.Add(column[i]["TABLE_NAME"]);
                 i++;
             }
             ole_db_params.Select_command.Dispose();
@@ -298,15 +298,11 @@ namespace Server.API
 
             ole_db_params.Select_command.Connection = ole_db_params.Connection;
 
-            table_name = "'" + Escape_quotes(table_name) + "'";
-
-            ole_db_params.Select_command.CommandText = @"select [column_name] from Information_schema.columns WHERE [TABLE_NAME] =" + table_name;
-
             ole_db_params.Data_adapter.SelectCommand = ole_db_params.Select_command;
 
             dataSet.BeginInit();
-            ole_db_params.Data_adapter.Fill(dataSet);
-            dataTable = dataSet.Tables[0];
+            dataTable = new DataView(ole_db_params.Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, table_name, null }),
+                                     "", "ORDINAL_POSITION", DataViewRowState.CurrentRows).ToTable(false, "COLUMN_NAME");
             ole_db_params.Select_command.Dispose();
             ole_db_params.Data_adapter.Dispose();
             dataSet.Dispose();
@@ -339,11 +335,9 @@ namespace Server.API
             DataSet dataSet = new DataSet();
             DataTable dataTable = new DataTable();
             ole_db_params.Select_command.Connection = ole_db_params.Connection;
-            ole_db_params.Select_command.CommandText = @"SELECT DATA_TYPE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = " + table_name + " AND COLUMN_NAME = '" + Escape_quotes(column_id_name) + "'";
             ole_db_params.Data_adapter.SelectCommand = ole_db_params.Select_command;
             dataSet.BeginInit();
-            ole_db_params.Data_adapter.Fill(dataSet);
-            dataTable = dataSet.Tables[0];
+            dataTable = ole_db_params.Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, table_name, column_id_name }).DefaultView.ToTable(false, "DATA_TYPE");
             ole_db_params.Select_command.Dispose();
             ole_db_params.Data_adapter.Dispose();
             dataSet.Dispose();
@@ -475,9 +469,9 @@ namespace Server.API
 
                     DateTime.TryParse(dataTable.Rows[0]["DateUpdate"].ToString(), out msysobjects);
 
-                    dataTable = new DataTable();
+                    dataSet = new DataSet();
 
-                    ole_db_params.Select_command = new OleDbCommand("SELECT * FROM [" + table_name + "] ORDER BY 'last update date' asc", ole_db_params.Connection);
+                    ole_db_params.Select_command = new OleDbCommand("SELECT * FROM [" + table_name + "] ORDER BY [last update date] DESC", ole_db_params.Connection);
                     ole_db_params.Select_command.CommandType = CommandType.Text;
                     ole_db_params.Data_adapter = new OleDbDataAdapter(ole_db_params.Select_command);
                     ole_db_params.Data_adapter.Fill(dataSet);
@@ -485,7 +479,7 @@ namespace Server.API
 
                     DateTime lastupdated;
 
-                    DateTime.TryParse(dataTable.Rows[1]["last update date"].ToString(), out lastupdated);
+                    DateTime.TryParse(dataTable.Rows[0]["last update date"].ToString(), out lastupdated);
 
                     DateTime last_updated_time = new DateTime[] { msysobjects, lastupdated }.Max();
 
@@ -511,7 +505,6 @@ namespace Server.API
             try
             {
                 table_name = table_name.Replace("[", "").Replace("]", "");
-                Connect();
                 if (clear_records_before) Delete_all_records(table_name);
                 Thread.Sleep(300);
                 foreach (DataRow row in data_table.Rows)
