@@ -54,13 +54,13 @@ namespace Server
         private uint Crc_stm32_fast(byte[] byteArr, string algoritem, string byteOrder, ref int crcOffset, ref List<int> crc_calc )
         {
             var crc_idx = crcOffset;
-            long crc = _crc;
+            long crc = _crcReset;
             /////////////////////////////////prepare data
             var tmp = new byte[4];
 
             //reverse data byte order
             //get 4 bytes in that order: 0,1,2,3,  4,5,6,7,......
-            for (var i = crc_idx; i < byteArr.Length; i += 4)
+            for (var i = crc_idx; i + 4 <= byteArr.Length; i += 4)
             {
                 Array.Copy(byteArr, i, tmp, 0, 4);
                 Array.Reverse(tmp, 0, tmp.Length);
@@ -84,6 +84,9 @@ namespace Server
                 }
 
             }
+            //the bytes after the last whole word
+            for (var i = crcOffset; i < byteArr.Length; i++)
+                crc = ((crc << 8) & 0xffffffff) ^ _crc32Table[(crc >> 24) ^ byteArr[i]];
 
             _crc = (uint)crc;
             return _crc;
@@ -93,7 +96,7 @@ namespace Server
 
         public static int Encode(int messageId, List<byte> parameters)
         {
-            var length = 1;
+            var length = 0;
             if (parameters.Count > 0)
                 length = parameters.Count;
 
