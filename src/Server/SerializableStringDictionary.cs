@@ -17,8 +17,10 @@ namespace Server
 
         public void ReadXml(XmlReader reader)
         {
-            while (reader.Read() && !(reader.NodeType == XmlNodeType.EndElement &&
-                reader.LocalName == GetType().Name))
+            string name = reader.LocalName;
+            bool empty = reader.IsEmptyElement;
+            while (!empty && reader.Read() && !(reader.NodeType == XmlNodeType.EndElement &&
+                reader.LocalName == name))
             {
                 string key = reader["Name"];
                 if (key == null)
@@ -27,6 +29,7 @@ namespace Server
                 string val = reader["Value"];
                 this[key] = val;
             }
+            reader.Read();
         }
 
         public void WriteXml(XmlWriter writer)

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Xml.Serialization;
 using Server.Events;
 using Xunit;
 using static Server.GlobalVariables;
@@ -141,6 +142,30 @@ namespace Server.Tests
                 Manager.Load_robot_settings(Path.Combine(dir, "none.csv"));
                 Assert.False(loaded.Last().Success);
             }
+        }
+
+        public class Settings_holder
+        {
+            public SerializableStringDictionary Options { get; set; }
+            public string After { get; set; }
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(2)]
+        public void A_string_dictionary_member_reads_back_from_xml_with_the_member_after_it(int count)
+        {
+            var holder = new Settings_holder { Options = new SerializableStringDictionary(), After = "end" };
+            for (int i = 0; i < count; i++)
+                holder.Options["k" + i] = "v" + i;
+            var xml = new XmlSerializer(typeof(Settings_holder));
+            var text = new StringWriter();
+            xml.Serialize(text, holder);
+
+            var back = (Settings_holder)xml.Deserialize(new StringReader(text.ToString()));
+            Assert.Equal(count, back.Options.Count);
+            Assert.Equal(count == 0 ? null : "v1", back.Options["k1"]);
+            Assert.Equal("end", back.After);
         }
 
         // ---------------------------------------------------------------- 22: dealer info
