@@ -70,6 +70,7 @@ namespace Server
 
         public void Set_Communication_Type(ref CommunicationType communication_device)
         {
+            communication_device.Incoming_byte_software_programmer_auto_reset_event = Incoming_auto_reset_event;
             Communication_device = communication_device;
         }
 
@@ -203,16 +204,16 @@ namespace Server
         {
             response_data = new Dictionary<DfuMessage.MessageTypeOneofCase, DfuMessage>();
 
-            DfuMessage incoming_dfu_message = DfuMessage.Parser.ParseFrom(parameters.ToArray());
-            response_data.Add(incoming_dfu_message.MessageTypeCase, incoming_dfu_message);
-            incoming_packet_auto_reset_event.Set();
             try
             {
+                DfuMessage incoming_dfu_message = DfuMessage.Parser.ParseFrom(parameters.ToArray());
+                response_data.Add(incoming_dfu_message.MessageTypeCase, incoming_dfu_message);
                 if (response_data.ElementAt(0).Value.Response != null)
                 {
                     if (response_data.ElementAt(0).Value.Response.Val == ResponseType.Error)
                         Error = true;
                 }
+                incoming_packet_auto_reset_event.Set();
             }
             catch (Exception)
             {
@@ -589,7 +590,7 @@ namespace Server
                 }
                 else
                 {
-                    if (response_data.ElementAt(0).Value.Response.Val == ResponseType.Error)
+                    if (response_data.ElementAt(0).Value.Response?.Val == ResponseType.Error)
                         return RkSoftwareProgrammerResultType.Download_to_target_failed;
                     return RkSoftwareProgrammerResultType.No_response;
                 }

@@ -62,5 +62,12 @@ namespace Server.Tests
             // Defaults are not written: Response{ACK} is an empty body.
             Assert.Equal(new byte[] { 0x7A, 0x00 }, new DfuMessage { Response = new Response() }.ToByteArray());
         }
+
+        [Fact]
+        public void A_received_payload_that_is_no_message_is_dropped()
+        {
+            var programmer = (RkSoftwareProgrammer)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(RkSoftwareProgrammer));
+            programmer.Analyze_incoming_communication_packet(null, new System.Collections.Generic.List<byte> { 0x0A, 0x05, 0x0A }); // data cut short
+        }
     }
 }
