@@ -82,12 +82,14 @@ namespace Server.Tests
             StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
         }
 
-        [Fact]
-        public void Rk_robot_is_burnt_from_a_controller_bin_packed_to_rks_and_reports_the_new_version()
+        [Theory]
+        [InlineData(1200)]
+        [InlineData(1202)] // not whole 32-bit words
+        public void Rk_robot_is_burnt_from_a_controller_bin_packed_to_rks_and_reports_the_new_version(int length)
         {
             StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
 
-            var result = Burn(RobotType.RK_robot, Image("controller.bin", 1200, 3));
+            var result = Burn(RobotType.RK_robot, Image("controller.bin", length, 3));
 
             Assert.True(result.Success, result.Message);
             Assert.Contains("Controller : upgarde success", result.Message);
