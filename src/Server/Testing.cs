@@ -314,7 +314,8 @@ namespace Server
                                     break;
                                 case GlobalVariables.CommandFunctions.Save_configuration_parameter:
                                     long param_value = Get_configuration_param_value(command);
-                                    Configuration_parameters.Add(command.Parameters, param_value);
+                                    Configuration_parameters[command.Parameters] = param_value;
+                                    Get_response = true;
                                     break;
                                 case GlobalVariables.CommandFunctions.Production_procedures:
                                     Testing.Production_procedures = new GlobalVariables.ProductionProcedures();
@@ -610,7 +611,12 @@ namespace Server
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                Manager.Catch_exception(e);
+                foreach (var test_param in command.Test_param_list.SkipWhile(test_param => test_param != Current_command_result))
+                    test_param.Result_values = null;
+            }
         }
         static void Analyze_command_results(GlobalVariables.TestCommand command)
         {
@@ -791,7 +797,7 @@ namespace Server
                         if (int.TryParse(command.Fail_next_command, out next_command_id))
                         {
                             await Send_test_message_event(command.Fail_user_message, command.Fail_Image_Path, GlobalVariables.DialogsUserButton.Ok, fail_user_button);
-                            Current_test.Current_command = Current_test.Test_commands.Find(next_command => next_command.Command_id == next_command_id);
+                            Current_test.Current_command = Current_test.Test_commands.Find(next_command => next_command.Command_id == next_command_id & next_command.Loop_id == Loop_index);
                         }
                         else
                         {
@@ -805,7 +811,7 @@ namespace Server
                                     if (GlobalVariables.Bit_test_errors_bit.Contains(errorId))
                                     {
                                         next_command_id = range.range2[range.range1.FindIndex(a => a == errorId)];
-                                        Current_test.Current_command = Current_test.Test_commands.Find(next_command => next_command.Command_id == next_command_id);
+                                        Current_test.Current_command = Current_test.Test_commands.Find(next_command => next_command.Command_id == next_command_id & next_command.Loop_id == Loop_index);
                                         test_end = false;
                                         break;
                                     }
@@ -1108,7 +1114,7 @@ namespace Server
                 GlobalVariables.Bit_errors_messages.Add("error number: " + bit.Bit_error);
                 Bit_test_pass = bit.Bit_error == 0 ? true : false;
             }
-            Bit_test_pass = bit.Test_pass;
+            Bit_test_pass &= bit.Test_pass;
             Manager.Wait_for_bit_result = false;
         }
 

@@ -221,6 +221,53 @@ namespace Server.Tests
             Assert.False(Last<RobotHistoryEvent>().Success);
         }
 
+        /// <summary>Runs a test kept only in Test_list (Add_temp_test) on the RK robot, from its first command, so no result is saved.</summary>
+        private static TestState Run_temp_test(Test test)
+        {
+            StandIns.Connect_robot(StandIns.RK_PORT, RobotType.RK_robot);
+            Connect_sql();
+            test.Test_name = "Temp test " + Guid.NewGuid().ToString("N");
+            test.Devices.Add(new TestDeviceType { Test_device_id = 1, Device_type = DeviceType.Robot, Robot_type = RobotType.RK_robot, Default_com = StandIns.RK_PORT, Connection_type = ConnectionType.Serial_port });
+            foreach (var command in test.Test_commands)
+            {
+                command.Test_id = test.Test_id;
+                command.Device_type = test.Devices[0];
+                command.Test_param_list.Add(new TestCommandParam { Command_id = command.Command_id, Result_index = (int)RkAPI.TelemetryIndex.battery_voltage, Min_expected_value = 0, Max_expected_value = 1000 });
+            }
+            Manager.Add_temp_test(test);
+            Assert.True(Manager.Start_test(test.Test_id, 1).Wait(60000), "the test did not end");
+            return Testing.Get_test_result().Test_state;
+        }
+
+        // A battery reading out of its range goes on to command 2 of its own loop, in each of two loops; command 2 saves
+        // a configuration parameter read from the robot, with retries allowed, and passes.
+        [Fact]
+        public void A_failed_command_goes_on_in_its_own_loop_and_a_saved_configuration_parameter_passes()
+        {
+            var test = new Test { Test_id = 27001, Required_loops = 2 };
+            for (int loop = 1; loop <= 2; loop++)
+            {
+                test.Test_commands.Add(new TestCommand { Command_id = 1, Loop_id = loop, Command_function = CommandFunctions.Api, Api_message_id = (int)RkAPI.ApiMessageId.Telemetry,
+                                                         Pass_next_command = 2, Fail_next_command = "2", Max_communication_retry = 3 });
+                test.Test_commands.Add(new TestCommand { Command_id = 2, Loop_id = loop, Command_function = CommandFunctions.Save_configuration_parameter,
+                                                         Parameters = "API_EEPROM_PARAM_ID_DRIVE_CONFIGURATION", Pass_next_command = -1, Fail_next_command = "-1", Max_communication_retry = 3 });
+            }
+
+            Assert.Equal(TestState.Finish_Success, Run_temp_test(test));
+            Assert.All(test.Test_commands, command => Assert.True(command.Command_performed, "command " + command.Command_id + " of loop " + command.Loop_id));
+        }
+
+        // A string read without its string id cannot be sampled: the command fails instead of being graded on an old result.
+        [Fact]
+        public void A_command_whose_result_cannot_be_sampled_fails()
+        {
+            var test = new Test { Test_id = 27002, Required_loops = 1 };
+            test.Test_commands.Add(new TestCommand { Command_id = 1, Loop_id = 1, Command_function = CommandFunctions.Api, Api_message_id = (int)RkAPI.ApiMessageId.Eeprom_string_get,
+                                                     Pass_next_command = -1, Fail_next_command = "-1" });
+
+            Assert.Equal(TestState.Finish_Fail, Run_temp_test(test));
+        }
+
         // 12: a test built through Insert_new_test is loaded, run on the RK robot and the test station, and its result read back.
         [Fact]
         public void A_test_built_through_Insert_new_test_runs_on_the_robot_and_station_and_its_result_is_saved()
@@ -304,6 +351,14 @@ namespace Server.Tests
             Manager.Start_bit_test(1, 1, new Dictionary<int, string> { { 0, "-7" } });
             Assert.True(StandIns.Wait_until(() => !motors.Test_pass && motors.Bit_error == 1), "the BIT did not fail");
             Assert.Equal(new[] { "Left motor current too high" }, Manager.Get_bit_error_ids(motors, motors.Bit_error).Select(m => m.Message));
+        }
+
+        // A BIT result without the smart fields that names an error fails, even with the robot's pass state.
+        [Fact]
+        public void A_plain_bit_result_with_an_error_number_fails()
+        {
+            Testing.Diagnostic_bit_result_handler(new BIT { Test_pass = true, Bit_error = 4 });
+            Assert.False(Testing.Bit_test_pass);
         }
 
         // 11: Cancel_diagnostic_process ends a running test at its question, and the test is saved as canceled.
