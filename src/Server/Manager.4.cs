@@ -126,22 +126,25 @@ namespace Server
                     }
                     // A null time_span also passes this test, because a lifted comparison of null
                     // with a zero TimeSpan is unequal. Times left off the log date are then
-                    // dropped.
+                    // dropped, together with their messages.
                     if (time_span != new TimeSpan())
+                    {
+                        robot_data = robot_data.Where((debug, i) => debug_time[i].Date == date_time.Date).ToList();
                         debug_time.RemoveAll(x => x.Date != date_time.Date);
+                    }
                 }
 
                 // Each free row keeps only its text before " T*". For "auto oper stop:" rows, the
-                // text after character 15 has its spaces removed and is parsed as a stop reason
+                // text after "auto oper stop:" has its spaces removed and is parsed as a stop reason
                 // id, so "auto oper stop: 12" looks up id 12. A match for this robot type is
-                // replaced by its User_message. int.Parse throws on a non-numeric id.
+                // replaced by its User_message. A row whose id is not a number is kept as it is.
                 List<string> debug_number = robot_data.Select(p => p.Split(new[] { " T*" }, StringSplitOptions.None)[0])
                                     .Select(p => p.Contains("auto oper stop:") &&
                                             Stop_reasons != null &&
                                             Stop_reasons.Find(stop => stop.Robot_type == robot_type &&
-                                            stop.Stop_reason_id == int.Parse(p.Substring(15).Replace(" ", "").ToString())) != null ?
+                                            int.TryParse(p.Substring(p.IndexOf("auto oper stop:") + 15).Replace(" ", ""), out int id) && stop.Stop_reason_id == id) != null ?
                                             ("auto oper stop: " + Stop_reasons.Find(stop => stop.Robot_type == robot_type &&
-                                            stop.Stop_reason_id == int.Parse(p.Substring(15).Replace(" ", "").ToString())).User_message) : p).ToList();
+                                            int.TryParse(p.Substring(p.IndexOf("auto oper stop:") + 15).Replace(" ", ""), out int id) && stop.Stop_reason_id == id).User_message) : p).ToList();
 
                 // Times and messages are paired by position in the list.
                 List<DateTimeStringPair> undefined_debug_file_data =
@@ -188,7 +191,7 @@ namespace Server
                                 // DateTime and the row is still processed.
                                 DateTime.TryParseExact(parameters[1], "HH:mm:ss:ff", null, System.Globalization.DateTimeStyles.None, out DateTime row_time);
 
-                                if (row_time < old_debug_time)
+                                if (row_time.TimeOfDay < old_debug_time.TimeOfDay)
                                 {
                                     day++;
                                 }
@@ -383,12 +386,14 @@ namespace Server
                     {
                         unfixed_debugs.Add(current_fixed_debug);
                         log_data.Remove(current_fixed_debug);
+                        remove_debug = true;
                     }
                 }
                 else
                 {
                     unfixed_debugs.Add(current_fixed_debug);
                     log_data.Remove(current_fixed_debug);
+                    remove_debug = true;
                 }
 
                 // Each entry is reported as either " => Removed." or " => " followed by the line

@@ -27,8 +27,7 @@ namespace Server.Tests
 
         public void Dispose() => File.Delete(path);
 
-        [Fact]
-        public void A_debug_file_is_repaired_dated_and_split_into_named_rows_and_free_text()
+        static DebugFileAnalizeEvent Analyze(string path, TimeSpan? time_span = null)
         {
             Manager.Client_up(ClientType.Robotools, "tests", "1.0", 1);
             if (Debug_info_Table == null)
@@ -38,13 +37,19 @@ namespace Server.Tests
             Publisher.Instance.Raise_custom_event += handler;
             try
             {
-                Manager.Load_debug_file(RobotType.RK_robot, path);
+                Manager.Load_debug_file(RobotType.RK_robot, path, time_span);
             }
             finally
             {
                 Publisher.Instance.Raise_custom_event -= handler;
             }
+            return analysis;
+        }
 
+        [Fact]
+        public void A_debug_file_is_repaired_dated_and_split_into_named_rows_and_free_text()
+        {
+            var analysis = Analyze(path);
             var motors = analysis.Standard_debug_file_data.Single();
             Assert.Equal("Motors", motors.Debug_name); // debug type 1 of RK robots
             var left = motors.Debug_parameters.Single(p => p.Name == "Left current");
@@ -53,6 +58,25 @@ namespace Server.Tests
             Assert.Contains("bumper hit => bumper hit T*14:30:02:50", analysis.Fixed_debugs); // between its neighbours
             Assert.Contains("T*14:30:02:10 => Removed.", analysis.Fixed_debugs); // a stamp without text
             Assert.Contains(analysis.Undefined_debug_file_data, d => d.String == "wire lost" && d.DateTime == new DateTime(2024, 3, 5, 14, 30, 4));
+        }
+
+        [Fact]
+        public void A_log_crossing_midnight_keeps_its_days_its_stop_messages_and_the_times_of_its_window()
+        {
+            File.WriteAllText(path, string.Join("\n", "Robot S/N RK5000123", "Date 05/03/2024 23:59:00",
+                "100 1 1 2466 12 T*23:59:59:00", "wire lost T*23:50:00:00", "auto oper stop: x T*23:59:59:40",
+                "x auto oper stop: 2 T*23:59:59:50", "100 1 1 2470 13 T*00:00:01:00", "100 2 1 5 T*bad", "unfixable"));
+            Stop_reasons = new List<StopReasonType> { new StopReasonType { Robot_type = RobotType.RK_robot, Stop_reason_id = 2, User_message = "Low battery" } };
+            DebugFileAnalizeEvent analysis;
+            try { analysis = Analyze(path, new TimeSpan(23, 59, 0)); }
+            finally { Stop_reasons = null; }
+
+            var left = analysis.Standard_debug_file_data.First().Debug_parameters.Single(p => p.Name == "Left current");
+            Assert.Equal(new DateTime(2024, 3, 6, 0, 0, 1), left.Values[1].Timestamp); // the next day
+            Assert.Contains(analysis.Undefined_debug_file_data, d => d.String == "auto oper stop: Low battery" && d.DateTime == new DateTime(2024, 3, 5, 23, 59, 59, 500));
+            Assert.Contains(analysis.Undefined_debug_file_data, d => d.String == "auto oper stop: x");
+            Assert.DoesNotContain(analysis.Undefined_debug_file_data, d => d.String == "wire lost"); // outside the window
+            Assert.Contains("unfixable => Removed.", analysis.Fixed_debugs);
         }
 
         [Fact]
