@@ -433,7 +433,7 @@ namespace Server
 
         /// <summary>
         /// Needs Init_debug_excel_param to have run, so that Sheets_name, Debug_excel and
-        /// Debug_user_selection_table exist. Any exception inside is caught and dropped.
+        /// Debug_user_selection_table exist. Any exception inside is caught and logged.
         /// </summary>
         public static void Add_debug_row_to_excel(GlobalVariables.DebugInfoType debug_info_type)
         {
@@ -469,7 +469,7 @@ namespace Server
                     if (param.Show_param)
                     {
                         //check if same row already exist -> add value
-                        if (Debug_user_selection_table.Rows.Count == 0 || Debug_user_selection_table.Rows[Debug_user_selection_table.Rows.Count - 1]["Time Stamp"] != debug_info_type.Time_stamp)
+                        if (Debug_user_selection_table.Rows.Count == 0 || Debug_user_selection_table.Rows[Debug_user_selection_table.Rows.Count - 1]["Time Stamp"].ToString() != debug_info_type.Time_stamp)
                         {
                             // When the table is empty or the last row's Time Stamp fails the !=
                             // test, a new row is started; otherwise the value is written into the
@@ -488,7 +488,7 @@ namespace Server
             }
             catch (Exception ex)
             {
-                
+                Catch_exception(ex, "Add_debug_row_to_excel");
             }
             
         }

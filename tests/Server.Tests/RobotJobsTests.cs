@@ -488,5 +488,25 @@ namespace Server.Tests
                 Directory.Delete(top, true);
             }
         }
+
+        [Fact]
+        public void Shown_debug_values_of_one_time_stamp_share_one_selection_row()
+        {
+            bool excel = Manager.Enable_excel_file;
+            Manager.Enable_excel_file = true;
+            try
+            {
+                Manager.Init_debug_excel_param();
+                foreach (string name in new[] { "Left", "Right" }) // two rows of one time, each with its own copy of the stamp
+                    Manager.Add_debug_row_to_excel(new DebugInfoType { Debug_name = "Motors", Debug_row_number = 1, Time_stamp = new string("14:30:01".ToCharArray()),
+                        Debug_data = { new DebugInfoType.DebugParametersType { Name = name, Value = "1", Show_param = true } } });
+                var table = (DataTable)typeof(Manager).GetField("Debug_user_selection_table", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                Assert.Equal(1, table.Rows.Count);
+            }
+            finally
+            {
+                Manager.Enable_excel_file = excel;
+            }
+        }
     }
 }
