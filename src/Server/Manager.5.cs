@@ -674,7 +674,7 @@ namespace Server
             List<byte> convert_parameters = new List<byte>();
             int index = Get_index_of_enum_value("ApiMessageId", api_message_name, "");
 
-            foreach (var parameter in parameters)
+            foreach (var parameter in parameters ?? new List<uint>())
             {
                 if (api_message_name == "Eeprom_param_set")
                 {
@@ -878,8 +878,6 @@ namespace Server
                         db_complex_string_parse.range2.Add(arrByte_2[1]);
                         db_complex_string_parse.range2.Add(arrByte_2[2]);
                         db_complex_string_parse.range2.Add(arrByte_2[3]);
-                        db_complex_string_parse.range2.Add(arrByte_2[0]);
-                        db_complex_string_parse.range2.Add(arrByte_2[1]);
                         break;
 
                     default:

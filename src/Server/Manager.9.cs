@@ -407,7 +407,7 @@ namespace Server
                                 data_table.Rows[row][column] += Char.ToUpper(split_words[word][0]).ToString() + split_words[word].Substring(1) + ' ';
                             }
                         }
-                        data_table.Rows[row][column] = data_table.Rows[row][column].ToString().Remove(data_table.Rows[row][column].ToString().Length - 1);
+                        data_table.Rows[row][column] = data_table.Rows[row][column].ToString().TrimEnd(' ');
                     }
                 }
             }

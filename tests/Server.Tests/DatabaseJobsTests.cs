@@ -323,5 +323,22 @@ namespace Server.Tests
             Assert.Equal(last_result + 1, Manager.Sql_get_current_identity("ClientTestResult"));
             Assert.Equal((int)TestState.Canceled, ((DataTable)Test_results(OPERATOR_CHECK_TEST_ID)["ClientTestResult"]).Rows.Cast<DataRow>().Last()["Result"]);
         }
+
+        [Fact]
+        public void A_long_test_parameter_takes_four_bytes_of_the_complex_string()
+        {
+            var parameter = new ApiMessageParameterType("p", ApiMessageParameterType.ParameterType.Long, ApiMessageParameterType.ParameterOptions.Value) { Calculated_value = 0x01020304 };
+            Assert.Equal("0,1,2,3=1,2,3,4", Manager.Get_testing_param_to_change(1, new ApiMessageCommandType("c", 1, parameters: new List<ApiMessageParameterType> { parameter })));
+        }
+
+        [Fact]
+        public void Table_text_from_the_ninth_column_is_capitalized_word_by_word()
+        {
+            var table = new DataTable();
+            for (int i = 0; i < 11; i++) table.Columns.Add();
+            table.Rows.Add(0, 1, 2, 3, 4, 5, 6, 7, "left_motor-current", "", "._-");
+            Manager.Order_datatable(ref table);
+            Assert.Equal(new object[] { "Left Motor Current", "", "" }, table.Rows[0].ItemArray.Skip(8));
+        }
     }
 }

@@ -326,6 +326,7 @@ namespace Server.Tests
         [InlineData("miscellaneous", @"rx id 22 ids 00 00 data \[00-03\]")]
         [InlineData("miscellaneous by number", @"rx id 22 ids 00 00 data \[00-03\]")] // a number where a name belongs
         [InlineData("raw api message", @"rx id 5 ")]
+        [InlineData("raw api message without parameters", @"rx id 5 ")]
         [InlineData("ble name", @"data \[00-0F\][\s\S]*data \[00-10\]")]
         [InlineData("calibration state", @"rx id 3 ids 50 50 data \[00-02-02\][\s\S]*\[00-02-04\][\s\S]*\[00-02-05\]")]
         public void A_robot_command_reaches_the_robot_and_reports_its_result(string command, string request)
@@ -369,6 +370,7 @@ namespace Server.Tests
                 case "miscellaneous": return Manager.Robot_miscellaneous("eeprom_param_id_number", new List<byte>(), wait_for_ack: true);
                 case "miscellaneous by number": return Manager.Robot_miscellaneous("3", new List<byte>(), wait_for_ack: true);
                 case "raw api message": return Manager.Robot_api_message("Dummy", new List<uint>(), wait_for_ack: true).Length == 7;
+                case "raw api message without parameters": return Manager.Robot_api_message("Dummy", wait_for_ack: true).Length == 7;
                 case "ble name": Manager.Robot_set_ble_name(); return true;
                 case "calibration state":
                     Manager.Robot_check_calibration_state();
