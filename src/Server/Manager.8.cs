@@ -36,7 +36,7 @@ namespace Server
                     foreach (FtpFileInfoType remote_file in remote_files_info)
                     {
                         FileInfo local_file = new FileInfo(Application_local_folder_path + remote_file.Path.Trim('/'));
-                        if (local_file.Name == "web.config") break;
+                        if (local_file.Name == "web.config") continue;
                         if (!File.Exists(Application_local_folder_path + remote_file.Path.Replace('/', '\\')))
                         {
                             Remote_server_files_to_download.Add(Http_server_folder_path + remote_file.Path, 
