@@ -225,6 +225,11 @@ namespace Server
         {
             if (start_connection)
             {
+                if (robot_serial == string.Empty || station_name == string.Empty)
+                {
+                    Show_user_message("Remote Access", "Please enter a vaild robot serial and station name");
+                    return;
+                }
                 Search_robot_enable = false;
                 Robot_enable_keep_alive(false, -1);
                 Robot_reset_sleep_counter(false, -1);
@@ -232,11 +237,6 @@ namespace Server
                 Devices[0].Connection_type = ConnectionType.Http_client;
                 Robot_api.Set_Connection_Type(Devices[0].Connection_type, null);
                 await Task.Delay(LONG_TIME_FOR_ROBOT_RESPONSE);
-                if (robot_serial == string.Empty || station_name == string.Empty)
-                {
-                    Show_user_message("Remote Access", "Please enter a vaild robot serial and station name");
-                    return;
-                }
                 int session_id = Settings.Default.Remote_access_session_id;
                 Manager.Add_line_to_log_file("Remote Access", "Robot Serial: " + robot_serial + ", station: " + station_name
                     + ", session ID: " + session_id + ", server type: " + (Robot_api.Communication_device as HttpClientDevice).Get_http_server_type());
@@ -254,6 +254,9 @@ namespace Server
                 else
                 {
                     Devices[0].Connection_type = ConnectionType.Serial_port;
+                    Robot_api.Set_Connection_Type(Devices[0].Connection_type, null);
+                    Robot_enable_keep_alive(true, -1);
+                    Robot_reset_sleep_counter(true, -1);
                     Publish(new RemoteAccessEvent(false, station_name, Settings.Default.Remote_access_session_id, robot_serial));
                 }
                 Search_robot_enable = true;

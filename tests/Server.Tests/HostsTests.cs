@@ -153,9 +153,12 @@ namespace Server.Tests
                 lock (events) events.Clear();
                 Manager.Remote_access(true, "RC2000123", "");
                 Assert.True(StandIns.Wait_until(() => { lock (events) return events.OfType<UserMessageEvent>().Any(); }));
+                Assert.Equal(ConnectionType.Serial_port, Manager.Devices[0].Connection_type); // nothing changed
                 Manager.Remote_access(true, "RC2999999", "station 1");
                 Assert.True(StandIns.Wait_until(() => { lock (events) return events.OfType<RemoteAccessEvent>().Any(r => !r.Is_open); }));
                 lock (events) Assert.DoesNotContain(events.OfType<RemoteAccessEvent>(), r => r.Is_open);
+                Assert.IsNotType<HttpClientDevice>(Manager.Robot_api.Communication_device); // back on the serial link
+                Assert.True(Manager.Robot_connector_keep_alive_enable && Manager.Robot_reset_sleep_counter_enable);
             }
             finally
             {
