@@ -577,6 +577,11 @@ namespace Server
             GlobalVariables.RobotType robot_type = GlobalVariables.RobotType.None;
             try
             {
+                if (robot_serial_number == null)
+                    if (Robot_info.Is_connected)
+                        robot_serial_number = Robot_info.Robot_serial_number;
+                    else
+                        return robot_type;
                 var platform_data = PriorityAPI.Get_all_robot_data_from_priority(robot_serial_number);
                 if (platform_data.Count() - 1 >= 19)
                 {

@@ -87,6 +87,7 @@ namespace Server.Tests
                     Assert.StartsWith("Mainboard Replacement procedure Finished Successfully.", done.Last(timeout_ms: 0)?.Message);
                 }
                 Assert.Equal("MB3000777", (string)JObject.Parse(File.ReadAllText(Erp_file))["Robots"]["RX3000123"]["MainboardSerialNumber"]);
+                Assert.Equal(RobotType.RX_robot, Manager.Check_robot_type_vs_priority()); // the connected robot's serial number
             }
             finally
             {
