@@ -149,7 +149,6 @@ namespace Server
                         {
                             update_result = 1;
                         }
-                        stm_software_programmer.Start(true, update_version_data);
 
                         stm_software_programmer.Software_version_program_start();
 
@@ -417,7 +416,7 @@ namespace Server
                 }
                 catch (Exception e)
                 {
-
+                    Catch_exception(e, "Run_insert_client_test_result_stored_procedure");
                 }
             }
         }

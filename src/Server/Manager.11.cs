@@ -161,8 +161,9 @@ namespace Server
                         var res =((SqlAPI)Database_api).Run_stored_procedure("dbo.usp_BuildTest", sQLTestingTableType.Proc_parameters, sQLTestingTableType.Stored_proc_output_param);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Catch_exception(ex, "Run_build_test_stored_procedure");
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace Server
                     GlobalVariables.Client_test_type_table.Add(temp);
                 }
             }
-            catch (Exception e){}
+            catch (Exception e){ Catch_exception(e, "Insert_client_test_type_table_to_list"); }
         }
 
 
