@@ -200,7 +200,7 @@ namespace Server
         }
 
         /// <summary>
-        /// The request is sent first, then Eeprom_params_received is reset, then the code waits up
+        /// Eeprom_params_received is reset, then the request is sent, then the code waits up
         /// to LONG_TIME_FOR_ROBOT_RESPONSE. On a signal, the value is read from the shared
         /// RobotAPI.Requested_eeprom_param_value, logged and published under the parameter id found
         /// by name. On timeout it returns 0.
@@ -208,8 +208,8 @@ namespace Server
         public static uint Get_debug_bitmap()
         {
             uint param_value = 0;
-            Get_robot_debug_misc_bitmap();
             Robot_api.Eeprom_params_received.Reset();
+            Get_robot_debug_misc_bitmap();
             if (Robot_api.Eeprom_params_received.WaitOne(LONG_TIME_FOR_ROBOT_RESPONSE))
             {
                 param_value = (uint)RobotAPI.Requested_eeprom_param_value;

@@ -329,9 +329,9 @@ namespace Server
         /// </summary>
         public static bool Eeprom_param_get(GlobalVariables.TestDeviceType device, int param_index, bool wait_for_ack = false, int max_waiting_time = SHORT_TIME_FOR_ROBOT_RESPONSE)
         {
+            Robot_api.Eeprom_params_received.Reset();
             (Devices[(int)device.Device_type] as RobotAPI).Robot_get_eeprom_param(param_index);
             RobotAPI.Requested_eeprom_param_index = param_index;
-            Robot_api.Eeprom_params_received.Reset();
             return Robot_api.Eeprom_params_received.WaitOne(max_waiting_time);
         }
 

@@ -270,12 +270,12 @@ namespace Server
             bool ret_val = false;
             while (ret_val == false && max_retries > 0)
             {
+                Robot_api.Eeprom_params_received.Reset();
                 if (get_default == true)
                     Robot_api.Robot_get_eeprom_default_param(param_index);
                 else
                     Robot_api.Robot_get_eeprom_param(param_index);
 
-                Robot_api.Eeprom_params_received.Reset();
                 if (Robot_api.Eeprom_params_received.WaitOne(ROBOT_CONNRCTOR_KEEP_ALIVE_DEFAULT_TIME / 50))
                 {
                     string parameter_name = Get_robot_eeprom_param_names().ContainsKey(param_index) 
@@ -326,8 +326,8 @@ namespace Server
             while (number_of_params_received < params_size - first_param_index + 1 && retries != 0)
             {
                 Int16 last_param = (Int16)Math.Min(number_of_params_received + 35, params_size);
-                Robot_api.Robot_get_eeprom_params(message_id, (Int16)(first_param_index + number_of_params_received), last_param, get_default_params, false, SHORT_TIME_FOR_ROBOT_RESPONSE);
                 Robot_api.Eeprom_params_received.Reset();
+                Robot_api.Robot_get_eeprom_params(message_id, (Int16)(first_param_index + number_of_params_received), last_param, get_default_params, false, SHORT_TIME_FOR_ROBOT_RESPONSE);
                 if (Robot_api.Eeprom_params_received.WaitOne(LONG_TIME_FOR_ROBOT_RESPONSE))
                 {
                     int params_returned = (int)Robot_api.Response_info[message_id].api_parameters[0].parameter;
