@@ -3,7 +3,7 @@ using System.Configuration;
 
 namespace Server.Properties
 {
-    // The user-scoped application settings of the library.
+    // The application settings of the library: the user-scoped ones, and the account of the software version downloads.
     internal sealed partial class Settings : ApplicationSettingsBase
     {
         private static readonly Settings defaultInstance = (Settings)Synchronized(new Settings());
@@ -169,6 +169,20 @@ namespace Server.Properties
         {
             get { return (string)this["Traslation_jason"]; }
             set { this["Traslation_jason"] = value; }
+        }
+
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("software_client")]
+        public string Software_ftp_user_name
+        {
+            get { return (string)this["Software_ftp_user_name"]; }
+        }
+
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("teststation")]
+        public string Software_ftp_password
+        {
+            get { return (string)this["Software_ftp_password"]; }
         }
     }
 }

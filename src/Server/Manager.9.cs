@@ -560,7 +560,7 @@ namespace Server
 
             if (!File.Exists(software_version_local_full_path))              // the same configuration with the same software vershion isn't need to be burn
             {
-                FtpAPI ftp_api = new FtpAPI("software_client", "teststation");
+                FtpAPI ftp_api = new FtpAPI(Properties.Settings.Default.Software_ftp_user_name, Properties.Settings.Default.Software_ftp_password);
                 file_size = ftp_api.File_size(Robot_info.Software_update_version_path);
                 if (file_size == 0) Publish(new UpdateProgressBarEvent(ProcesState.file_download, 0, "Can't find the file in the server, Please check your FTP connection and the robot serial number"));
                 else Publish(new UpdateProgressBarEvent(ProcesState.file_download, 0, "Download burning file"));
