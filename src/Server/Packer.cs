@@ -78,10 +78,10 @@ namespace Server
                     RkSoftwareProgrammerCrc Crc = new RkSoftwareProgrammerCrc(0x04c11db7, 0xffffffff);
                     List<byte> single_file_data = new List<byte>();
                     long size_of_bin_file = new System.IO.FileInfo(pak_file.Bin_file).Length;
-                    BinaryReader Reader4 = new BinaryReader(File.Open(pak_file.Bin_file, FileMode.Open, FileAccess.Read, FileShare.None));
-                    Reader4.BaseStream.Position = DATA_OFFSET;
-                    Byte[] fw_data = Reader4.ReadBytes((int)(Reader4.BaseStream.Length));
-                    Reader4.Close();
+                    BinaryReader bin_reader = new BinaryReader(File.Open(pak_file.Bin_file, FileMode.Open, FileAccess.Read, FileShare.None));
+                    bin_reader.BaseStream.Position = DATA_OFFSET;
+                    Byte[] fw_data = bin_reader.ReadBytes((int)(bin_reader.BaseStream.Length));
+                    bin_reader.Close();
                     List<Int32> crc_data = new List<Int32>(fw_data.Length / 4);
                     int index = 0;
                     crc = Crc.Crc_compute(fw_data, ref index, ref crc_data, "stm32fast", "big");
