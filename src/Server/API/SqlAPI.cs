@@ -1467,11 +1467,11 @@ namespace Server.API
         private string Get_table_creation_script(string table_name)
         {
             Connect();
-            string temp_procedure_name = table_name.Replace("dbo.", "");
+            string temp_table_name = table_name.Replace("dbo.", "");
             sql_params.Update_command.Connection = sql_params.Connection;
             sql_params.Update_command.CommandType = CommandType.Text;
             sql_params.Update_command.CommandText = "EXEC sp_helptext @objname";
-            sql_params.Update_command.Parameters.AddWithValue("@objname", temp_procedure_name);
+            sql_params.Update_command.Parameters.AddWithValue("@objname", temp_table_name);
             sql_params.Data_adapter.UpdateCommand = sql_params.Update_command;
 
             DataSet ds = new DataSet();
