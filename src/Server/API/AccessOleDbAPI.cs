@@ -269,24 +269,24 @@ namespace Server.API
             DataSet dataSet = new DataSet();
 
             DataTable dataTable = new DataTable();
-            List<object> first_column = new List<object>();
+            List<object> table_names = new List<object>();
             ole_db_params.Select_command.Connection = ole_db_params.Connection;
 
             ole_db_params.Data_adapter.SelectCommand = ole_db_params.Select_command;
             dataSet.BeginInit();
             dataTable = ole_db_params.Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
             dataTable.Locale = System.Globalization.CultureInfo.InvariantCulture;
-            var column = dataTable.Select("TABLE_NAME NOT IN ('sysdiagrams') AND TABLE_NAME NOT LIKE 'Temp%' AND TABLE_NAME NOT LIKE '%ReturnGrid%'");
+            var rows = dataTable.Select("TABLE_NAME NOT IN ('sysdiagrams') AND TABLE_NAME NOT LIKE 'Temp%' AND TABLE_NAME NOT LIKE '%ReturnGrid%'");
             int i = 0;
-            foreach (DataRow row in column)
+            foreach (DataRow row in rows)
             {
-                first_column.Add(column[i]["TABLE_NAME"]);
+                table_names.Add(rows[i]["TABLE_NAME"]);
                 i++;
             }
             ole_db_params.Select_command.Dispose();
             ole_db_params.Data_adapter.Dispose();
             Disconnect();
-            return first_column.Select(x => x == null ? null : x.ToString()).ToArray();
+            return table_names.Select(x => x == null ? null : x.ToString()).ToArray();
         }
 
         public override DataTable Get_all_column_names(string table_name)
@@ -374,12 +374,12 @@ namespace Server.API
             ole_db_params.Data_adapter.Fill(dataTable);
             string[] description;
             List<object> second_column = new List<object>();
-            var column = dataTable.Rows;
+            var rows = dataTable.Rows;
             int i = 0;
-            description = new string[column.Count];
-            foreach (DataRow row in column)
+            description = new string[rows.Count];
+            foreach (DataRow row in rows)
             {
-                var value = column[i][2];
+                var value = rows[i][2];
                 description[i] = value.ToString();
                 i++;
             }
