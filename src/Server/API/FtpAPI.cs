@@ -45,7 +45,7 @@ namespace Server.API
 
                 all_files = new List<string>();
 
-                Exclude_all_files_from_folder(ftp_request, response, ftp_stream, reader, path);
+                Collect_all_files_from_folder(ftp_request, response, ftp_stream, reader, path);
                 foreach (var file in all_files)
                 {
                     ftp_request = WebRequest.Create(new Uri(file)) as FtpWebRequest;
@@ -150,7 +150,7 @@ namespace Server.API
             return file_list;
         }
 
-        private void Exclude_all_files_from_folder(FtpWebRequest ftp_request, FtpWebResponse response, Stream ftp_stream, StreamReader reader, string path, string _directory = "")
+        private void Collect_all_files_from_folder(FtpWebRequest ftp_request, FtpWebResponse response, Stream ftp_stream, StreamReader reader, string path, string _directory = "")
         {
             if (!path.EndsWith("/")) path += "/";
 
@@ -166,7 +166,7 @@ namespace Server.API
             response.Close();
             foreach (string d in list)
             {
-                if (Path.GetExtension(d) == string.Empty && _directory == string.Empty) Exclude_all_files_from_folder(ftp_request, response, ftp_stream, reader, path, d);
+                if (Path.GetExtension(d) == string.Empty && _directory == string.Empty) Collect_all_files_from_folder(ftp_request, response, ftp_stream, reader, path, d);
                 else if (_directory != string.Empty) all_files.Add(path + _directory + "/" + d.Split('/').Last());
                 else all_files.Add(path + d.Split('/').Last());
             }
