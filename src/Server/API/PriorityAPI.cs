@@ -104,7 +104,7 @@ namespace Server.API
             return Get("CheckStolenRobot?SerialNumber=" + Uri.EscapeDataString(robot_serial_number ?? string.Empty), DEFAULT_TIMEOUT);
         }
 
-        public static string[] Get_all_robot_data_from_priority(string robot_serial_number, int timeout = 10000)
+        public static string[] Get_all_robot_data_from_priority(string robot_serial_number, int timeout = DEFAULT_TIMEOUT)
         {
             return Get("GetRobotData?SerialNumber=" + Uri.EscapeDataString(robot_serial_number ?? string.Empty), timeout);
         }
