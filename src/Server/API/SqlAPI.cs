@@ -348,7 +348,7 @@ namespace Server.API
                 sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
 
                 DataSet dataSet = new DataSet();
-                ((System.ComponentModel.ISupportInitialize)dataSet).BeginInit();
+                dataSet.BeginInit();
 
                 sql_params.Data_adapter.Fill(dataSet);
 
@@ -467,7 +467,7 @@ namespace Server.API
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
             DataSet ds = new DataSet();
             DataTable dt = new DataTable();
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             sql_params.Data_adapter.Fill(ds);
 
             dt = ds.Tables[0];
@@ -497,7 +497,7 @@ namespace Server.API
             sql_params.Select_command.Connection = sql_params.Connection;
             sql_params.Select_command.CommandText = "SELECT TOP 1 " + column_id_name + " FROM " + table_name + " ORDER BY " + column_id_name + " DESC";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             sql_params.Data_adapter.Fill(ds);
             dt = ds.Tables[0];
 
@@ -533,7 +533,7 @@ namespace Server.API
             sql_params.Select_command.CommandText = "SELECT * FROM sys.databases WHERE name NOT IN ('master', 'tempdb', 'model', 'msdb')";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
             DataSet ds = new DataSet();
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             DataTable dt = new DataTable();
             dt.Locale = CultureInfo.InvariantCulture;
             sql_params.Data_adapter.Fill(dt);
@@ -582,7 +582,7 @@ namespace Server.API
                 sql_params.Select_command.Connection = sql_params.Connection;
                 sql_params.Select_command.CommandText = "SELECT * FROM " + table_name + sort_clause;
                 sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-                ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+                ds.BeginInit();
                 sql_params.Data_adapter.Fill(ds);
                 dt = ds.Tables[0];
 
@@ -606,7 +606,7 @@ namespace Server.API
             sql_params.Select_command.Connection = sql_params.Connection;
             sql_params.Select_command.CommandText = "SELECT * FROM sys.Tables WHERE name NOT IN ('sysdiagrams') AND name NOT LIKE 'Temp%' AND name NOT LIKE '%ReturnGrid%'";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             dt.Locale = CultureInfo.InvariantCulture;
             sql_params.Data_adapter.Fill(dt);
             DataRowCollection rows = dt.Rows;
@@ -633,7 +633,7 @@ namespace Server.API
             sql_params.Select_command.Parameters.AddWithValue("@table_name", table_name ?? string.Empty);
             sql_params.Select_command.CommandText = "select [column_name] from Information_schema.columns WHERE [TABLE_NAME] = @table_name";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
 
             sql_params.Data_adapter.Fill(ds);
             dt = ds.Tables[0];
@@ -657,7 +657,7 @@ namespace Server.API
                 sql_params.Select_command.CommandTimeout = timeout;
                 sql_params.Select_command.CommandText = query_string;
                 sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-                ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+                ds.BeginInit();
                 sql_params.Data_adapter.Fill(ds);
                 dt = ds.Tables[0];
 
@@ -689,7 +689,7 @@ namespace Server.API
             sql_params.Select_command.Parameters.AddWithValue("@table_name", table_name ?? string.Empty);
             sql_params.Select_command.Parameters.AddWithValue("@column_name", column_id_name ?? string.Empty);
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             sql_params.Data_adapter.Fill(ds);
             dt = ds.Tables[0];
             sql_params.Select_command.Dispose();
@@ -708,7 +708,7 @@ namespace Server.API
             sql_params.Select_command.CommandText = " select st.name [" + table_name + "], sc.name [Column], sep.value [Description] FROM sys.tables st inner join sys.columns sc on st.object_id = sc.object_id left join sys.extended_properties sep on st.object_id = sep.major_id and sc.column_id = sep.minor_id and sep.name = 'MS_Description' WHERE st.name = @table_name";
             sql_params.Select_command.Parameters.AddWithValue("@table_name", table_name ?? string.Empty);
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             dt.Locale = CultureInfo.InvariantCulture;
             sql_params.Data_adapter.Fill(dt);
             string[] strings;
@@ -753,7 +753,7 @@ namespace Server.API
             sql_params.Select_command.Parameters.AddWithValue("@prefix", prefix ?? string.Empty);
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
             DataSet ds = new DataSet();
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             DataTable dt = new DataTable();
             dt.Locale = CultureInfo.InvariantCulture;
             sql_params.Data_adapter.Fill(dt);
@@ -829,7 +829,7 @@ namespace Server.API
             sql_params.Select_command.CommandTimeout = 240;
             sql_params.Select_command.CommandText = "SELECT TOP " + values_to_show + " * FROM " + table_name + " ORDER BY " + column_to_order_by + " DESC";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             sql_params.Data_adapter.Fill(ds);
             dt = ds.Tables[0];
 
@@ -870,7 +870,7 @@ namespace Server.API
             sql_params.Select_command.Connection = sql_params.Connection;
             sql_params.Select_command.CommandText = "SELECT TOP 1 [" + column_name + "] From " + table_name + " ORDER BY [" + column_name + "] DESC";
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             sql_params.Data_adapter.Fill(ds);
             dt = ds.Tables[0];
             sql_params.Select_command.Dispose();
@@ -922,7 +922,7 @@ namespace Server.API
 
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
 
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             DateTime last = DateTime.MinValue;
             DateTime modifiedDate = DateTime.MinValue;
 
@@ -948,7 +948,7 @@ namespace Server.API
                                 "WHERE object_id =" + _ObjectId.ToString() + " Order by[sys].dm_db_index_usage_stats.last_user_update DESC";
                             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
 
-                            ((System.ComponentModel.ISupportInitialize)ds).BeginInit();
+                            ds.BeginInit();
                             sql_params.Data_adapter.Fill(ds);
                             dt = ds.Tables[0];
 
@@ -1065,7 +1065,7 @@ namespace Server.API
             }
 
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
 
             try
             {
@@ -1258,7 +1258,7 @@ namespace Server.API
                 sql_params.Select_command.Parameters.AddWithValue("@table_name", temp_table_name);
                 sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
 
-                ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+                ds.BeginInit();
 
                 try
                 {
@@ -1331,7 +1331,7 @@ namespace Server.API
             sql_params.Select_command.Parameters.AddWithValue("@procedure_name", temp_procedure_name);
             sql_params.Data_adapter.SelectCommand = sql_params.Select_command;
 
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
 
             try
             {
@@ -1376,7 +1376,7 @@ namespace Server.API
                 DataTable dt = new DataTable();
                 StringBuilder sb = new StringBuilder();
 
-                ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+                ds.BeginInit();
 
                 try
                 {
@@ -1478,7 +1478,7 @@ namespace Server.API
             DataTable dt = new DataTable();
             StringBuilder sb = new StringBuilder();
 
-            ((System.ComponentModel.ISupportInitialize)(ds)).BeginInit();
+            ds.BeginInit();
             try
             {
                 SqlDataAdapter sda = new SqlDataAdapter(sql_params.Data_adapter.UpdateCommand);
