@@ -203,7 +203,7 @@ namespace DeviceStandIn
         }
 
         /// <summary>1 software, 2 hardware, 4 release, 6 upgrade: defaults; 5 out of the box: strings too; 3 erase: empty EEPROM.
-        /// A hardware default keeps the serial numbers: the mainboard replacement writes the robot's just before it (Manager.5.cs).</summary>
+        /// A hardware default keeps the serial numbers: the mainboard replacement writes the robot's just before it (Manager.Robot.cs).</summary>
         void FactoryDefault(int type)
         {
             for (int id = 0; id <= HighestParameterId; id++)

@@ -12,7 +12,7 @@ using Microsoft.Data.Sqlite;
 namespace SqlServerStandIn
 {
     /// <summary>The databases, one SQLite file each, in one folder. SW_ROBOTESTS and SW_RNDTOOLS, the default catalogs of the
-    /// Robotest and Devtools clients (Manager.8.cs), exist so that a connection to them opens; nothing in the tree reads them.</summary>
+    /// Robotest and Devtools clients (Manager.Client.cs), exist so that a connection to them opens; nothing in the tree reads them.</summary>
     class Store
     {
         public readonly string[] Databases = { "SW_ROBOTOOLS", "SW_TESTING", "SW_DATA_GENERAL", "SW_PRODUCT_LINE", "BI_AGGR_DB", "SW_ROBOTESTS", "SW_RNDTOOLS" };

@@ -29,7 +29,7 @@ CREATE TABLE [Software Versions Beta] (
     [Comments] nvarchar(max) NULL,
     [ROM CRC] int NULL,
     [Cpu Memory Size] nvarchar(50) NULL)
--- "Cpu Memory Size" stays NULL: the names of RobotCpuMemorySize are not in the tree (Enum.Parse, Manager.12.cs:100).
+-- "Cpu Memory Size" stays NULL: the names of RobotCpuMemorySize are not in the tree (Enum.Parse, Manager.Tables.cs:100).
 INSERT INTO [Software Versions] ([Robot Type], [Configuration], [Mainboard Versions], [Software Version Path], [Software Version Release Id], [Software Version Test Id], [ESB], [Comments], [ROM CRC])
 VALUES (1, 1, '1,2', 'Software Versions/RS/RS_5_12.hex', 512, 0, 'ESB1,ESB2', N'RS release 5.12', 12345),
        (5, 1, '1,4', 'Software Versions/RK/RK_2_03.bin', 203, 0, NULL, N'RK release 2.03', 23456)

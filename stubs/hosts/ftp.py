@@ -1,7 +1,7 @@
 # Stand-in for the FTP servers fsmain/fsback1/fsback2.example:2120 (the Files/ tree Manager lists, sizes and downloads), a pyftpdlib server.
 """usage: ftp.py --root DIR [--port 2120]
 
-Serves DIR (which holds Files/) on 127.0.0.1 to the accounts the code passes (FtpAPI, Manager.8/9/10.cs):
+Serves DIR (which holds Files/) on 127.0.0.1 to the accounts the code passes (FtpAPI, Manager.Client/Utilities/Burning.cs):
 read-only for the clients' accounts, read-write for the account FtpAPI.Upload_file_to_ftp_server uses.
 """
 import argparse
@@ -10,9 +10,9 @@ from pyftpdlib.handlers import FTPHandler
 from pyftpdlib.servers import ThreadedFTPServer
 
 READ, WRITE = "elr", "elradfmwMT"
-ACCOUNTS = [("<user-name>", "<password>", READ),        # Manager.8.cs Ftp_server_dns_list, Check_for_new_files_to_download
-            ("software_client", "teststation", READ),   # Manager.9.cs Download_software_verion
-            ("<FTP_USER>", "<FTP_PASSWORD>", READ),     # Manager.10.cs Download_file_from_ftp
+ACCOUNTS = [("<user-name>", "<password>", READ),        # Manager.Client.cs Ftp_server_dns_list, Check_for_new_files_to_download
+            ("software_client", "teststation", READ),   # Manager.Utilities.cs Download_software_verion
+            ("<FTP_USER>", "<FTP_PASSWORD>", READ),     # Manager.Burning.cs Download_file_from_ftp
             ("FTP_USERNAME", "FTP_PASSWORD", WRITE)]    # FtpAPI.Upload_file_to_ftp_server, Check_if_file_exist
 
 

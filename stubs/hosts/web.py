@@ -14,7 +14,7 @@ usage: web.py --files DIR --robots FILE [--port 80]
 import argparse, base64, datetime, email.utils, html, json, os, posixpath, re, threading, urllib.parse
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
-# user -> password, as Manager passes them (Manager.9.cs File_download_http; Manager.8.cs Http_server_dns_list)
+# user -> password, as Manager passes them (Manager.Utilities.cs File_download_http; Manager.Client.cs Http_server_dns_list)
 ACCOUNTS = {"RoboTools": "<http-password>", "<user-name>": "<password>"}
 FILES_PREFIX, ERP_PREFIX = "/rt/Files/", "/PriorityService/"
 ROBOT_FIELDS = ["SerialNumber", "PartNumber", "PartDescription", "Stolen", "MainboardSerialNumber", "MainboardVersion",

@@ -10,7 +10,7 @@ namespace Server.API
     /// <summary>
     /// Client of the ERP ("Priority") web service that holds the robots' serial numbers, mainboard versions and the stolen-robot flag.
     ///
-    /// Host: the code names the service host testersmain.synodor.com (Manager.12.cs); the base URL is the constant
+    /// Host: the code names the service host testersmain.synodor.com (Manager.Tables.cs); the base URL is the constant
     /// PRIORITY_SERVICE_URL = "http://testersmain.example/PriorityService/" (port 80; /etc/hosts points testersmain.example at 127.0.0.1).
     ///
     /// Requests (UTF-8, values URL-encoded):

@@ -9,7 +9,7 @@ using Server.API;
 namespace Server.Engine
 {
     /// <summary>
-    /// The production procedures the background thread drives (Manager.5.cs, Background_tasks_handler):
+    /// The production procedures the background thread drives (Manager.Robot.cs, Background_tasks_handler):
     /// - the production self test, repeated on request (Production_tests_force_repeat_process, set by the client) while the
     ///   remote SQL server is alive: the tests of the connected robot type whose WhenToRun names "Production" run one after the
     ///   other, each result is saved like any full test (Manager.Save_test_result: the remote server, or the local mirror offline);

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 namespace Server.SQLHandler
 {
     /// <summary>
-    /// The local SQL Express (LocalDB) instance that mirrors the remote tables (Manager's background thread, Manager.5.cs).
+    /// The local SQL Express (LocalDB) instance that mirrors the remote tables (Manager's background thread, Manager.Robot.cs).
     /// Connection is a server-level connection to (LocalDB)\MSSQLLocalDB (catalog master, Windows authentication);
     /// the mirrored databases are the .mdf files of Manager.Application_local_db_tamplates_folder.
     /// LocalDB exists on Windows only: elsewhere the connection is never opened and Local_db_healthy returns false.
