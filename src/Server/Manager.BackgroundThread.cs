@@ -171,7 +171,7 @@ namespace Server
                     break;
 
                 case BackgroundThreadState.Renew_network_connection:
-                    if (!Network_connection && (Renew_communication_retry < 3))
+                    if (!Network_connection && (Renew_communication_retry < RENEW_COMMUNICATION_RETRY_MAX))
                     {
                         if (Background_thread_state != requsted_state)
                             Backgrownd_thread_state_max_retry = 10;
@@ -460,7 +460,7 @@ namespace Server
             if (Robot_api.Get_robot_connection_type() == ConnectionType.Http_client)
                 robot_check_connection_time = 300;
 
-            while ((robot_lost_connection < 7) & connection)
+            while ((robot_lost_connection < MAX_LOST_CONNECTION_TO_ROBOT) & connection)
             {
                 robot_lost_connection++;
                 Add_line_to_log_file("Robot Lost Connection", "index - " + robot_lost_connection.ToString() + ", check connection time -" + Robot_Check_connection_time.ToString());
@@ -498,27 +498,27 @@ namespace Server
             switch (robot_type)
             {
                 case RobotType.RS_robot:
-                    Robot_api = RsAPI.Instance(Devices[0].Connection_type, port_name);
+                    Robot_api = RsAPI.Instance(Devices[(int)DeviceType.Robot].Connection_type, port_name);
 
                     break;
 
                 case RobotType.RC_robot:
-                    Robot_api = RcAPI.Instance(Devices[0].Connection_type, port_name);
+                    Robot_api = RcAPI.Instance(Devices[(int)DeviceType.Robot].Connection_type, port_name);
 
                     break;
 
                 case RobotType.RX_robot:
-                    Robot_api = RxAPI.Instance(Devices[0].Connection_type, port_name);
+                    Robot_api = RxAPI.Instance(Devices[(int)DeviceType.Robot].Connection_type, port_name);
 
                     break;
 
                 case RobotType.RK_robot:
-                    Robot_api = RkAPI.Instance(Devices[0].Connection_type, port_name);
+                    Robot_api = RkAPI.Instance(Devices[(int)DeviceType.Robot].Connection_type, port_name);
 
                     break;
 
                 case RobotType.RT_robot:
-                    Robot_api = RtAPI.Instance(Devices[0].Connection_type, port_name);
+                    Robot_api = RtAPI.Instance(Devices[(int)DeviceType.Robot].Connection_type, port_name);
 
                     break;
 
@@ -541,14 +541,14 @@ namespace Server
             }
             else
             {
-                RobotAPI previous_api = Devices[0] as RobotAPI;
-                Devices[0] = Robot_api;
+                RobotAPI previous_api = Devices[(int)DeviceType.Robot] as RobotAPI;
+                Devices[(int)DeviceType.Robot] = Robot_api;
                 Robot_info.Robot_type = robot_type;
                 Robot_info.Is_connected = true;
                 if (!Robot_api.Communication_device.Is_open())
                 {
                     // a robot API made for a remote robot opens the session Remote_access saved, once the previous robot API's device is closed
-                    if (Devices[0].Connection_type == ConnectionType.Http_client)
+                    if (Devices[(int)DeviceType.Robot].Connection_type == ConnectionType.Http_client)
                     {
                         if (previous_api != Robot_api) previous_api?.Communication_device.Close("Set_robot_type");
                         Robot_api.Communication_device.Update_port_parameters(Properties.Settings.Default.Remote_access_robot_serial_number,
@@ -577,7 +577,7 @@ namespace Server
                     robot_change = true;
                 }
 
-                if (!Robot_connection_enable || !(Robot_Check_connection_time == 2000))
+                if (!Robot_connection_enable || !(Robot_Check_connection_time == ROBOT_CHECK_CONNECTION_ROBOT_CONNECTED_DEFAULT_TIME))
                     Robot_check_connection(true, -1);
                 robot_lost_connection = 0;
                 Search_robot_enable = false;
@@ -601,7 +601,7 @@ namespace Server
 
             if (robot_connection_state_changed || robot_change)
             {
-                Publish(new ConnectedRobotChangeEvent(Robot_info.Robot_type, Devices[0].Connection_type));
+                Publish(new ConnectedRobotChangeEvent(Robot_info.Robot_type, Devices[(int)DeviceType.Robot].Connection_type));
             }
 
             Add_line_to_log_file("Set Robot Type", "Robot type - " + Robot_info.Robot_type.ToString() + ", robot connection state changed - " + robot_connection_state_changed.ToString() + ", robot_change - " + robot_change.ToString());
@@ -635,7 +635,7 @@ namespace Server
             string message = string.Empty;
             Database_api = new SqlAPI(false);
 
-            if (Check_ftp_connection_timeout <= 5)              
+            if (Check_ftp_connection_timeout <= MAX_FTP_CONNECTION_TIMEOUT)              
                 Check_ftp_connection_timeout++;
 
             try
@@ -829,25 +829,25 @@ namespace Server
                         default:
                             break;
                     }
-                    Devices[0] = Robot_api;
+                    Devices[(int)DeviceType.Robot] = Robot_api;
                     break;
 
                 case DeviceType.Docking_station:
                     Docking_station_api = new DockingStationAPI(connection_type, com_port);
                     Docking_station_api.Device_type = deviceType;
-                    Devices[2] = Docking_station_api;
+                    Devices[(int)DeviceType.Docking_station] = Docking_station_api;
 
                     break;
 
                 case DeviceType.Ate:
                     Ate_api = new AteAPI(connection_type, com_port);
-                    Devices[1] = Ate_api;
+                    Devices[(int)DeviceType.Ate] = Ate_api;
 
                     break;
 
                 case DeviceType.Mulitimeter:
                     Multimeter_api = new MultimeterAPI(connection_type, com_port);
-                    Devices[3] = Multimeter_api;
+                    Devices[(int)DeviceType.Mulitimeter] = Multimeter_api;
 
                     break;
 

@@ -234,8 +234,8 @@ namespace Server
                 Robot_enable_keep_alive(false, -1);
                 Robot_reset_sleep_counter(false, -1);
                 if (Robot_api.Communication_device.Is_open()) Robot_api.Communication_device.Close("Remote_access");
-                Devices[0].Connection_type = ConnectionType.Http_client;
-                Robot_api.Set_Connection_Type(Devices[0].Connection_type, null);
+                Devices[(int)DeviceType.Robot].Connection_type = ConnectionType.Http_client;
+                Robot_api.Set_Connection_Type(Devices[(int)DeviceType.Robot].Connection_type, null);
                 await Task.Delay(LONG_TIME_FOR_ROBOT_RESPONSE);
                 int session_id = Settings.Default.Remote_access_session_id;
                 Manager.Add_line_to_log_file("Remote Access", "Robot Serial: " + robot_serial + ", station: " + station_name
@@ -253,8 +253,8 @@ namespace Server
                 }
                 else
                 {
-                    Devices[0].Connection_type = ConnectionType.Serial_port;
-                    Robot_api.Set_Connection_Type(Devices[0].Connection_type, null);
+                    Devices[(int)DeviceType.Robot].Connection_type = ConnectionType.Serial_port;
+                    Robot_api.Set_Connection_Type(Devices[(int)DeviceType.Robot].Connection_type, null);
                     Robot_enable_keep_alive(true, -1);
                     Robot_reset_sleep_counter(true, -1);
                     Publish(new RemoteAccessEvent(false, station_name, Settings.Default.Remote_access_session_id, robot_serial));
@@ -264,8 +264,8 @@ namespace Server
             else
             {
                 Robot_api.Communication_device.Close("Remote_access");
-                Devices[0].Connection_type = ConnectionType.Serial_port;
-                Robot_api.Set_Connection_Type(Devices[0].Connection_type, null);
+                Devices[(int)DeviceType.Robot].Connection_type = ConnectionType.Serial_port;
+                Robot_api.Set_Connection_Type(Devices[(int)DeviceType.Robot].Connection_type, null);
                 Robot_enable_keep_alive(true, -1);
                 Robot_reset_sleep_counter(true, -1);
                 Set_robot_type(RobotType.None);

@@ -202,7 +202,7 @@ namespace Server
                 #endregion
 
                 #region renew network communication
-                if (!Network_connection && Work_offline && Renew_network_communication_stopwatch.ElapsedMilliseconds >= 30000)
+                if (!Network_connection && Work_offline && Renew_network_communication_stopwatch.ElapsedMilliseconds >= RENEW_COMMUNICATION_TIME_INTERVAL)
                 {
                     Renew_network_communication_stopwatch.Restart();
                     Renew_communication_retry = 0;
@@ -558,7 +558,7 @@ namespace Server
                 Robot_reset(true);
                 Publish(new Events.MainboardReplecementEvent(mainboard_replacement_result)); 
                 Robot_check_calibration_state();
-                Get_robot_eeprom_strings(0, -1, 1000); // download all "strings" values
+                Get_robot_eeprom_strings(0, -1, LONG_TIME_FOR_ROBOT_RESPONSE); // download all "strings" values
             }
             catch (Exception ex)
             {
@@ -669,7 +669,7 @@ namespace Server
             Publish(general_event);
         }
 
-        public static byte[] Robot_api_message(string api_message_name, List<uint> parameters = null, int parameter_id = 0, byte bitmap = 0, bool wait_for_ack = false, int max_waiting_time = 500)
+        public static byte[] Robot_api_message(string api_message_name, List<uint> parameters = null, int parameter_id = 0, byte bitmap = 0, bool wait_for_ack = false, int max_waiting_time = SHORT_TIME_FOR_ROBOT_RESPONSE)
         {
             List<byte> convert_parameters = new List<byte>();
             int index = Get_index_of_enum_value("ApiMessageId", api_message_name, "");

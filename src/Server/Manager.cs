@@ -331,7 +331,7 @@ namespace Server
                 if (Robot_api.Eeprom_params_received.WaitOne(LONG_TIME_FOR_ROBOT_RESPONSE))
                 {
                     int params_returned = (int)Robot_api.Response_info[message_id].api_parameters[0].parameter;
-                    if (Devices[0].Connection_type == GlobalVariables.ConnectionType.Http_client)
+                    if (Devices[(int)GlobalVariables.DeviceType.Robot].Connection_type == GlobalVariables.ConnectionType.Http_client)
                     {
                         string pre_message = get_default_params == false ? "Get EEprom Param: " : "Get EEprom Default Param: ";
                         Publish(new RemoteAccessEvent(Robot_api.Communication_device.Is_open(), "", 0, "", true,
@@ -503,7 +503,7 @@ namespace Server
                     retries--;
                 }
 
-                if (Devices[0].Connection_type == GlobalVariables.ConnectionType.Http_client)
+                if (Devices[(int)GlobalVariables.DeviceType.Robot].Connection_type == GlobalVariables.ConnectionType.Http_client)
                 {
                     Publish(new RemoteAccessEvent(Robot_api.Communication_device.Is_open(), "", 0, "", true,
                         "Recive EEprom Strings: " + string_index.ToString() + "/" + last_string_index.ToString(), last_string_index, string_index));
