@@ -309,9 +309,9 @@ namespace Server
 
                     if (!Properties.Settings.Default.Ble_dongle_driver_install)
                     {
-                        foreach (ManagementObject obj in Collection)
+                        foreach (ManagementObject signed_driver in Collection)
                         {
-                            if ((obj["DeviceName"] != null) && (obj["DeviceName"].ToString() == "CSR8510 A10"))
+                            if ((signed_driver["DeviceName"] != null) && (signed_driver["DeviceName"].ToString() == "CSR8510 A10"))
                             {
                                 Set_ble_dongle_driver_flag(true);
                                 return false;

@@ -380,7 +380,7 @@ namespace Server
                                 dtRowDetail = dataset_type.TVP_client_test_result_details.NewRow();
                                 dtRowDetail["TestCommandParamsID"] = testCommandParam.TestCommandParamID;
                                 var measured_result = new TestMeasuredResultJSONType();
-                                var binSett = new JsonSerializerSettings()
+                                var json_settings = new JsonSerializerSettings()
                                 {
                                     Formatting = Newtonsoft.Json.Formatting.None,
                                     ContractResolver = new GlobalVariables.DictionaryAsArrayResolver()
@@ -400,7 +400,7 @@ namespace Server
                                     measured_result.Result_name = testCommandParam.Result_name;
                                 }
 
-                                string JSONresult = JsonConvert.SerializeObject(measured_result, binSett);
+                                string JSONresult = JsonConvert.SerializeObject(measured_result, json_settings);
                                 dtRowDetail["MeasuredResultJSON"] = JSONresult;
 
                                 dataset_type.TVP_client_test_result_details.Rows.Add(dtRowDetail);

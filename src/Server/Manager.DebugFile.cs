@@ -34,11 +34,11 @@ namespace Server
                 OpenFileDialog dialog = new OpenFileDialog();
 
                 // The dialog starts on the desktop folder, but only when that folder exists.
-                string myDocPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-                DirectoryInfo di = new DirectoryInfo(myDocPath);
+                string desktop_path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                DirectoryInfo di = new DirectoryInfo(desktop_path);
                 if (di.Exists)
                 {
-                    dialog.InitialDirectory = myDocPath;
+                    dialog.InitialDirectory = desktop_path;
                 }
 
 

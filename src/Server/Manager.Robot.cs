@@ -336,10 +336,10 @@ namespace Server
             {
                 Add_line_to_log_file("Mainboard Replacement", "Start, Robot serial- " + serial_number + ", Mainboard_serial_number - " + Robot_info.Mainboard_serial_number);
 
-                int index_1 = Get_index_of_enum_value(GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_MAINBOARD_SERIAL_NUMBER.GetType().Name,
+                int mainboard_serial_string_id = Get_index_of_enum_value(GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_MAINBOARD_SERIAL_NUMBER.GetType().Name,
                                                       GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_MAINBOARD_SERIAL_NUMBER.ToString(), "");
 
-                if (!Get_robot_eeprom_strings(index_1, index_1, LONG_TIME_FOR_ROBOT_RESPONSE) || Robot_info.Mainboard_serial_number == string.Empty)
+                if (!Get_robot_eeprom_strings(mainboard_serial_string_id, mainboard_serial_string_id, LONG_TIME_FOR_ROBOT_RESPONSE) || Robot_info.Mainboard_serial_number == string.Empty)
                 {
                     mainboard_replacement_result = "The mainboard replacement process has failed due to a missing mainboard serial number.";
                     Add_line_to_log_file("Mainboard Replacement", "can't get mainboard serial number");
@@ -368,10 +368,10 @@ namespace Server
                     return null;
                 }
 
-                int index_2 = Get_index_of_enum_value(GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_ROBOT_SERIAL_NUMBER.GetType().Name,
+                int robot_serial_string_id = Get_index_of_enum_value(GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_ROBOT_SERIAL_NUMBER.GetType().Name,
                                                       GlobalVariables.EepromStringId.API_EEPROM_STRING_ID_ROBOT_SERIAL_NUMBER.ToString(), "");
 
-                if (!Robot_api.Robot_set_eeprom_string(index_2, serial_number))
+                if (!Robot_api.Robot_set_eeprom_string(robot_serial_string_id, serial_number))
                 {
                     mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                     Add_line_to_log_file("Mainboard Replacement", "Set eeprom string fail 1");
@@ -379,14 +379,14 @@ namespace Server
                     return null;
                 }
 
-                int index_3 = Get_index_of_enum_value(GlobalVariables.EepromParameterId.API_EEPROM_PARAM_ID_SOFTWARE_VERSION.GetType().Name,
+                int software_version_param_id = Get_index_of_enum_value(GlobalVariables.EepromParameterId.API_EEPROM_PARAM_ID_SOFTWARE_VERSION.GetType().Name,
                                                       GlobalVariables.EepromParameterId.API_EEPROM_PARAM_ID_SOFTWARE_VERSION.ToString(), "");
 
                 uint software_version_id = uint.Parse(mainboard_replacement_result);
 
                 Add_line_to_log_file("Mainboard Replacement", "software_version - " + software_version_id);
 
-                if (!Robot_api.Robot_set_eeprom_param((byte)index_3, software_version_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
+                if (!Robot_api.Robot_set_eeprom_param((byte)software_version_param_id, software_version_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
                 {
                     mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                     Add_line_to_log_file("Mainboard Replacement", "Set eeprom string fail 2");
@@ -417,7 +417,7 @@ namespace Server
                         break;
 
                     case GlobalVariables.RobotType.RX_robot:
-                        int index_4 = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
+                        int rx_model_param_id = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
 
                         uint robot_mode_id = 0;
 
@@ -426,7 +426,7 @@ namespace Server
                         else
                             robot_mode_id = software_version_id - 1;
 
-                        if (!Robot_api.Robot_set_eeprom_param(index_4, robot_mode_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
+                        if (!Robot_api.Robot_set_eeprom_param(rx_model_param_id, robot_mode_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
                         {
                             mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                             Publish(new Events.MainboardReplecementEvent(mainboard_replacement_result));
@@ -435,7 +435,7 @@ namespace Server
                         break;
 
                     case GlobalVariables.RobotType.RT_robot:
-                        int index_5 = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
+                        int rt_model_param_id = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
 
                         uint robot_mode_id_2 = 0;
 
@@ -444,7 +444,7 @@ namespace Server
                         else
                             robot_mode_id_2 = software_version_id - 1;
 
-                        if (!Robot_api.Robot_set_eeprom_param(index_5, robot_mode_id_2, false, LONG_TIME_FOR_ROBOT_RESPONSE))
+                        if (!Robot_api.Robot_set_eeprom_param(rt_model_param_id, robot_mode_id_2, false, LONG_TIME_FOR_ROBOT_RESPONSE))
                         {
                             mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                             Publish(new Events.MainboardReplecementEvent(mainboard_replacement_result));
@@ -467,13 +467,13 @@ namespace Server
                 else
                 {
                     int sleep_time = ROBOT_TELEMETRY_DEFAULT_TIME;
-                    int i1 = 20;
+                    int ble_connection_checks = 20;
                     bool ble_connected = false;
                     do
                     {
                         Thread.Sleep(sleep_time);
                         Robot_miscellaneous("bluetooth_mainboard_serial_number", new List<byte>(), false, SHORT_TIME_FOR_ROBOT_RESPONSE);
-                        for (int i = 0; i < i1; i++)
+                        for (int i = 0; i < ble_connection_checks; i++)
                         {
                             Thread.Sleep(sleep_time);
                             if (Robot_api.Wait_for_ble_connection(sleep_time))
@@ -496,7 +496,7 @@ namespace Server
                     {
                         Thread.Sleep(sleep_time);
                         Robot_miscellaneous("bluetooth_device_name", new List<byte>(), false, SHORT_TIME_FOR_ROBOT_RESPONSE);
-                        for (int i = 0; i < i1; i++)
+                        for (int i = 0; i < ble_connection_checks; i++)
                         {
                             Thread.Sleep(sleep_time);
                             if (Robot_api.Wait_for_ble_connection(sleep_time))
@@ -519,7 +519,7 @@ namespace Server
                     {
                         Thread.Sleep(sleep_time);
                         Robot_miscellaneous("bluetooth_device_name", new List<byte>(), false, SHORT_TIME_FOR_ROBOT_RESPONSE);
-                        for (int i = 0; i < i1; i++)
+                        for (int i = 0; i < ble_connection_checks; i++)
                         {
                             Thread.Sleep(sleep_time);
                             if (Robot_api.Wait_for_ble_connection(sleep_time))
@@ -859,10 +859,10 @@ namespace Server
                             i++;
                         }
 
-                        byte[] arrByte = GlobalFunctions.Convert_short_value_to_byte_array((short)parameter.Calculated_value);
+                        byte[] short_value_bytes = GlobalFunctions.Convert_short_value_to_byte_array((short)parameter.Calculated_value);
 
-                        db_complex_string_parse.range2.Add(arrByte[0]);
-                        db_complex_string_parse.range2.Add(arrByte[1]);
+                        db_complex_string_parse.range2.Add(short_value_bytes[0]);
+                        db_complex_string_parse.range2.Add(short_value_bytes[1]);
                         break;
 
                     case GlobalVariables.ApiMessageParameterType.ParameterType.Long:
@@ -872,12 +872,12 @@ namespace Server
                             i++;
                         }
 
-                        byte[] arrByte_2 = GlobalFunctions.Convert_long_value_to_byte_array((uint)parameter.Calculated_value);
+                        byte[] long_value_bytes = GlobalFunctions.Convert_long_value_to_byte_array((uint)parameter.Calculated_value);
 
-                        db_complex_string_parse.range2.Add(arrByte_2[0]);
-                        db_complex_string_parse.range2.Add(arrByte_2[1]);
-                        db_complex_string_parse.range2.Add(arrByte_2[2]);
-                        db_complex_string_parse.range2.Add(arrByte_2[3]);
+                        db_complex_string_parse.range2.Add(long_value_bytes[0]);
+                        db_complex_string_parse.range2.Add(long_value_bytes[1]);
+                        db_complex_string_parse.range2.Add(long_value_bytes[2]);
+                        db_complex_string_parse.range2.Add(long_value_bytes[3]);
                         break;
 
                     default:

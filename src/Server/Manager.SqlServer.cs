@@ -31,12 +31,12 @@ namespace Server
 
                     foreach (Test test in tests)
                     {
-                        SQLTestingTableType sQLTestingTableType = new SQLTestingTableType
+                        SQLTestingTableType dataset_type = new SQLTestingTableType
                         {
                             Stored_proc_output_param = new List<string> { "@TestID" }
                         };
 
-                        var test_row = sQLTestingTableType.TVP_test.NewRow();
+                        var test_row = dataset_type.TVP_test.NewRow();
 
                         string robot_configuration = "";
                         if (test.Robot_configuration != null)
@@ -70,13 +70,13 @@ namespace Server
                         test_row["MainboardID"] = test.Robot_info.Mainboard_version;
                         test_row["APIVersionID"] = test.Robot_info.Api_version;
 
-                        sQLTestingTableType.TVP_test.Rows.Add(test_row);
+                        dataset_type.TVP_test.Rows.Add(test_row);
 
                         foreach (
                             TestDeviceType device in
                             test.Devices)
                         {
-                            DataRow test_device_row = sQLTestingTableType.TVP_test_device.NewRow();
+                            DataRow test_device_row = dataset_type.TVP_test_device.NewRow();
                             test_device_row["TestDeviceID"] = device.Test_device_id;
                             test_device_row["DeviceType"] = device.Device_type.GetHashCode();
                             test_device_row["RobotType"] = device.Robot_type.GetHashCode();
@@ -84,17 +84,17 @@ namespace Server
                             test_device_row["DefaultCOM"] = device.Default_com;
                             test_device_row["ConnectionTypeID"] = device.Connection_type.GetHashCode();
 
-                            sQLTestingTableType.TVP_test_device.Rows.Add(test_device_row);
+                            dataset_type.TVP_test_device.Rows.Add(test_device_row);
                         }
 
                         foreach (
                             TestCommand command in
                             test.Test_commands)
                         {
-                            DataRow test_command_row = sQLTestingTableType.TVP_test_command.NewRow();
+                            DataRow test_command_row = dataset_type.TVP_test_command.NewRow();
                             test_command_row["CommandID"] = command.Command_id;
                             test_command_row["LoopID"] = command.Loop_id;
-                            if(sQLTestingTableType.TVP_test_device.Rows.Count != 0)
+                            if(dataset_type.TVP_test_device.Rows.Count != 0)
                                 test_command_row["TestDeviceID"] = command.Device_id;
                             test_command_row["CommandFunctionID"] = command.Command_function.GetHashCode();
                             test_command_row["CommandName"] = command.Command_name;
@@ -119,12 +119,12 @@ namespace Server
                             test_command_row["CommandDelay"] = command.Delay;
                             test_command_row["IsCancelButtonStopTest"] = command.Is_cancel_button_stop_test;
 
-                            sQLTestingTableType.TVP_test_command.Rows.Add(test_command_row);
+                            dataset_type.TVP_test_command.Rows.Add(test_command_row);
                             foreach (
                                 TestCommandParam test_command_param in
                                 command.Test_param_list)
                             {
-                                DataRow test_command_param_row = sQLTestingTableType.TVP_test_command_params.NewRow();
+                                DataRow test_command_param_row = dataset_type.TVP_test_command_params.NewRow();
                                 string expected_values = "";
                                 foreach (int expected_value in test_command_param.Expected_values)
                                 {
@@ -148,17 +148,17 @@ namespace Server
                                 test_command_param_row["InputMask"] = test_command_param.Input_mask;
                                 test_command_param_row["MaxRetry"] = test_command_param.Max_retry;
 
-                                sQLTestingTableType.TVP_test_command_params.Rows.Add(test_command_param_row);
+                                dataset_type.TVP_test_command_params.Rows.Add(test_command_param_row);
                             }
                         }
 
-                        sQLTestingTableType.Proc_parameters.Add("@ClientID", client_id);
-                        sQLTestingTableType.Proc_parameters.Add("@ProjectID", project_id);
-                        sQLTestingTableType.Proc_parameters.Add("@TVP_Test", sQLTestingTableType.TVP_test);
-                        sQLTestingTableType.Proc_parameters.Add("@TVP_TestDevice", sQLTestingTableType.TVP_test_device);
-                        sQLTestingTableType.Proc_parameters.Add("@TVP_TestCommand", sQLTestingTableType.TVP_test_command);
-                        sQLTestingTableType.Proc_parameters.Add("@TVP_TestCommandParams", sQLTestingTableType.TVP_test_command_params);
-                        var res =((SqlAPI)Database_api).Run_stored_procedure("dbo.usp_BuildTest", sQLTestingTableType.Proc_parameters, sQLTestingTableType.Stored_proc_output_param);
+                        dataset_type.Proc_parameters.Add("@ClientID", client_id);
+                        dataset_type.Proc_parameters.Add("@ProjectID", project_id);
+                        dataset_type.Proc_parameters.Add("@TVP_Test", dataset_type.TVP_test);
+                        dataset_type.Proc_parameters.Add("@TVP_TestDevice", dataset_type.TVP_test_device);
+                        dataset_type.Proc_parameters.Add("@TVP_TestCommand", dataset_type.TVP_test_command);
+                        dataset_type.Proc_parameters.Add("@TVP_TestCommandParams", dataset_type.TVP_test_command_params);
+                        var res =((SqlAPI)Database_api).Run_stored_procedure("dbo.usp_BuildTest", dataset_type.Proc_parameters, dataset_type.Stored_proc_output_param);
                     }
                 }
                 catch (Exception ex)

@@ -598,25 +598,25 @@ namespace Server
                     Robot_enable_periodic_communication(true);
                 if (send_stop_to_robot)
                 {
-                    byte bit_test_type;
+                    byte button_index;
                     switch (Robot_info.Robot_type)
                     {
                         case GlobalVariables.RobotType.RC_robot:
-                            bit_test_type = (byte)Get_index_of_enum_value("FakeButtonPressType", "button_stop_cancel");
+                            button_index = (byte)Get_index_of_enum_value("FakeButtonPressType", "button_stop_cancel");
                             break;
                         case GlobalVariables.RobotType.RS_robot:
-                            bit_test_type = (byte)Get_index_of_enum_value("MenuButtonsIndex", "button_cancel");
+                            button_index = (byte)Get_index_of_enum_value("MenuButtonsIndex", "button_cancel");
                             break;
                         case GlobalVariables.RobotType.RX_robot:
                         case GlobalVariables.RobotType.RK_robot:
                         case GlobalVariables.RobotType.RT_robot:
-                            bit_test_type = (byte)Get_index_of_enum_value("FakeButtonPressType", "button_stop");
+                            button_index = (byte)Get_index_of_enum_value("FakeButtonPressType", "button_stop");
                             break;
                         default:
-                            bit_test_type = 50;
+                            button_index = 50;
                             break;
                     }
-                    Robot_fake_button_press(bit_test_type);
+                    Robot_fake_button_press(button_index);
 
                     if (Robot_info.Robot_type == GlobalVariables.RobotType.RX_robot)
                     {
@@ -882,10 +882,10 @@ namespace Server
             try
             {
                 ServerSettingsInfo settings = new ServerSettingsInfo();
-                string[] array = new string[Server.Properties.Settings.Default.Last_used_com_ports.Count];
+                string[] com_ports = new string[Server.Properties.Settings.Default.Last_used_com_ports.Count];
                 settings.update_version_baud_rate = Server.Properties.Settings.Default.update_version_baud_rate;
-                Server.Properties.Settings.Default.Last_used_com_ports.CopyTo(array, 0);
-                settings.Last_used_com_ports = array.ToList();
+                Server.Properties.Settings.Default.Last_used_com_ports.CopyTo(com_ports, 0);
+                settings.Last_used_com_ports = com_ports.ToList();
                 settings.distance_format_feet = Server.Properties.Settings.Default.distance_format_feet;
                 settings.time_format_twelve_hours = Server.Properties.Settings.Default.time_format_twelve_hours;
                 return settings;

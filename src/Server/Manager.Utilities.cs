@@ -270,10 +270,10 @@ namespace Server
                 if (attach_logs)
                 {
                     File.AppendAllText(Application_local_folder_path + @"Temp\system_view.txt", DateTime.Now.ToString() + Environment.NewLine);
-                    foreach (string t in Get_enum_as_list("TelemetryIndex", true))
+                    foreach (string telemetry_name in Get_enum_as_list("TelemetryIndex", true))
                     {
-                        string t1 = Robot_api.Response_info[Get_index_of_enum_value("ApiMessageId", "Telemetry", "")].api_parameters[Get_index_of_enum_value("TelemetryIndex", t, "")].parameter.ToString();
-                        File.AppendAllText(Application_local_folder_path + @"Temp\system_view.txt", t + ": " + t1 + Environment.NewLine);
+                        string telemetry_value = Robot_api.Response_info[Get_index_of_enum_value("ApiMessageId", "Telemetry", "")].api_parameters[Get_index_of_enum_value("TelemetryIndex", telemetry_name, "")].parameter.ToString();
+                        File.AppendAllText(Application_local_folder_path + @"Temp\system_view.txt", telemetry_name + ": " + telemetry_value + Environment.NewLine);
                     }
 
                     long System_view_size = new FileInfo(Application_local_folder_path + @"Temp\system_view.txt").Length;
@@ -586,9 +586,9 @@ namespace Server
         {
             try
             {
-                SqlAPI LocalSqlConection = new SqlAPI(is_LocalDB: false) { Database_path = db_path + port, Database_username = user_name, Database_password = pass, Database_initial_catalog = "SW_ROBOTOOLS" };
-                bool check = LocalSqlConection.Connect(Check_ftp_connection_timeout.ToString(), false);
-                LocalSqlConection.Disconnect();
+                SqlAPI sql_connection = new SqlAPI(is_LocalDB: false) { Database_path = db_path + port, Database_username = user_name, Database_password = pass, Database_initial_catalog = "SW_ROBOTOOLS" };
+                bool check = sql_connection.Connect(Check_ftp_connection_timeout.ToString(), false);
+                sql_connection.Disconnect();
                 return check;
             }
             catch (Exception)
