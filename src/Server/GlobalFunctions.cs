@@ -38,17 +38,17 @@ namespace Server
 
         public static int Convert_ulong_to_slong(long value)
         {
-            return unchecked((int)(uint)value);
+            return (int)(uint)value;
         }
 
         public static short Convert_ushort_to_short(ushort value)
         {
-            return unchecked((short)value);
+            return (short)value;
         }
 
         public static sbyte Convert_ubyte_to_sbyte(byte value)
         {
-            return unchecked((sbyte)value);
+            return (sbyte)value;
         }
 
         public static byte[] Convert_short_value_to_byte_array(short value)

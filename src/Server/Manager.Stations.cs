@@ -82,10 +82,7 @@ namespace Server
         public static bool Docking_station_Set_signal_type(DockingStationAPI.WireSignalType wires_signal)
         {
             if (Docking_station_api == null) return false;
-            bool res = false;
-            res = Docking_station_api.Set_signal_type(wires_signal);
-
-            return res;
+            return Docking_station_api.Set_signal_type(wires_signal);
         }
 
         #endregion
@@ -95,10 +92,7 @@ namespace Server
         public static bool Set_garden_parameters(AteAPI.GardenType garden_type, AteAPI.GardenLength garden_length, AteAPI.WireThickness wire_thicknes = AteAPI.WireThickness.One_ohm, bool open = true)
         {
             if (Ate_api == null) return false;
-            bool res = false;
-            res = Ate_api.Ate_config_garden(garden_type, garden_length, wire_thicknes, open);
-
-            return res;
+            return Ate_api.Ate_config_garden(garden_type, garden_length, wire_thicknes, open);
         }
 
         public static bool Motor_parameters(AteAPI.MotorDirection Motor_left_direction, AteAPI.MotorDirection motor_right_direction, int Left_pwm, int Right_pwm)
