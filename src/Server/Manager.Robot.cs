@@ -419,14 +419,14 @@ namespace Server
                     case GlobalVariables.RobotType.RX_robot:
                         int rx_model_param_id = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
 
-                        uint robot_mode_id = 0;
+                        uint rx_robot_model_id = 0;
 
                         if (software_version_id <= 3)
-                            robot_mode_id = software_version_id;
+                            rx_robot_model_id = software_version_id;
                         else
-                            robot_mode_id = software_version_id - 1;
+                            rx_robot_model_id = software_version_id - 1;
 
-                        if (!Robot_api.Robot_set_eeprom_param(rx_model_param_id, robot_mode_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
+                        if (!Robot_api.Robot_set_eeprom_param(rx_model_param_id, rx_robot_model_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
                         {
                             mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                             Publish(new Events.MainboardReplecementEvent(mainboard_replacement_result));
@@ -437,14 +437,14 @@ namespace Server
                     case GlobalVariables.RobotType.RT_robot:
                         int rt_model_param_id = Get_index_of_enum_value("EepromParameterId", "API_EEPROM_PARAM_ID_ROBOT_MODEL_ID", "");
 
-                        uint robot_mode_id_2 = 0;
+                        uint rt_robot_model_id = 0;
 
                         if (software_version_id <= 3)
-                            robot_mode_id_2 = software_version_id;
+                            rt_robot_model_id = software_version_id;
                         else
-                            robot_mode_id_2 = software_version_id - 1;
+                            rt_robot_model_id = software_version_id - 1;
 
-                        if (!Robot_api.Robot_set_eeprom_param(rt_model_param_id, robot_mode_id_2, false, LONG_TIME_FOR_ROBOT_RESPONSE))
+                        if (!Robot_api.Robot_set_eeprom_param(rt_model_param_id, rt_robot_model_id, false, LONG_TIME_FOR_ROBOT_RESPONSE))
                         {
                             mainboard_replacement_result = "The mainboard replacement process has failed." + Environment.NewLine + "Please try again";
                             Publish(new Events.MainboardReplecementEvent(mainboard_replacement_result));

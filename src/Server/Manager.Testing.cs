@@ -301,9 +301,9 @@ namespace Server
         /// <param name="test"></param>
         public static void Add_temp_test(GlobalVariables.Test test)
         {
-            Test t = GlobalVariables.Test_list.Find(item => item.Test_id == test.Test_id);
-            if (t != null)
-                GlobalVariables.Test_list.Remove(t);
+            Test existing_test = GlobalVariables.Test_list.Find(item => item.Test_id == test.Test_id);
+            if (existing_test != null)
+                GlobalVariables.Test_list.Remove(existing_test);
             GlobalVariables.Test_list.Add(test);
         }
         #endregion
