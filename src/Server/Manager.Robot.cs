@@ -45,7 +45,7 @@ namespace Server
                                     {
                                         GlobalVariables.RobotType robot_type = Robot_api.Find_robot(com_port_name);
 
-                                        if ((int)robot_type == GlobalVariables.RobotType.None.GetHashCode())
+                                        if (robot_type == GlobalVariables.RobotType.None)
                                             continue;
 
                                         Saerch_mode = GlobalVariables.SearchRobotComPortMode.singel_port;
@@ -76,7 +76,7 @@ namespace Server
                                     GlobalVariables.RobotType robot_type = Robot_api.Find_robot("");
                                     Set_robot_type(robot_type, null);
 
-                                    if ((int)robot_type != GlobalVariables.RobotType.None.GetHashCode())
+                                    if (robot_type != GlobalVariables.RobotType.None)
                                     {
                                         Search_robot_enable = false;
                                         Robot_check_connection(true, -1);
@@ -107,7 +107,7 @@ namespace Server
                                     GlobalVariables.RobotType robot_type = Robot_api.Find_robot(Ble_selected_device);
                                     Thread.Sleep(150);
 
-                                    if ((int)robot_type != GlobalVariables.RobotType.None.GetHashCode())
+                                    if (robot_type != GlobalVariables.RobotType.None)
                                     {
                                         Set_robot_type(robot_type, "COM101");
 
