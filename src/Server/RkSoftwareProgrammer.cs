@@ -462,7 +462,7 @@ namespace Server
                         {
                             RkSoftwareProgrammerCrc my_custom_crc = new RkSoftwareProgrammerCrc(79764919, 4294967295);
                             byte[] array_to_crc = new byte[fwXstatus.Offset];
-                            Array.Copy(file_data, (long)(file.start_addr), array_to_crc, 0, fwXstatus.Offset);
+                            Array.Copy(file_data, file.start_addr, array_to_crc, 0, fwXstatus.Offset);
                             if (file.STM32 == 1)    //is an stm32 bootloader
                             {
                                 new_offset = my_custom_crc.Crc_compute(array_to_crc, ref crc_place, ref crc_calc, "stm32fast", "big");
@@ -692,7 +692,7 @@ namespace Server
 
 
             byte[] length_array = GlobalFunctions.Convert_short_value_to_byte_array((short)packet_data.Count<byte>());
-            byte[] id_array = Get_id((int)3);
+            byte[] id_array = Get_id(3);
 
 
 

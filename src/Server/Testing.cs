@@ -144,8 +144,8 @@ namespace Server
         {
             Current_test.Robot_info = Manager.Robot_info;
             Current_test.Station_name = station_name;
-            Current_test.Ambient_temperature = (int)(Manager.Get_robot_telemetry_by_index((int)Manager.Get_index_of_enum_value("TelemetryIndex", "mainboard_temperature", "")));
-            Current_test.Battery_voltage = (int)(Manager.Get_robot_telemetry_by_index((int)Manager.Get_index_of_enum_value("TelemetryIndex", "battery_voltage", ""), false));
+            Current_test.Ambient_temperature = (int)(Manager.Get_robot_telemetry_by_index(Manager.Get_index_of_enum_value("TelemetryIndex", "mainboard_temperature", "")));
+            Current_test.Battery_voltage = (int)(Manager.Get_robot_telemetry_by_index(Manager.Get_index_of_enum_value("TelemetryIndex", "battery_voltage", ""), false));
         }
 
         static async Task Test_command_performe(GlobalVariables.TestCommand command, bool show_user_message = true)
@@ -373,7 +373,7 @@ namespace Server
                                 case 24:
                                     AteAPI.MotorDirection brush_dir = (AteAPI.MotorDirection)ate_commands[1];
                                     AteAPI.MotorDirection lift_dir = (AteAPI.MotorDirection)ate_commands[0];
-                                    Manager.Motor_parameters(brush_dir, lift_dir, (int)ate_commands[2], (int)ate_commands[3]);
+                                    Manager.Motor_parameters(brush_dir, lift_dir, ate_commands[2], ate_commands[3]);
                                     break;
                             }
                             break;
@@ -400,7 +400,7 @@ namespace Server
         }
         static long Get_configuration_param_value(GlobalVariables.TestCommand command)
         {
-            int param_id = (int)Manager.Get_index_of_enum_value("EepromParameterId", command.Parameters, "");
+            int param_id = Manager.Get_index_of_enum_value("EepromParameterId", command.Parameters, "");
             long param_value = Manager.Get_robot_eeprom_parameter_value_by_index((Int16)param_id, false);
             return param_value;
         }
@@ -431,7 +431,7 @@ namespace Server
                                 await Task.Delay(Current_test.Current_command.Delay);
                                 await Test_command_performe(command, false);
                             }
-                            await Task.Delay((int)command.Test_param_list[i].Sampling_delay);
+                            await Task.Delay(command.Test_param_list[i].Sampling_delay);
                             switch (command.Command_function)
                             {
                                 case GlobalVariables.CommandFunctions.Sub_test:
@@ -1049,7 +1049,7 @@ namespace Server
             }
             else if(Manager.Wait_for_bit_result && user_selected_button == GlobalVariables.DialogsUserButton.Ok)
             {
-                int button_ok = (int)Manager.Get_index_of_enum_value("FakeButtonPressType", "button_ok", "");
+                int button_ok = Manager.Get_index_of_enum_value("FakeButtonPressType", "button_ok", "");
                 Manager.Robot_fake_button_press((byte)button_ok);
             }
             Manager.Wait_for_user_response = false;
