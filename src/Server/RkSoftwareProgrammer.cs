@@ -293,7 +293,7 @@ namespace Server
             {
                 return RkSoftwareProgrammerResultType.No_response;
             }
-            if (file.target == 3)
+            if ((FwType)file.target == FwType.UiApp)
             {
                 Thread.Sleep(2000);
             }

@@ -353,24 +353,24 @@ namespace Server
                             int ate_enum_value = command.Api_message_id;
                             switch (ate_enum_value)
                             {
-                                case 22:
+                                case (int)AteAPI.ApiMessageId.Miscellaneous:
                                     int param_type = command.Api_message_type;
                                     switch (param_type)
                                     {
-                                        case 74:
+                                        case (int)AteAPI.MiscellaneousType.Ate_config_garden:
                                             AteAPI.GardenType garden_type = (AteAPI.GardenType)ate_commands[0];
                                             AteAPI.GardenLength garden_length = (AteAPI.GardenLength)ate_commands[1];
                                             AteAPI.WireThickness wire_thickness = (AteAPI.WireThickness)ate_commands[2];
                                             Manager.Set_garden_parameters(garden_type, garden_length, wire_thickness);
                                             break;
-                                        case 82:
+                                        case (int)AteAPI.MiscellaneousType.Switch_pneumatic_pistons:
                                             AteAPI.PneumaticPistons piston = (AteAPI.PneumaticPistons)ate_commands[0];
                                             bool start_piston = ate_commands[1] == 0 ? false : true;
                                             Manager.Switch_pneumatic_pistons(piston, start_piston);
                                             break;
                                     }
                                     break;
-                                case 24:
+                                case (int)AteAPI.ApiMessageId.drive_motor:
                                     AteAPI.MotorDirection brush_dir = (AteAPI.MotorDirection)ate_commands[1];
                                     AteAPI.MotorDirection lift_dir = (AteAPI.MotorDirection)ate_commands[0];
                                     Manager.Motor_parameters(brush_dir, lift_dir, ate_commands[2], ate_commands[3]);
