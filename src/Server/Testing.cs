@@ -401,8 +401,7 @@ namespace Server
         static long Get_configuration_param_value(GlobalVariables.TestCommand command)
         {
             int param_id = Manager.Get_index_of_enum_value("EepromParameterId", command.Parameters, "");
-            long param_value = Manager.Get_robot_eeprom_parameter_value_by_index((Int16)param_id, false);
-            return param_value;
+            return Manager.Get_robot_eeprom_parameter_value_by_index((Int16)param_id, false);
         }
         static async Task Get_command_results(GlobalVariables.TestCommand command)
         {
@@ -568,8 +567,7 @@ namespace Server
                                     command.Test_param_list[i].Result_values = Configuration_parameters.FirstOrDefault(param => param.Key == command.Parameters).Value;
                                     break;
                                 case GlobalVariables.CommandFunctions.Production_procedures:
-                                    int? timeout_null = null;
-                                    await Waiting_for_production_procedure_result(timeout_null);
+                                    await Waiting_for_production_procedure_result(null);
                                     var db_param = new List<byte>();
                                     List<GlobalVariables.DBComplexStringParse> db_complex_string2 = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
                                     if (db_complex_string2.Count > 0)
