@@ -99,7 +99,7 @@ namespace Server
             int packet_length=0;
         
 
-            int temp = 0;
+            int payload_length = 0;
             int buff_next_idx = 0;
             while (true)
             {
@@ -120,7 +120,7 @@ namespace Server
                                 {
                                     packet_buffer = new byte[505];
                                     packet_cycle_index = 0;
-                                    temp = 0;
+                                    payload_length = 0;
                                     packet_length = 0;//0x00;
                                     buff_next_idx = 0;
                                     packet_buffer[packet_cycle_index] = incoming_data;
@@ -132,12 +132,12 @@ namespace Server
                                 packet_buffer[1] = incoming_data;
                                 incoming_packet_stage = 2;
                                 packet_cycle_index++;
-                                temp = incoming_data;
+                                payload_length = incoming_data;
                                 break;
                             case 2:
                                 incoming_packet_stage = 3;
                                 packet_buffer[packet_cycle_index] = incoming_data;
-                                temp = GlobalFunctions.Convert_byte_array_to_ushort_value(packet_buffer, 1);
+                                payload_length = GlobalFunctions.Convert_byte_array_to_ushort_value(packet_buffer, 1);
                                 packet_cycle_index++;
                                 break;
                             case 3:
@@ -168,13 +168,13 @@ namespace Server
                                     packet_length = 0x32;
                                     packet_buffer[packet_cycle_index] = incoming_data;
                                     packet_cycle_index++;
-                                    if (packet_cycle_index == temp + 7)
+                                    if (packet_cycle_index == payload_length + 7)
                                     {
                                         incoming_packet_stage = 0;
                                         packet_cycle_index = 0;
                                         List<byte> parameters = new List<byte>();
-                                        parameters = packet_buffer.Skip(6).Take(temp).ToList();
-                                        if (packet_buffer[temp + 6] == RkSoftwareProgrammerCrc.Encode(packet_length, parameters))
+                                        parameters = packet_buffer.Skip(6).Take(payload_length).ToList();
+                                        if (packet_buffer[payload_length + 6] == RkSoftwareProgrammerCrc.Encode(packet_length, parameters))
                                         {
                                             Analyze_incoming_communication_packet(packet_buffer, parameters);
                                         }
@@ -272,7 +272,7 @@ namespace Server
             bool need_to_make_full_burn = false;
             Error = false;
             bool packet_handled = false;
-            uint new_offset = 0xFFFFFFFF;
+            uint crc_at_offset = 0xFFFFFFFF;
             uint incomming_offset = 0x00;
             Dfu_message = new DfuMessage();
             Dfu_message.SetDfuTarget = new SetDfuTarget();
@@ -375,7 +375,7 @@ namespace Server
             Dfu_message.SetFwXstatus.Status.BlockSize = 4096;
             Dfu_message.SetFwXstatus.Status.StartAddr = (uint)file.fbuff_offset;
             Dfu_message.SetFwXstatus.Status.Offset = incomming_offset;
-            Dfu_message.SetFwXstatus.Status.CrcAtOffset = new_offset;
+            Dfu_message.SetFwXstatus.Status.CrcAtOffset = crc_at_offset;
             packet_handled = false;
             for (int retry_counter = 0; retry_counter < 3; retry_counter++)
             {
@@ -401,7 +401,7 @@ namespace Server
             Dfu_message.SetFwXstatus.Status.BlockSize = 4096;
             Dfu_message.SetFwXstatus.Status.StartAddr = (uint)file.target_offset;
             Dfu_message.SetFwXstatus.Status.Offset = incomming_offset;
-            Dfu_message.SetFwXstatus.Status.CrcAtOffset = new_offset;
+            Dfu_message.SetFwXstatus.Status.CrcAtOffset = crc_at_offset;
             packet_handled = false;
             for (int retry_counter = 0; retry_counter < 3; retry_counter++)
             {
@@ -465,11 +465,11 @@ namespace Server
                             Array.Copy(file_data, file.start_addr, array_to_crc, 0, fwXstatus.Offset);
                             if (file.STM32 == 1)    //is an stm32 bootloader
                             {
-                                new_offset = my_custom_crc.Crc_compute(array_to_crc, ref crc_place, ref crc_calc, "stm32fast", "big");
+                                crc_at_offset = my_custom_crc.Crc_compute(array_to_crc, ref crc_place, ref crc_calc, "stm32fast", "big");
                             }
                         } 
 
-                        if (new_offset != fwXstatus.CrcAtOffset && check_crc_per_block)
+                        if (crc_at_offset != fwXstatus.CrcAtOffset && check_crc_per_block)
                         {
                             crc_place = 0;
                             crc_calc = new List<int>();
@@ -528,8 +528,8 @@ namespace Server
                             int max_block_size = 256;
                             int offset = (int)fwXstatus.Offset;
                             int block_size = (int)fwXstatus.BlockSize;
-                            int backup_offset = file.size;
-                            int diff = backup_offset - offset;
+                            int file_size = file.size;
+                            int diff = file_size - offset;
                             int current_block_size;
                             if (diff > block_size)
                                 current_block_size = block_size;

@@ -73,13 +73,13 @@ namespace Server
             {
 
                 var tempUint = (uint)tempInt;
-                var tmp2 = BitConverter.GetBytes(tempUint);
-                Array.Reverse(tmp2, 0, tmp2.Length);
+                var word_bytes = BitConverter.GetBytes(tempUint);
+                Array.Reverse(word_bytes, 0, word_bytes.Length);
 
-                for (var i = 0; i < tmp2.Length; i++)
+                for (var i = 0; i < word_bytes.Length; i++)
                 {
                     {
-                        crc = ((crc << 8) & 0xffffffff) ^ _crc32Table[(crc >> 24) ^ tmp2[i]];
+                        crc = ((crc << 8) & 0xffffffff) ^ _crc32Table[(crc >> 24) ^ word_bytes[i]];
                     }
                 }
 

@@ -485,11 +485,11 @@ namespace Server
                                         case "Eeprom_string_get":
                                             List<byte> sparameters = null;
 
-                                            List<GlobalVariables.DBComplexStringParse> db_complex_string1 = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
-                                            if (db_complex_string1.Count > 0)
+                                            List<GlobalVariables.DBComplexStringParse> ee_string_complex_string = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
+                                            if (ee_string_complex_string.Count > 0)
                                             {
                                                 sparameters = new List<byte>();
-                                                foreach (var range in db_complex_string1)
+                                                foreach (var range in ee_string_complex_string)
                                                 {
                                                     for (int k = 0; k < range.range1.Count; k++)
                                                     {
@@ -569,10 +569,10 @@ namespace Server
                                 case GlobalVariables.CommandFunctions.Production_procedures:
                                     await Waiting_for_production_procedure_result(null);
                                     var db_param = new List<byte>();
-                                    List<GlobalVariables.DBComplexStringParse> db_complex_string2 = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
-                                    if (db_complex_string2.Count > 0)
+                                    List<GlobalVariables.DBComplexStringParse> procedure_complex_string = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
+                                    if (procedure_complex_string.Count > 0)
                                     {
-                                        foreach (var range in db_complex_string2)
+                                        foreach (var range in procedure_complex_string)
                                         {
                                             for (int k = 0; k < range.range1.Count; k++)
                                             {
