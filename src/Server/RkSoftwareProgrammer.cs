@@ -96,7 +96,7 @@ namespace Server
             byte incoming_packet_stage = 0;
             int packet_cycle_index = 0;
         
-            int packet_length=0;
+            int message_id=0;
         
 
             int payload_length = 0;
@@ -121,7 +121,7 @@ namespace Server
                                     packet_buffer = new byte[505];
                                     packet_cycle_index = 0;
                                     payload_length = 0;
-                                    packet_length = 0;//0x00;
+                                    message_id = 0;//0x00;
                                     buff_next_idx = 0;
                                     packet_buffer[packet_cycle_index] = incoming_data;
                                     incoming_packet_stage = 1;
@@ -165,7 +165,7 @@ namespace Server
                             case 6:
                                 if(packet_cycle_index < 505)
                                 {
-                                    packet_length = 0x32;
+                                    message_id = 0x32;
                                     packet_buffer[packet_cycle_index] = incoming_data;
                                     packet_cycle_index++;
                                     if (packet_cycle_index == payload_length + 7)
@@ -174,7 +174,7 @@ namespace Server
                                         packet_cycle_index = 0;
                                         List<byte> parameters = new List<byte>();
                                         parameters = packet_buffer.Skip(6).Take(payload_length).ToList();
-                                        if (packet_buffer[payload_length + 6] == RkSoftwareProgrammerCrc.Encode(packet_length, parameters))
+                                        if (packet_buffer[payload_length + 6] == RkSoftwareProgrammerCrc.Encode(message_id, parameters))
                                         {
                                             Analyze_incoming_communication_packet(packet_buffer, parameters);
                                         }
