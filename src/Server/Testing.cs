@@ -144,8 +144,8 @@ namespace Server
         {
             Current_test.Robot_info = Manager.Robot_info;
             Current_test.Station_name = station_name;
-            Current_test.Ambient_temperature = (int)(Manager.Get_robot_telemetry_by_index((int)Manager.Get_index_of_enum_value("TelemetryIndex", "mainboard_temperature", "")));
-            Current_test.Battery_voltage = (int)(Manager.Get_robot_telemetry_by_index((int)Manager.Get_index_of_enum_value("TelemetryIndex", "battery_voltage", ""), false));
+            Current_test.Ambient_temperature = (int)(Manager.Get_robot_telemetry_by_index(Manager.Get_index_of_enum_value("TelemetryIndex", "mainboard_temperature", "")));
+            Current_test.Battery_voltage = (int)(Manager.Get_robot_telemetry_by_index(Manager.Get_index_of_enum_value("TelemetryIndex", "battery_voltage", ""), false));
         }
 
         static async Task Test_command_performe(GlobalVariables.TestCommand command, bool show_user_message = true)
@@ -353,27 +353,27 @@ namespace Server
                             int ate_enum_value = command.Api_message_id;
                             switch (ate_enum_value)
                             {
-                                case 22:
+                                case (int)AteAPI.ApiMessageId.Miscellaneous:
                                     int param_type = command.Api_message_type;
                                     switch (param_type)
                                     {
-                                        case 74:
+                                        case (int)AteAPI.MiscellaneousType.Ate_config_garden:
                                             AteAPI.GardenType garden_type = (AteAPI.GardenType)ate_commands[0];
                                             AteAPI.GardenLength garden_length = (AteAPI.GardenLength)ate_commands[1];
                                             AteAPI.WireThickness wire_thickness = (AteAPI.WireThickness)ate_commands[2];
                                             Manager.Set_garden_parameters(garden_type, garden_length, wire_thickness);
                                             break;
-                                        case 82:
+                                        case (int)AteAPI.MiscellaneousType.Switch_pneumatic_pistons:
                                             AteAPI.PneumaticPistons piston = (AteAPI.PneumaticPistons)ate_commands[0];
                                             bool start_piston = ate_commands[1] == 0 ? false : true;
                                             Manager.Switch_pneumatic_pistons(piston, start_piston);
                                             break;
                                     }
                                     break;
-                                case 24:
+                                case (int)AteAPI.ApiMessageId.drive_motor:
                                     AteAPI.MotorDirection brush_dir = (AteAPI.MotorDirection)ate_commands[1];
                                     AteAPI.MotorDirection lift_dir = (AteAPI.MotorDirection)ate_commands[0];
-                                    Manager.Motor_parameters(brush_dir, lift_dir, (int)ate_commands[2], (int)ate_commands[3]);
+                                    Manager.Motor_parameters(brush_dir, lift_dir, ate_commands[2], ate_commands[3]);
                                     break;
                             }
                             break;
@@ -400,9 +400,8 @@ namespace Server
         }
         static long Get_configuration_param_value(GlobalVariables.TestCommand command)
         {
-            int param_id = (int)Manager.Get_index_of_enum_value("EepromParameterId", command.Parameters, "");
-            long param_value = Manager.Get_robot_eeprom_parameter_value_by_index((Int16)param_id, false);
-            return param_value;
+            int param_id = Manager.Get_index_of_enum_value("EepromParameterId", command.Parameters, "");
+            return Manager.Get_robot_eeprom_parameter_value_by_index((Int16)param_id, false);
         }
         static async Task Get_command_results(GlobalVariables.TestCommand command)
         {
@@ -431,7 +430,7 @@ namespace Server
                                 await Task.Delay(Current_test.Current_command.Delay);
                                 await Test_command_performe(command, false);
                             }
-                            await Task.Delay((int)command.Test_param_list[i].Sampling_delay);
+                            await Task.Delay(command.Test_param_list[i].Sampling_delay);
                             switch (command.Command_function)
                             {
                                 case GlobalVariables.CommandFunctions.Sub_test:
@@ -486,11 +485,11 @@ namespace Server
                                         case "Eeprom_string_get":
                                             List<byte> sparameters = null;
 
-                                            List<GlobalVariables.DBComplexStringParse> db_complex_string1 = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
-                                            if (db_complex_string1.Count > 0)
+                                            List<GlobalVariables.DBComplexStringParse> ee_string_complex_string = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
+                                            if (ee_string_complex_string.Count > 0)
                                             {
                                                 sparameters = new List<byte>();
-                                                foreach (var range in db_complex_string1)
+                                                foreach (var range in ee_string_complex_string)
                                                 {
                                                     for (int k = 0; k < range.range1.Count; k++)
                                                     {
@@ -568,13 +567,12 @@ namespace Server
                                     command.Test_param_list[i].Result_values = Configuration_parameters.FirstOrDefault(param => param.Key == command.Parameters).Value;
                                     break;
                                 case GlobalVariables.CommandFunctions.Production_procedures:
-                                    int? timeout_null = null;
-                                    await Waiting_for_production_procedure_result(timeout_null);
+                                    await Waiting_for_production_procedure_result(null);
                                     var db_param = new List<byte>();
-                                    List<GlobalVariables.DBComplexStringParse> db_complex_string2 = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
-                                    if (db_complex_string2.Count > 0)
+                                    List<GlobalVariables.DBComplexStringParse> procedure_complex_string = GlobalFunctions.Convert_db_complex_string_to_list(command.Parameters);
+                                    if (procedure_complex_string.Count > 0)
                                     {
-                                        foreach (var range in db_complex_string2)
+                                        foreach (var range in procedure_complex_string)
                                         {
                                             for (int k = 0; k < range.range1.Count; k++)
                                             {
@@ -1049,7 +1047,7 @@ namespace Server
             }
             else if(Manager.Wait_for_bit_result && user_selected_button == GlobalVariables.DialogsUserButton.Ok)
             {
-                int button_ok = (int)Manager.Get_index_of_enum_value("FakeButtonPressType", "button_ok", "");
+                int button_ok = Manager.Get_index_of_enum_value("FakeButtonPressType", "button_ok", "");
                 Manager.Robot_fake_button_press((byte)button_ok);
             }
             Manager.Wait_for_user_response = false;
