@@ -23,7 +23,7 @@ namespace DeviceStandIn
         const int BootModeMessage = 36;
         const int Idle = 0, Operating = 1, Sleeping = 2, Charging = 3, FinalTest = 4;
         static readonly string[] Kinds = { "RS", "RC", "RX", "RT", "RK" }; // RobotType 1..5 (protocol.md §3)
-        // RK log columns (RkAPI.5.cs:430-500): first id of each 10-slot column; the first column is the date (-1 = free slot).
+        // RK log columns (RkAPI.Commands.cs:430-500): first id of each 10-slot column; the first column is the date (-1 = free slot).
         static readonly int[] OperationLog = { 190, 250, 200, 210, 220, 230, 240 }; // date, day count, time, battery, run minutes, stop reason, zone
         static readonly int[] BatteryLog = { 81, 91, 101, 111, 121 };              // date, battery, start time, day count, controller time
 
@@ -244,7 +244,7 @@ namespace DeviceStandIn
                 "http.example", "25", "8997201000000000001", "0011223344A1", "0011223344A2", "0011223344A3"
             };
             if (LongForm)
-                list.Insert(0, ""); // RK string ids start at 1 (rkapi.7.cs EepromStringId)
+                list.Insert(0, ""); // RK string ids start at 1 (RkAPI.Enums.cs EepromStringId)
             while (list.Count <= HighestStringId)
                 list.Add("");
             return list.Take(HighestStringId + 1).ToArray();

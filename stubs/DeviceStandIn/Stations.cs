@@ -10,7 +10,7 @@ using System.Linq;
 namespace DeviceStandIn
 {
     /// <summary>
-    /// Stand-in for the ATE test station (AteAPI in src/Server/Server.cs): gardens (type 0 wire cut, 1 A, 2 B;
+    /// Stand-in for the ATE test station (AteAPI in src/Server/AteAPI.cs): gardens (type 0 wire cut, 1 A, 2 B;
     /// length 0..11 = 0..1100 m; wire 1..3 ohm), LEDs, pneumatic pistons, high-current and output relays, ports and
     /// the two drive motors. Every Miscellaneous request is answered with a Miscellaneous reply repeating its sub-type;
     /// 77 adds the station's parameters. The garden current follows from the garden set up: 6 V over
