@@ -173,14 +173,14 @@ namespace Server
                 }
             }
             Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit,
-                packet_id1: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, packet_id2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
+                packet_id1: 0x50, packet_id2: 0x50, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
             if (wait_for_ack)
             {
                 while (!Wait_for_bit_acknowledge(max_waiting_time) && max_retry > 0)
                 {
-                    System.Threading.Thread.Sleep(API_MSG_TYPE_RC_TELEMETRY_TILT_ANGLE_VERTICAL);
+                    System.Threading.Thread.Sleep(100);
                     Robot_packet_send(Robot_prepare_packet_to_send((int)ApiMessageId.Bit,
-                    packet_id1: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, packet_id2: API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT));
+                    packet_id1: 0x50, packet_id2: 0x50, parameters: var_list, parameter_id: 0, bitmap: 0, uart_type_id: 0x1E));
                     max_retry--;
                 }
             }
@@ -217,7 +217,7 @@ namespace Server
             row[1] = Get_eeprom_value_by_id(200, Eeprom_param_values) != 0 ? "Active" : "Inactive";
             row[2] = Convert_area_robot_to_pc(Get_eeprom_value_by_id(200, Eeprom_param_values));
             row[3] = Get_eeprom_value_by_id(227, Eeprom_param_values) + 100;
-            row[4] = Convert_mow_cycle_interval_robot_to_pc((int)Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_2_ABSOLUTE_VOLT, Eeprom_param_values));
+            row[4] = Convert_mow_cycle_interval_robot_to_pc((int)Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_MOW_CYCLE_INTERVAL_ZONE_A, Eeprom_param_values));
             row[5] = Get_eeprom_value_by_id(292, Eeprom_param_values) != 0 ? "Yes" : "No";
             row[6] = Get_eeprom_value_by_id(306, Eeprom_param_values) != 0 ? "Enable" : "Disable";
             row[7] = (Get_eeprom_value_by_id(408, Eeprom_param_values) + 1).ToString();
@@ -242,7 +242,7 @@ namespace Server
 
             row = lawnOptionTable.NewRow();
             row[0] = Zone_name[(int)Zones.Subzone_1];
-            row[1] = Get_eeprom_value_by_id(202, Eeprom_param_values) != 0 && Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_HARDWARE_VERSION_ID, Eeprom_param_values) != 0 ? "Active" : "Inactive";
+            row[1] = Get_eeprom_value_by_id(202, Eeprom_param_values) != 0 && Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_1, Eeprom_param_values) != 0 ? "Active" : "Inactive";
             row[2] = Convert_area_robot_to_pc(Get_eeprom_value_by_id(202, Eeprom_param_values));
             row[3] = Get_eeprom_value_by_id(229, Eeprom_param_values) + 100;
             row[6] = Get_eeprom_value_by_id(449, Eeprom_param_values) != 0 ? "Enable" : "Disable";
@@ -254,7 +254,7 @@ namespace Server
 
             row = lawnOptionTable.NewRow();
             row[0] = Zone_name[(int)Zones.Subzone_2];
-            row[1] = Get_eeprom_value_by_id(203, Eeprom_param_values) != 0 && Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_PWM, Eeprom_param_values) != 0 ? "Active" : "Inactive";
+            row[1] = Get_eeprom_value_by_id(203, Eeprom_param_values) != 0 && Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_2, Eeprom_param_values) != 0 ? "Active" : "Inactive";
             row[2] = Convert_area_robot_to_pc(Get_eeprom_value_by_id(203, Eeprom_param_values));
             row[3] = Get_eeprom_value_by_id(230, Eeprom_param_values) + 100;
             row[6] = Get_eeprom_value_by_id(450, Eeprom_param_values) != 0 ? "Enable" : "Disable";
@@ -265,7 +265,7 @@ namespace Server
 
             row = lawnOptionTable.NewRow();
             row[0] = Zone_name[(int)Zones.Subzone_3];
-            row[1] = Get_eeprom_value_by_id(204, Eeprom_param_values) != 0 && Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_RIGHT_PWM, Eeprom_param_values) != 0 ? "Active" : "Inactive";
+            row[1] = Get_eeprom_value_by_id(204, Eeprom_param_values) != 0 && Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_3, Eeprom_param_values) != 0 ? "Active" : "Inactive";
             row[2] = Convert_area_robot_to_pc(Get_eeprom_value_by_id(204, Eeprom_param_values));
             row[3] = Get_eeprom_value_by_id(231, Eeprom_param_values) + 100;
             row[6] = Get_eeprom_value_by_id(451, Eeprom_param_values) != 0 ? "Enable" : "Disable";
@@ -276,7 +276,7 @@ namespace Server
 
             row = lawnOptionTable.NewRow();
             row[0] = Zone_name[(int)Zones.Subzone_4];
-            row[1] = Get_eeprom_value_by_id(205, Eeprom_param_values) != 0 && Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_CURRENT, Eeprom_param_values) != 0 ? "Active" : "Inactive";
+            row[1] = Get_eeprom_value_by_id(205, Eeprom_param_values) != 0 && Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_4, Eeprom_param_values) != 0 ? "Active" : "Inactive";
             row[2] = Convert_area_robot_to_pc(Get_eeprom_value_by_id(205, Eeprom_param_values));
             row[3] = Get_eeprom_value_by_id(232, Eeprom_param_values) + 100;
             row[6] = Get_eeprom_value_by_id(452, Eeprom_param_values) != 0 ? "Enable" : "Disable";
@@ -307,16 +307,16 @@ namespace Server
 
             info.inactive_hour_from_1 = new TimeSpan(0, (int)Get_eeprom_value_by_id(79, Eeprom_param_values), 0);
             info.inactive_hour_to_1 = new TimeSpan(0, (int)Get_eeprom_value_by_id(81, Eeprom_param_values), 0);
-            info.inactive_hour_from_2 = new TimeSpan(0, (int)Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT, Eeprom_param_values), 0);
-            info.inactive_hour_to_2 = new TimeSpan(0, (int)Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_8_VOLT, Eeprom_param_values), 0);
+            info.inactive_hour_from_2 = new TimeSpan(0, (int)Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_FROM_2, Eeprom_param_values), 0);
+            info.inactive_hour_to_2 = new TimeSpan(0, (int)Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_INACTIVE_TIME_TO_2, Eeprom_param_values), 0);
 
             info.program_zones_enabled[(int)Zones.Main_Zone] = Get_eeprom_value_by_id(509, Eeprom_param_values) == 0 ? false : true;
             info.program_zones_enabled[(int)Zones.Zone_A] = Get_eeprom_value_by_id(510, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(6, Eeprom_param_values)== -1 ? false : true;
             info.program_zones_enabled[(int)Zones.Zone_B] = Get_eeprom_value_by_id(511, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(7, Eeprom_param_values)== -1 ? false : true;
-            info.program_zones_enabled[(int)Zones.Subzone_1] = Get_eeprom_value_by_id(512, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_HARDWARE_VERSION_ID, Eeprom_param_values) == -1? false : true;
-            info.program_zones_enabled[(int)Zones.Subzone_2] = Get_eeprom_value_by_id(513, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_PWM, Eeprom_param_values) == -1? false : true;
-            info.program_zones_enabled[(int)Zones.Subzone_3] = Get_eeprom_value_by_id(514, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_RIGHT_PWM, Eeprom_param_values) == -1 ? false : true;
-            info.program_zones_enabled[(int)Zones.Subzone_4] = Get_eeprom_value_by_id(515, Eeprom_param_values) == 0 || Get_eeprom_value_by_id(API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_CURRENT, Eeprom_param_values) == -1 ? false : true;
+            info.program_zones_enabled[(int)Zones.Subzone_1] = Get_eeprom_value_by_id(512, Eeprom_param_values) == 0 || Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_1, Eeprom_param_values) == -1? false : true;
+            info.program_zones_enabled[(int)Zones.Subzone_2] = Get_eeprom_value_by_id(513, Eeprom_param_values) == 0 || Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_2, Eeprom_param_values) == -1? false : true;
+            info.program_zones_enabled[(int)Zones.Subzone_3] = Get_eeprom_value_by_id(514, Eeprom_param_values) == 0 || Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_3, Eeprom_param_values) == -1 ? false : true;
+            info.program_zones_enabled[(int)Zones.Subzone_4] = Get_eeprom_value_by_id(515, Eeprom_param_values) == 0 || Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_ENABLE_ZONE_MAIN_SUBZONE_4, Eeprom_param_values) == -1 ? false : true;
             return info;
         }
 

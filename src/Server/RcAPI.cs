@@ -10,15 +10,6 @@ namespace Server
 {
     public partial class RcAPI
     {
-        private const int API_MSG_TYPE_RC_TELEMETRY_HARDWARE_VERSION_ID = 8;
-        private const int API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_PWM = 9;
-        private const int API_MSG_TYPE_RC_TELEMETRY_DRIVE_RIGHT_PWM = 10;
-        private const int API_MSG_TYPE_RC_TELEMETRY_DRIVE_LEFT_CURRENT = 11;
-        private const int API_MSG_TYPE_RC_TELEMETRY_MOW_OVERCURRENT = 30;
-        private const int API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_7_VOLT = 80;
-        private const int API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_8_VOLT = 82;
-        private const int API_MSG_TYPE_RC_TELEMETRY_TILT_ANGLE_VERTICAL = 100;
-        private const int API_MSG_TYPE_RC_TELEMETRY_BATTERY_CELL_2_ABSOLUTE_VOLT = 148;
         private static volatile RcAPI instance;
 
         public override string[] Lawn_options_table_columns { get { return lawn_options_table_columns; } }

@@ -22,8 +22,8 @@ namespace Server
             int current_param = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
             int last_param_index = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
             int drive_count = current_param - last_param_index;
-            Current_bit.Bit_error = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RS_TELEMETRY_SOFTWARE_VERSION) & 0xffff);
-            Current_bit.Bit_warnings = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 16) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RS_TELEMETRY_DRIVE_LEFT_PWM) & 0xffff);
+            Current_bit.Bit_error = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 14) & 0xffff);
+            Current_bit.Bit_warnings = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 16) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 18) & 0xffff);
             Current_bit.Output_parameters[0].Value = drive_count;
             Current_bit.Output_parameters[1].Value = last_param_index;
             Current_bit.Output_parameters[2].Value = Current_bit.Bit_error;
@@ -36,7 +36,7 @@ namespace Server
                     {
                         if (i == Current_bit.Input_parameters.Count)
                             break;
-                        Current_bit.Input_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RS_TELEMETRY_DRIVE_LEFT_CURRENT + i * 2));
+                        Current_bit.Input_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20 + i * 2));
                     }
                 }
                 catch (Exception)
@@ -52,7 +52,7 @@ namespace Server
                     {
                         if (i == Current_bit.Output_parameters.Count)
                             break;
-                        Current_bit.Output_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RS_TELEMETRY_DRIVE_LEFT_CURRENT + last_param_index * 2 + i * 2));
+                        Current_bit.Output_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20 + last_param_index * 2 + i * 2));
                     }
                 }
                 catch (Exception)

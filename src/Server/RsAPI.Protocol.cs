@@ -254,8 +254,8 @@ namespace Server
                 DataRow log_row = battery_run_time_log_table.NewRow();
                 
                 long eeprom_value_182 = GlobalFunctions.Get_eeprom_value_by_id(32 + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_192 = GlobalFunctions.Get_eeprom_value_by_id(API_MSG_TYPE_RS_TELEMETRY_MAINBOARD_TEMPERATURE + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_182_start = GlobalFunctions.Get_eeprom_value_by_id(API_MSG_TYPE_RS_TELEMETRY_CHARGE_PWM + i, GlobalVariables.Eeprom_param_values, false);
+                long eeprom_value_192 = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long eeprom_value_182_start = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, GlobalVariables.Eeprom_param_values, false);
                 long eeprom_value_193 = GlobalFunctions.Get_eeprom_value_by_id(131 + i, GlobalVariables.Eeprom_param_values, false);  
                 long eeprom_value_191 = GlobalFunctions.Get_eeprom_value_by_id(97 + i, GlobalVariables.Eeprom_param_values, false);
                 
@@ -276,9 +276,9 @@ namespace Server
         {
             for (int i=0; i<10; i++)
             {
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_DRIVE_RIGHT_CURRENT + i, -1);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_BATTERY_VOLT + i, ushort.MaxValue);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_BATTERY_CELL_5_VOLT + i, ushort.MaxValue);
+                Update_eeprom(197 + i, -1);
+                Update_eeprom(207 + i, ushort.MaxValue);
+                Update_eeprom(217 + i, ushort.MaxValue);
                 Update_eeprom(227 + i, byte.MaxValue);
                 Update_eeprom(237 + i, byte.MaxValue);
                 Update_eeprom(247 + i, byte.MaxValue);	                
@@ -360,8 +360,8 @@ namespace Server
             for (int i=0; i<10; i++)
             {
                 Update_eeprom(32 + i, -1);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_MAINBOARD_TEMPERATURE + i, ushort.MaxValue);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_CHARGE_PWM + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, ushort.MaxValue);
                 Update_eeprom(131 + i, ushort.MaxValue);
                 Update_eeprom(97 + i, ushort.MaxValue);
             }
@@ -388,7 +388,7 @@ namespace Server
             List<byte> data = new List<byte>();
             data.Add(Convert.ToByte(enable));
             
-            Robot_send_miscellaneous(API_MSG_TYPE_RS_TELEMETRY_DRIVE_ODO_RIGHT_TICKS,data,false,500);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug,data,false,500);
         }        
 
         public override void Get_sd_card_files_name()

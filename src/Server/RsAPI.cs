@@ -10,15 +10,6 @@ namespace Server
 {
     public partial class RsAPI
     {
-        private const int API_MSG_TYPE_RS_TELEMETRY_SOFTWARE_VERSION = 14;
-        private const int API_MSG_TYPE_RS_TELEMETRY_DRIVE_LEFT_PWM = 18;
-        private const int API_MSG_TYPE_RS_TELEMETRY_DRIVE_LEFT_CURRENT = 20;
-        private const int API_MSG_TYPE_RS_TELEMETRY_DRIVE_RIGHT_CURRENT = 197;
-        private const int API_MSG_TYPE_RS_TELEMETRY_BATTERY_VOLT = 207;
-        private const int API_MSG_TYPE_RS_TELEMETRY_BATTERY_CELL_5_VOLT = 217;
-        private const int API_MSG_TYPE_RS_TELEMETRY_MAINBOARD_TEMPERATURE = 42;
-        private const int API_MSG_TYPE_RS_TELEMETRY_CHARGE_PWM = 62;
-        private const int API_MSG_TYPE_RS_TELEMETRY_DRIVE_ODO_RIGHT_TICKS = 73;
         private static volatile RsAPI instance;
 
         public static RsAPI Instance(GlobalVariables.ConnectionType connection_type, string com_port = null)
