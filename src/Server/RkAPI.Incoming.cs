@@ -182,7 +182,7 @@ namespace Server
 				Acknowledge_recived_auto_reset_event.Set();
 			}
 
-			if (incoming_packet[6] == API_MSG_TYPE_RK_TELEMETRY_TILT_STATE && incoming_packet[7] == API_MSG_TYPE_RK_TELEMETRY_TILT_STATE)
+			if (incoming_packet[6] == 80 && incoming_packet[7] == 80)
 			{
 				Bit_recived_auto_reset_event.Set();
 			}
@@ -215,7 +215,7 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Analyze_incoming_eeprom_params_get_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			if (incoming_packet[6] == API_MSG_TYPE_RK_TELEMETRY_SYSTEM_SWITCH_VOLTAGE && incoming_packet[7] == API_MSG_TYPE_RK_TELEMETRY_SYSTEM_SWITCH_VOLTAGE)
+			if (incoming_packet[6] == 0x5a && incoming_packet[7] == 0x5a)
 			{
 				int parameter_index = 1;
 
@@ -253,7 +253,7 @@ namespace Server
 
 				Manager.Robot_info.Software_configuration_id = incoming_packet[9];
 				Manager.Robot_info.Software_release_id = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-				Manager.Robot_info.Mainboard_version = incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX];
+				Manager.Robot_info.Mainboard_version = incoming_packet[12];
 
 				if (message_size > 15)
 				{
@@ -422,7 +422,7 @@ namespace Server
 					{
 						case SdCardCommand.Get_files_name:
 							SdFileType file = new SdFileType(false);
-							Selected_file_name = enc.GetString(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_DRIVE_LEFT_PWM, GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 2) - API_MSG_TYPE_RK_TELEMETRY_DRIVE_RIGHT_PWM);
+							Selected_file_name = enc.GetString(incoming_packet, 24, GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 2) - 25);
 							if (Selected_file_name == "END")
 							{
 								Manager.Publish(new SdCardEvent(Sd_card_command, Sd_files, true, GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10), null, null));
@@ -480,17 +480,17 @@ namespace Server
 				case MiscellaneousType.weekly_program:
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[1].parameter = incoming_packet[10] & 0x01;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[2].parameter = (incoming_packet[10] >> 1) & 0x7F;
-					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[20].parameter = incoming_packet[API_MSG_TYPE_RK_TELEMETRY_DRIVE_RIGHT_PWM];
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[20].parameter = incoming_packet[25];
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[3].parameter = incoming_packet[11];
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[4].parameter = incoming_packet[17] & 0x01;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[5].parameter = (incoming_packet[17] >> 1) & 0x01;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[6].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 18);
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[7].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20);
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[8].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 22);
-					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[9].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_DRIVE_LEFT_PWM);
-					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[10].parameter = incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] & 0x03;
-					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[11].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 2) & 0x03;
-					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX].parameter = (incoming_packet[BIT_OUTGOING_BIT_FAIL_STAGE_INDEX] >> 4) & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[9].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 24);
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[10].parameter = incoming_packet[12] & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[11].parameter = (incoming_packet[12] >> 2) & 0x03;
+					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[12].parameter = (incoming_packet[12] >> 4) & 0x03;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[13].parameter = incoming_packet[13] & 0x0F;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[14].parameter = (incoming_packet[13] >> 4) & 0x0F;
 					Response_info[(int)GlobalVariables.Networking_message_id.Robot_miscellaneous_driver].api_parameters[15].parameter = incoming_packet[14] & 0x0F;
@@ -539,7 +539,7 @@ namespace Server
 			{
 				Response_info[Manager.Get_api_message_id("rom_memory_test", DeviceType.Robot)].api_parameters[0].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
 
-				Thread.Sleep(API_MSG_TYPE_RK_TELEMETRY_WIRE_SIGNAL_DETECT);
+				Thread.Sleep(50);
 				Get_rom_crc_reset_event.Set();
 			}
 		}
