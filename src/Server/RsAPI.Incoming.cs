@@ -19,20 +19,20 @@ namespace Server
                 Manager.Test_result_handler(Current_bit);
                 return;
             }
-            int current_param = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
-            int last_param_index = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-            int drive_count = current_param - last_param_index;
+            int number_of_output_parameters = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 8);
+            int number_of_input_parameters = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
+            int mid_test_number_of_output_parameters = number_of_output_parameters - number_of_input_parameters;
             Current_bit.Bit_error = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 12) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 14) & 0xffff);
             Current_bit.Bit_warnings = ((GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 16) & 0xffff) << 16) | (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 18) & 0xffff);
-            Current_bit.Output_parameters[0].Value = drive_count;
-            Current_bit.Output_parameters[1].Value = last_param_index;
+            Current_bit.Output_parameters[0].Value = mid_test_number_of_output_parameters;
+            Current_bit.Output_parameters[1].Value = number_of_input_parameters;
             Current_bit.Output_parameters[2].Value = Current_bit.Bit_error;
             Current_bit.Output_parameters[3].Value = Current_bit.Bit_warnings;
             if (Current_bit.Input_parameters != null)
             {
                 try
                 {
-                    for (int i = 0; i < last_param_index; i++)
+                    for (int i = 0; i < number_of_input_parameters; i++)
                     {
                         if (i == Current_bit.Input_parameters.Count)
                             break;
@@ -48,11 +48,11 @@ namespace Server
             {
                 try
                 {
-                    for (int i = 0; i < drive_count; i++)
+                    for (int i = 0; i < mid_test_number_of_output_parameters; i++)
                     {
                         if (i == Current_bit.Output_parameters.Count)
                             break;
-                        Current_bit.Output_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20 + last_param_index * 2 + i * 2));
+                        Current_bit.Output_parameters[i].Value = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 20 + number_of_input_parameters * 2 + i * 2));
                     }
                 }
                 catch (Exception)

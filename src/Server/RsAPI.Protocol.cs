@@ -253,18 +253,18 @@ namespace Server
             {
                 DataRow log_row = battery_run_time_log_table.NewRow();
                 
-                long eeprom_value_182 = GlobalFunctions.Get_eeprom_value_by_id(32 + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_192 = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_182_start = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_193 = GlobalFunctions.Get_eeprom_value_by_id(131 + i, GlobalVariables.Eeprom_param_values, false);  
-                long eeprom_value_191 = GlobalFunctions.Get_eeprom_value_by_id(97 + i, GlobalVariables.Eeprom_param_values, false);
+                long date_value = GlobalFunctions.Get_eeprom_value_by_id(32 + i, GlobalVariables.Eeprom_param_values, false);
+                long time_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long battery_voltage_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long battery_capacity_value = GlobalFunctions.Get_eeprom_value_by_id(131 + i, GlobalVariables.Eeprom_param_values, false);  
+                long operation_time_value = GlobalFunctions.Get_eeprom_value_by_id(97 + i, GlobalVariables.Eeprom_param_values, false);
                 
                 log_row[(int)BatteryRunTimeLogColumns.index] = (i+1);
-                log_row[(int)BatteryRunTimeLogColumns.date] = eeprom_value_182 != -1 ? GlobalFunctions.Convert_date_robot_to_pc(eeprom_value_182) : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.time] = eeprom_value_192 != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(eeprom_value_192) : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.battery_voltage] = eeprom_value_182_start != ushort.MaxValue ? eeprom_value_182_start.ToString() : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.battery_capacity] = eeprom_value_193 != ushort.MaxValue ? eeprom_value_193.ToString() : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.operation_time_minutes] = eeprom_value_191 != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(eeprom_value_191) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.date] = date_value != -1 ? GlobalFunctions.Convert_date_robot_to_pc(date_value) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.time] = time_value != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(time_value) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.battery_voltage] = battery_voltage_value != ushort.MaxValue ? battery_voltage_value.ToString() : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.battery_capacity] = battery_capacity_value != ushort.MaxValue ? battery_capacity_value.ToString() : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.operation_time_minutes] = operation_time_value != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(operation_time_value) : "Not Set";
                 
                 battery_run_time_log_table.Rows.Add(log_row);
             }
