@@ -480,7 +480,7 @@ namespace Server
         /// <param name="outgoing_packet">The robot packet will wait to transimt</param>
         public void Robot_packet_send(byte[] outgoing_packet)
         {
-            object o = (object)Communication_device;
+            object o = Communication_device;
             outgoing_packets_queue.Enqueue(outgoing_packet, ref o);
         }
 
@@ -790,10 +790,10 @@ namespace Server
         /// <param name="indication_byte_2">Byte 2</param>
         public virtual void Analyze_incoming_a2d_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
         {
-            int api_params_count = (int)incoming_packet[6];
+            int api_params_count = incoming_packet[6];
             for (int i = 0; i < api_params_count; i++)
             {
-                Response_info[(int)Manager.Get_api_message_id("A2d", GlobalVariables.DeviceType.Robot)].api_parameters[i].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, (7 + i * 2));
+                Response_info[Manager.Get_api_message_id("A2d", GlobalVariables.DeviceType.Robot)].api_parameters[i].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, (7 + i * 2));
             }
         }
 
@@ -864,8 +864,8 @@ namespace Server
         /// <param name="indication_byte_2">Byte 2</param>
         public virtual void Analyze_incoming_acknowledge_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
         {
-            Response_info[(int)Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[4];
-            Response_info[(int)Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = incoming_packet[5];
+            Response_info[Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[4];
+            Response_info[Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = incoming_packet[5];
             if (incoming_packet[4] == Packet_id_1 && incoming_packet[5] == Packet_id_2)
             {
                 Acknowledge_recived_auto_reset_event.Set();
@@ -909,12 +909,12 @@ namespace Server
 
             try
             {
-                Response_info[(int)Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string = string.Empty;
-                int string_length = (int)incoming_packet[1] - 7;
+                Response_info[Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string = string.Empty;
+                int string_length = incoming_packet[1] - 7;
 
                 for (int i = 0; i < string_length; i++)
                 {
-                    Response_info[(int)Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string += Convert.ToChar(incoming_packet[6 + i]).ToString();
+                    Response_info[Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot)].api_parameters[Requested_string_id].parameter_string += Convert.ToChar(incoming_packet[6 + i]).ToString();
                 }
             }
             catch (Exception e)
@@ -957,12 +957,12 @@ namespace Server
         {
             int count = (incoming_packet[1] - 8) / 2;
 
-            Response_info[(int)Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[6];
-            Response_info[(int)Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = count;
+            Response_info[Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = incoming_packet[6];
+            Response_info[Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = count;
 
             for (int i = 0; i < count; i++)
             {
-                Response_info[(int)Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 7 + i * 2));
+                Response_info[Manager.Get_api_message_id("special_information", GlobalVariables.DeviceType.Robot)].api_parameters[2 + i].parameter = GlobalFunctions.Convert_ushort_to_short(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 7 + i * 2));
             }
         }
 
@@ -979,7 +979,7 @@ namespace Server
         {
             if (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 6) != 0)
             {
-                Response_info[(int)Manager.Get_api_message_id("rom_memory_test", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 6);
+                Response_info[Manager.Get_api_message_id("rom_memory_test", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 6);
                 Thread.Sleep(50);
                 Get_rom_crc_reset_event.Set();
             }
@@ -1325,12 +1325,12 @@ namespace Server
 
                 Manager.Robot_info.Software_configuration_id = incoming_packet[9];
                 Manager.Robot_info.Software_release_id = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 10);
-                Manager.Robot_info.Mainboard_version = (int)incoming_packet[12];
+                Manager.Robot_info.Mainboard_version = incoming_packet[12];
 
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
 
                 Find_robot_auto_reset_event.Set();
             }
@@ -1339,12 +1339,12 @@ namespace Server
             {
                 Manager.Robot_info.Software_configuration_id = incoming_packet[5];
                 Manager.Robot_info.Software_release_id = GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 6);
-                Manager.Robot_info.Mainboard_version = (int)incoming_packet[8];
+                Manager.Robot_info.Mainboard_version = incoming_packet[8];
 
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
-                Response_info[(int)Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = (int)Manager.Robot_info.Robot_type;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = Manager.Robot_info.Software_configuration_id;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[2].parameter = Manager.Robot_info.Software_release_id;
+                Response_info[Manager.Get_api_message_id("Robot_configuration", GlobalVariables.DeviceType.Robot)].api_parameters[3].parameter = Manager.Robot_info.Mainboard_version;
 
                 found_robot = (GlobalVariables.RobotType)(incoming_packet[4]);
 
@@ -1623,7 +1623,7 @@ namespace Server
         {
             byte[] string_id_array = GlobalFunctions.Convert_short_value_to_byte_array((short)string_id);
             Requested_string_id = string_id;
-            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot), 0x46, string_id_array[1], parameter_id: string_id, bitmap: (byte)0xFE));
+            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_string_get", GlobalVariables.DeviceType.Robot), 0x46, string_id_array[1], parameter_id: string_id, bitmap: 0xFE));
 
             if (wait_for_ack)
                 return Wait_for_acknowledge(max_waiting_time);
@@ -1651,7 +1651,7 @@ namespace Server
         public virtual void Robot_get_eeprom_param(int param_id)
         {
             Requested_eeprom_param_index = param_id;
-            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_param_get", GlobalVariables.DeviceType.Robot), parameter_id: param_id, bitmap: (byte)0xFE));
+            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_param_get", GlobalVariables.DeviceType.Robot), parameter_id: param_id, bitmap: 0xFE));
         }
 
         /// <summary>
@@ -1796,7 +1796,7 @@ namespace Server
         /// <param name="Paramater_id">Parameter ID</param>        
         public virtual void Robot_get_debug_misc_bitmap(int parameter_id = 0)
         {
-            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_param_get", GlobalVariables.DeviceType.Robot), parameter_id: parameter_id, bitmap: (byte)0xFE));
+            Robot_packet_send(Robot_prepare_packet_to_send(Manager.Get_api_message_id("Eeprom_param_get", GlobalVariables.DeviceType.Robot), parameter_id: parameter_id, bitmap: 0xFE));
         }
 
         /// <summary>
@@ -1836,8 +1836,8 @@ namespace Server
         /// </summary>
         public virtual void Robot_response_init()
         {
-            Response_info[(int)Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = 0;
-            Response_info[(int)Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = 0;
+            Response_info[Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[0].parameter = 0;
+            Response_info[Manager.Get_api_message_id("Acknowledge", GlobalVariables.DeviceType.Robot)].api_parameters[1].parameter = 0;
         }
 
         /// <summary>
