@@ -60,8 +60,8 @@ namespace Server
                 this.Search_enable = true;
                 byte[] buffer = new byte[6];
                 System.Text.Encoding.ASCII.GetBytes("$SCAN", 0, 5, buffer, 0);
-                bool success = (Try_open());
-                bool success1 = Write(buffer, 0, 6);
+                Try_open();
+                Write(buffer, 0, 6);
                 Thread.Sleep(5000);
             }
             catch(Exception ex)

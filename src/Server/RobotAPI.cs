@@ -526,7 +526,7 @@ namespace Server
                             case GlobalVariables.ConnectionType.Serial_port:
                                 {
                                     bool is_port_open = true;
-                                    bool parameters_update = Communication_device.Update_port_parameters(port, GlobalVariables.DeviceType.Robot, robot_type);
+                                    Communication_device.Update_port_parameters(port, GlobalVariables.DeviceType.Robot, robot_type);
                                     is_port_open = Communication_device.Open(send_wakeup_byte: false);
 
                                     sw.Restart();
@@ -568,7 +568,7 @@ namespace Server
                                     if(port.Contains("Mo"))
                                     {
                                         bool is_port_open = true;
-                                        bool parameters_update = Communication_device.Update_port_parameters("COM101", GlobalVariables.DeviceType.Robot, Robot_type);
+                                        Communication_device.Update_port_parameters("COM101", GlobalVariables.DeviceType.Robot, Robot_type);
                                         is_port_open = Communication_device.Open(send_wakeup_byte: false);
 
                                         sw.Restart();
@@ -592,7 +592,7 @@ namespace Server
                             case GlobalVariables.ConnectionType.Usb:
                                 {
                                     bool is_port_open = true;
-                                    bool parameters_update = Communication_device.Update_port_parameters(port, GlobalVariables.DeviceType.Robot, GlobalVariables.RobotType.RK_robot);     // Only RK
+                                    Communication_device.Update_port_parameters(port, GlobalVariables.DeviceType.Robot, GlobalVariables.RobotType.RK_robot);     // Only RK
                                     is_port_open = Communication_device.Open(send_wakeup_byte: false);
 
                                     sw.Restart();
@@ -1530,8 +1530,7 @@ namespace Server
 
             if (wait_for_ack)
             {
-                bool result = Wait_for_acknowledge(max_waiting_time);
-                return result;
+                return Wait_for_acknowledge(max_waiting_time);
             }
 
             return true;
