@@ -363,9 +363,9 @@ namespace Server
 
             if (bit_type == 1)
             {
-                Bit_result_recive_counter = 5;
+                Bit_result_recive_counter = BIT_RESULT_REQEST_COUNT;
                 Bit_result_recived_timer.Start();
-                Last_bit_state = 0;
+                Last_bit_state = BIT_STATE_IDLE;
                 Current_bit = BIT_table.Find(bit => bit.Robot_type == RobotType.RK_robot && bit.Bit_id == bit_id && (int)bit.Bit_type == bit_type);
                 if (params_to_change != null) Current_bit.Params_to_change = params_to_change;
                 if (Current_bit.Input_parameters.Count > 0)
@@ -431,7 +431,7 @@ namespace Server
         {
             // Create table with column
             DataTable Operation_events_log_table = GlobalFunctions.Get_table_with_columns(this.Operation_events_log_table_columns);
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; log_index++)
             {
                 DataRow row = Operation_events_log_table.NewRow();
                 var log_date = GlobalFunctions.Get_eeprom_value_by_id(190 + log_index);
@@ -470,7 +470,7 @@ namespace Server
             DataTable battery_run_time_log_table = null;
             battery_run_time_log_table = GlobalFunctions.Get_table_with_columns(this.Battery_run_time_log_table_columns);
 
-            for (int row_index = 0; row_index < 10; row_index++)
+            for (int row_index = 0; row_index < BATTERY_RUN_TIME_HISTORY_SIZE; row_index++)
             {
                 DataRow row = battery_run_time_log_table.NewRow();
                 var log_date = GlobalFunctions.Get_eeprom_value_by_id(81 + row_index);
@@ -495,7 +495,7 @@ namespace Server
         public override void Erase_operation_log()
         {
             Manager.Robot_check_connection(false);
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; log_index++)
             {
                 Update_eeprom(190 + log_index, -1);
                 Update_eeprom(250 + log_index, -1);
@@ -509,7 +509,7 @@ namespace Server
         }
         public override void Erase_battery_run_time_log()
         {
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < BATTERY_RUN_TIME_HISTORY_SIZE; log_index++)
             {
                 Update_eeprom(81 + log_index, -1);
                 Update_eeprom(121 + log_index, UInt16.MaxValue);

@@ -102,8 +102,8 @@ namespace Server
 
 					switch (message_type)
 					{
-						case 0:
-						case 1://result in process
+						case BIT_STATE_IDLE:
+						case BIT_STATE_IN_PROGRESS://result in process
 							if (Bit_result_recive_counter == 0)
 							{
 								Bit_result_recived_timer.Enabled = false;
@@ -115,7 +115,7 @@ namespace Server
 							}
 							break;
 
-						case 2://More info to display
+						case BIT_STATE_WAIT_FOR_USER://More info to display
 							if (Bit_result_recive_counter == 0)
 							{
 								Bit_result_recived_timer.Enabled = false;
@@ -126,7 +126,7 @@ namespace Server
 								Bit_result_recived_timer.Enabled = true;//Re-active again the timer
 							}
 
-							if (Last_bit_state != 2 || Last_bit_user_message != user_message_id)
+							if (Last_bit_state != BIT_STATE_WAIT_FOR_USER || Last_bit_user_message != user_message_id)
 							{
 								Last_bit_user_message = user_message_id;
 								{
@@ -143,13 +143,13 @@ namespace Server
 							}
 							break;
 
-						case 3://Test passed
+						case BIT_STATE_SUCCESS://Test passed
 							Bit_result_recived_timer.Stop();
 							Current_bit.Test_pass = true;
 							Manager.Test_result_handler(Current_bit);
 							break;
 
-						case 4://Test failed
+						case BIT_STATE_FAILURE://Test failed
 							Bit_result_recived_timer.Stop();
 							Current_bit.Test_pass = false;
 							Manager.Test_result_handler(Current_bit);

@@ -304,7 +304,7 @@ namespace Server
                     while (Communication_device.Receive_buffer_cyclic_index != read_index)
                     {
                         incomming_byte = Communication_device.Incomming_buffer[read_index];
-                        read_index = ((read_index + 1) % 1024);
+                        read_index = ((read_index + 1) % CommunicationType.COM_INCOMING_BUFFER_BYTES_NUMBER_MAX);
 
                         switch (frame_state)
                         {

@@ -249,15 +249,15 @@ namespace Server
         {
             DataTable battery_run_time_log_table = GlobalFunctions.Get_table_with_columns(Battery_run_time_log_table_columns);
 
-            for (int i=0; i<10; i++)
+            for (int i=0; i<BATTERY_RUN_TIME_HISTORY_SIZE; i++)
             {
                 DataRow log_row = battery_run_time_log_table.NewRow();
                 
-                long date_value = GlobalFunctions.Get_eeprom_value_by_id(32 + i, GlobalVariables.Eeprom_param_values, false);
+                long date_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_DATE_1 + i, GlobalVariables.Eeprom_param_values, false);
                 long time_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
                 long battery_voltage_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, GlobalVariables.Eeprom_param_values, false);
-                long battery_capacity_value = GlobalFunctions.Get_eeprom_value_by_id(131 + i, GlobalVariables.Eeprom_param_values, false);  
-                long operation_time_value = GlobalFunctions.Get_eeprom_value_by_id(97 + i, GlobalVariables.Eeprom_param_values, false);
+                long battery_capacity_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_CAPACITY_1 + i, GlobalVariables.Eeprom_param_values, false);  
+                long operation_time_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_OPERATION_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
                 
                 log_row[(int)BatteryRunTimeLogColumns.index] = (i+1);
                 log_row[(int)BatteryRunTimeLogColumns.date] = date_value != -1 ? GlobalFunctions.Convert_date_robot_to_pc(date_value) : "Not Set";
@@ -274,7 +274,7 @@ namespace Server
         
         public override void Erase_operation_log()
         {
-            for (int i=0; i<10; i++)
+            for (int i=0; i<SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; i++)
             {
                 Update_eeprom(197 + i, -1);
                 Update_eeprom(207 + i, ushort.MaxValue);
@@ -357,13 +357,13 @@ namespace Server
         
         public override void Erase_battery_run_time_log()
         {
-            for (int i=0; i<10; i++)
+            for (int i=0; i<BATTERY_RUN_TIME_HISTORY_SIZE; i++)
             {
-                Update_eeprom(32 + i, -1);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_DATE_1 + i, -1);
                 Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, ushort.MaxValue);
                 Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, ushort.MaxValue);
-                Update_eeprom(131 + i, ushort.MaxValue);
-                Update_eeprom(97 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_CAPACITY_1 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_OPERATION_TIME_1 + i, ushort.MaxValue);
             }
         }
         
