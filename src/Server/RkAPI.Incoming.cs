@@ -199,8 +199,8 @@ namespace Server
 		/// <param name="indication_byte_2">The indication byte 2.</param>
 		public override void Analyze_incoming_eeprom_param_get_message(byte[] incoming_packet, int message_size, int packet_type, int message_id, int indication_byte_1, int indication_byte_2)
 		{
-			Response_info[message_id].api_parameters[Requested_eeprom_param_index].parameter = GlobalFunctions.Convert_byte_array_to_slong_value(incoming_packet, 8);
-			Requested_eeprom_param_value = (int)GlobalFunctions.Convert_byte_array_to_slong_value(incoming_packet, 8);
+			Response_info[message_id].api_parameters[Requested_eeprom_param_index].parameter = GlobalFunctions.Convert_byte_array_to_slong_value(incoming_packet, API_MSG_TYPE_EEPROM_PARAM_GET_INDEX_PARAM_VALUE);
+			Requested_eeprom_param_value = (int)GlobalFunctions.Convert_byte_array_to_slong_value(incoming_packet, API_MSG_TYPE_EEPROM_PARAM_GET_INDEX_PARAM_VALUE);
 			Eeprom_params_received.Set();
 		}
 

@@ -42,40 +42,40 @@ namespace Server
                 // The pattern used throughout is offset < size ? decoded value : default, and the
                 // test checks only where a field starts. Offset 8 is one raw byte, so this slot
                 // holds 0 to 255. Bytes 0 to 7 of the packet are not read by this method.
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[0].parameter = 8 < WRAPPER_SIZE_POST_V4 ? incoming_packet[8] : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[0].parameter = API_MSG_TYPE_RK_TELEMETRY_LIFT_STATE < WRAPPER_SIZE_POST_V4 ? incoming_packet[API_MSG_TYPE_RK_TELEMETRY_LIFT_STATE] : 0;   
  
 
                 // Slots 1 to 3 are two-byte fields at the consecutive offsets 9, 11 and 13. Each
                 // is decoded by the ushort helper and cast to ushort, which keeps the stored value
                 // in the range 0 to 65535.
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[1].parameter = 9 < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9)) : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[1].parameter = API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_FRONT_LEFT < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_FRONT_LEFT)) : 0;   
  
 
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[2].parameter = 11 < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 11)) : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[2].parameter = API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_FRONT_RIGHT < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_FRONT_RIGHT)) : 0;   
  
 
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[3].parameter = 13 < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 13)) : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[3].parameter = API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_REAR < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_LIFT_READING_REAR)) : 0;   
  
 
                 // Offset 15 is decoded by the ulong helper, and the next field starts at 19, so
                 // this reading takes up bytes 15 to 18 of the packet.
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[4].parameter = 15 < WRAPPER_SIZE_POST_V4 ? GlobalFunctions.Convert_byte_array_to_ulong_value(incoming_packet, 15) : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[4].parameter = API_MSG_TYPE_RK_TELEMETRY_REMOTE_CONTROL_BUTTONS < WRAPPER_SIZE_POST_V4 ? GlobalFunctions.Convert_byte_array_to_ulong_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_REMOTE_CONTROL_BUTTONS) : 0;   
  
 
                 // Offsets 19 and 20 are single raw bytes, each holding 0 to 255.
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[5].parameter = 19 < WRAPPER_SIZE_POST_V4 ? incoming_packet[19] : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[5].parameter = API_MSG_TYPE_RK_TELEMETRY_ROBOT_BUTTONS < WRAPPER_SIZE_POST_V4 ? incoming_packet[API_MSG_TYPE_RK_TELEMETRY_ROBOT_BUTTONS] : 0;   
  
 
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[6].parameter = 20 < WRAPPER_SIZE_POST_V4 ? incoming_packet[20] : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[6].parameter = API_MSG_TYPE_RK_TELEMETRY_SOFTWARE_CONFIGURATION < WRAPPER_SIZE_POST_V4 ? incoming_packet[API_MSG_TYPE_RK_TELEMETRY_SOFTWARE_CONFIGURATION] : 0;   
  
 
                 // The two bytes at offset 21 fill slot 7, which the end of this method copies into
                 // Software_release_id.
-                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[7].parameter = 21 < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 21)) : 0;   
+                Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[7].parameter = API_MSG_TYPE_RK_TELEMETRY_SOFTWARE_VERSION_RELEASE_ID < WRAPPER_SIZE_POST_V4 ? (ushort)(GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, API_MSG_TYPE_RK_TELEMETRY_SOFTWARE_VERSION_RELEASE_ID)) : 0;   
  
 
-                // From here on, offsets come from named API_MSG_TYPE_RK_TELEMETRY_ constants
-                // instead of literals, so moving a field in the packet layout means changing its
+                // Like the slots above, offsets come from named API_MSG_TYPE_RK_TELEMETRY_ constants,
+                // so moving a field in the packet layout means changing its
                 // constant, not this code. Each guard uses the same constant as its read, so the
                 // check and the access always refer to the same byte.
                 Response_info[(int)RESPONSE_TYPE.TELEMETRY_INFO ].api_parameters[8].parameter = API_MSG_TYPE_RK_TELEMETRY_HARDWARE_VERSION_ID < WRAPPER_SIZE_POST_V4 ? incoming_packet[API_MSG_TYPE_RK_TELEMETRY_HARDWARE_VERSION_ID] : 0;   
