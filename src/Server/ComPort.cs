@@ -48,7 +48,7 @@ namespace Server
 
         // Default values for parameters:
         const Parity PARITY = Parity.None;
-        const byte DATA_BYTES = 8;
+        const byte DATA_BITS = 8;
         const StopBits STOP_BIT = StopBits.One;
         const Handshake HAND_SHAKE = Handshake.None;
         const bool DTR_ENABLE = false;
@@ -65,7 +65,7 @@ namespace Server
             Serial_port = new SerialPort();
 
             Serial_port.Parity = PARITY;
-            Serial_port.DataBits = DATA_BYTES;
+            Serial_port.DataBits = DATA_BITS;
             Serial_port.StopBits = STOP_BIT;
             Serial_port.Handshake = HAND_SHAKE;
             Serial_port.DtrEnable = DTR_ENABLE;

@@ -373,16 +373,16 @@ namespace Server
                     command.Add((byte)Current_bit.Input_parameters.Count);
                     foreach (var item in Current_bit.Input_parameters)
                     {
-                        var Incho_to_byte = GlobalFunctions.Convert_short_value_to_byte_array((short)item.Value);
-                        command.Add(Incho_to_byte[0]);
-                        command.Add(Incho_to_byte[1]);
+                        var parameter_bytes = GlobalFunctions.Convert_short_value_to_byte_array((short)item.Value);
+                        command.Add(parameter_bytes[0]);
+                        command.Add(parameter_bytes[1]);
                     }
                     if (params_to_change != null)
                     foreach (var item in Current_bit.Params_to_change)
                     {
-                        var Incho_to_byte = GlobalFunctions.Convert_short_value_to_byte_array(short.Parse(item.Value));
-                        command[(item.Key * 2) + 4] = Incho_to_byte[0];
-                        command[(item.Key * 2) + 5] = Incho_to_byte[1];
+                        var parameter_bytes = GlobalFunctions.Convert_short_value_to_byte_array(short.Parse(item.Value));
+                        command[(item.Key * 2) + 4] = parameter_bytes[0];
+                        command[(item.Key * 2) + 5] = parameter_bytes[1];
                     }
                 }
                 else

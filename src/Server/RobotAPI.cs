@@ -998,12 +998,12 @@ namespace Server
         {
             GlobalVariables.RobotUserMessageType robot_message = null;
             string message_value;
-            long flag = 1;
+            long message_type_bit = 1;
             int message_type_count = 3; //dock, robot, Stop
             if (incoming_packet[4] == 0 || Manager.Robot_info.Robot_type == GlobalVariables.RobotType.None) return;
             for (int i = 0; i < message_type_count; i++)
             {
-                if ((i == 0) && ((incoming_packet[4] & (flag)) != 0))
+                if ((i == 0) && ((incoming_packet[4] & (message_type_bit)) != 0))
                 {
                     if (Manager.Robot_info.Robot_type != GlobalVariables.RobotType.RS_robot)
                     {
@@ -1024,7 +1024,7 @@ namespace Server
                         }
                     }
                 }
-                else if ((i == 1) && ((incoming_packet[4] & (flag)) != 0))
+                else if ((i == 1) && ((incoming_packet[4] & (message_type_bit)) != 0))
                 {
                     robot_message = GlobalVariables.Robot_user_messages.Find(message => (message.Message_type == GlobalVariables.RobotMessageType.System_failure
                                                                 && message.Robot_type == Manager.Robot_info.Robot_type 
@@ -1042,7 +1042,7 @@ namespace Server
                         if (message_value != "0") Manager.Send_robot_message_Notification(message_value, GlobalVariables.RobotMessageType.System_failure);
                     }
                 }
-                else if ((i == 2) && ((incoming_packet[4] & (flag)) != 0))
+                else if ((i == 2) && ((incoming_packet[4] & (message_type_bit)) != 0))
                 {
                     if (GlobalFunctions.Convert_byte_array_to_ushort_value(incoming_packet, 9) == 0)
                     {
@@ -1062,7 +1062,7 @@ namespace Server
                         }
                     }
                 }
-                flag = flag << 1;
+                message_type_bit = message_type_bit << 1;
             }
         }
 

@@ -6,7 +6,7 @@ namespace Server.Interfaces
     public interface ICommunicationType
     {
         bool Close([CallerMemberName] string caller_name = null);
-        bool Open(int max_connection_retry, bool send_user_message = false);
+        bool Open(int max_connection_retry, bool send_wakeup_byte = false);
         bool Write(byte[] packet_to_send, int offset, int count);
         bool Is_buffer_empty();
         byte[] Read_all();
