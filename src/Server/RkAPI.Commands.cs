@@ -575,11 +575,11 @@ namespace Server
         {
             List<byte> debug_param_value = new List<byte>() { };
             debug_param_value.Add(Convert.ToByte(enable));
-            Robot_send_miscellaneous(73, debug_param_value, false);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug, debug_param_value, false);
 
             debug_param_value = new List<byte>() { };// connected by PC
             if (Manager.Get_connection_type(DeviceType.Robot) == ConnectionType.Usb) debug_param_value.Add(Convert.ToByte(true)); else debug_param_value.Add(Convert.ToByte(false));
-            Robot_send_miscellaneous(73, debug_param_value, false);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug, debug_param_value, false);
         }
         #endregion
 
