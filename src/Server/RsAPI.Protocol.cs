@@ -249,22 +249,22 @@ namespace Server
         {
             DataTable battery_run_time_log_table = GlobalFunctions.Get_table_with_columns(Battery_run_time_log_table_columns);
 
-            for (int i=0; i<10; i++)
+            for (int i=0; i<BATTERY_RUN_TIME_HISTORY_SIZE; i++)
             {
                 DataRow log_row = battery_run_time_log_table.NewRow();
                 
-                long eeprom_value_182 = GlobalFunctions.Get_eeprom_value_by_id(32 + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_192 = GlobalFunctions.Get_eeprom_value_by_id(API_MSG_TYPE_RS_TELEMETRY_MAINBOARD_TEMPERATURE + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_182_start = GlobalFunctions.Get_eeprom_value_by_id(API_MSG_TYPE_RS_TELEMETRY_CHARGE_PWM + i, GlobalVariables.Eeprom_param_values, false);
-                long eeprom_value_193 = GlobalFunctions.Get_eeprom_value_by_id(131 + i, GlobalVariables.Eeprom_param_values, false);  
-                long eeprom_value_191 = GlobalFunctions.Get_eeprom_value_by_id(97 + i, GlobalVariables.Eeprom_param_values, false);
+                long date_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_DATE_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long time_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long battery_voltage_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, GlobalVariables.Eeprom_param_values, false);
+                long battery_capacity_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_CAPACITY_1 + i, GlobalVariables.Eeprom_param_values, false);  
+                long operation_time_value = GlobalFunctions.Get_eeprom_value_by_id((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_OPERATION_TIME_1 + i, GlobalVariables.Eeprom_param_values, false);
                 
                 log_row[(int)BatteryRunTimeLogColumns.index] = (i+1);
-                log_row[(int)BatteryRunTimeLogColumns.date] = eeprom_value_182 != -1 ? GlobalFunctions.Convert_date_robot_to_pc(eeprom_value_182) : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.time] = eeprom_value_192 != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(eeprom_value_192) : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.battery_voltage] = eeprom_value_182_start != ushort.MaxValue ? eeprom_value_182_start.ToString() : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.battery_capacity] = eeprom_value_193 != ushort.MaxValue ? eeprom_value_193.ToString() : "Not Set";
-                log_row[(int)BatteryRunTimeLogColumns.operation_time_minutes] = eeprom_value_191 != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(eeprom_value_191) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.date] = date_value != -1 ? GlobalFunctions.Convert_date_robot_to_pc(date_value) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.time] = time_value != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(time_value) : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.battery_voltage] = battery_voltage_value != ushort.MaxValue ? battery_voltage_value.ToString() : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.battery_capacity] = battery_capacity_value != ushort.MaxValue ? battery_capacity_value.ToString() : "Not Set";
+                log_row[(int)BatteryRunTimeLogColumns.operation_time_minutes] = operation_time_value != ushort.MaxValue ? GlobalFunctions.Convert_time_minutes_robot_to_pc(operation_time_value) : "Not Set";
                 
                 battery_run_time_log_table.Rows.Add(log_row);
             }
@@ -274,11 +274,11 @@ namespace Server
         
         public override void Erase_operation_log()
         {
-            for (int i=0; i<10; i++)
+            for (int i=0; i<SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; i++)
             {
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_DRIVE_RIGHT_CURRENT + i, -1);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_BATTERY_VOLT + i, ushort.MaxValue);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_BATTERY_CELL_5_VOLT + i, ushort.MaxValue);
+                Update_eeprom(197 + i, -1);
+                Update_eeprom(207 + i, ushort.MaxValue);
+                Update_eeprom(217 + i, ushort.MaxValue);
                 Update_eeprom(227 + i, byte.MaxValue);
                 Update_eeprom(237 + i, byte.MaxValue);
                 Update_eeprom(247 + i, byte.MaxValue);	                
@@ -357,13 +357,13 @@ namespace Server
         
         public override void Erase_battery_run_time_log()
         {
-            for (int i=0; i<10; i++)
+            for (int i=0; i<BATTERY_RUN_TIME_HISTORY_SIZE; i++)
             {
-                Update_eeprom(32 + i, -1);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_MAINBOARD_TEMPERATURE + i, ushort.MaxValue);
-                Update_eeprom(API_MSG_TYPE_RS_TELEMETRY_CHARGE_PWM + i, ushort.MaxValue);
-                Update_eeprom(131 + i, ushort.MaxValue);
-                Update_eeprom(97 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_DATE_1 + i, -1);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_TIME_1 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_VOLTAGE_1 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_BATTERY_CAPACITY_1 + i, ushort.MaxValue);
+                Update_eeprom((int)EepromParameterId.API_EEPROM_PARAM_ID_BATTERY_RUN_TIME_OPERATION_TIME_1 + i, ushort.MaxValue);
             }
         }
         
@@ -388,7 +388,7 @@ namespace Server
             List<byte> data = new List<byte>();
             data.Add(Convert.ToByte(enable));
             
-            Robot_send_miscellaneous(API_MSG_TYPE_RS_TELEMETRY_DRIVE_ODO_RIGHT_TICKS,data,false,500);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug,data,false,500);
         }        
 
         public override void Get_sd_card_files_name()

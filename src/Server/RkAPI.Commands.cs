@@ -363,9 +363,9 @@ namespace Server
 
             if (bit_type == 1)
             {
-                Bit_result_recive_counter = 5;
+                Bit_result_recive_counter = BIT_RESULT_REQEST_COUNT;
                 Bit_result_recived_timer.Start();
-                Last_bit_state = 0;
+                Last_bit_state = BIT_STATE_IDLE;
                 Current_bit = BIT_table.Find(bit => bit.Robot_type == RobotType.RK_robot && bit.Bit_id == bit_id && (int)bit.Bit_type == bit_type);
                 if (params_to_change != null) Current_bit.Params_to_change = params_to_change;
                 if (Current_bit.Input_parameters.Count > 0)
@@ -373,16 +373,16 @@ namespace Server
                     command.Add((byte)Current_bit.Input_parameters.Count);
                     foreach (var item in Current_bit.Input_parameters)
                     {
-                        var Incho_to_byte = GlobalFunctions.Convert_short_value_to_byte_array((short)item.Value);
-                        command.Add(Incho_to_byte[0]);
-                        command.Add(Incho_to_byte[1]);
+                        var parameter_bytes = GlobalFunctions.Convert_short_value_to_byte_array((short)item.Value);
+                        command.Add(parameter_bytes[0]);
+                        command.Add(parameter_bytes[1]);
                     }
                     if (params_to_change != null)
                     foreach (var item in Current_bit.Params_to_change)
                     {
-                        var Incho_to_byte = GlobalFunctions.Convert_short_value_to_byte_array(short.Parse(item.Value));
-                        command[(item.Key * 2) + 4] = Incho_to_byte[0];
-                        command[(item.Key * 2) + 5] = Incho_to_byte[1];
+                        var parameter_bytes = GlobalFunctions.Convert_short_value_to_byte_array(short.Parse(item.Value));
+                        command[(item.Key * 2) + 4] = parameter_bytes[0];
+                        command[(item.Key * 2) + 5] = parameter_bytes[1];
                     }
                 }
                 else
@@ -431,7 +431,7 @@ namespace Server
         {
             // Create table with column
             DataTable Operation_events_log_table = GlobalFunctions.Get_table_with_columns(this.Operation_events_log_table_columns);
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; log_index++)
             {
                 DataRow row = Operation_events_log_table.NewRow();
                 var log_date = GlobalFunctions.Get_eeprom_value_by_id(190 + log_index);
@@ -470,7 +470,7 @@ namespace Server
             DataTable battery_run_time_log_table = null;
             battery_run_time_log_table = GlobalFunctions.Get_table_with_columns(this.Battery_run_time_log_table_columns);
 
-            for (int row_index = 0; row_index < 10; row_index++)
+            for (int row_index = 0; row_index < BATTERY_RUN_TIME_HISTORY_SIZE; row_index++)
             {
                 DataRow row = battery_run_time_log_table.NewRow();
                 var log_date = GlobalFunctions.Get_eeprom_value_by_id(81 + row_index);
@@ -495,7 +495,7 @@ namespace Server
         public override void Erase_operation_log()
         {
             Manager.Robot_check_connection(false);
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < SYSTEM_OPERATION_STOP_EVENT_HISTORY_SIZE; log_index++)
             {
                 Update_eeprom(190 + log_index, -1);
                 Update_eeprom(250 + log_index, -1);
@@ -509,7 +509,7 @@ namespace Server
         }
         public override void Erase_battery_run_time_log()
         {
-            for (int log_index = 0; log_index < 10; log_index++)
+            for (int log_index = 0; log_index < BATTERY_RUN_TIME_HISTORY_SIZE; log_index++)
             {
                 Update_eeprom(81 + log_index, -1);
                 Update_eeprom(121 + log_index, UInt16.MaxValue);
@@ -575,11 +575,11 @@ namespace Server
         {
             List<byte> debug_param_value = new List<byte>() { };
             debug_param_value.Add(Convert.ToByte(enable));
-            Robot_send_miscellaneous(73, debug_param_value, false);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug, debug_param_value, false);
 
             debug_param_value = new List<byte>() { };// connected by PC
             if (Manager.Get_connection_type(DeviceType.Robot) == ConnectionType.Usb) debug_param_value.Add(Convert.ToByte(true)); else debug_param_value.Add(Convert.ToByte(false));
-            Robot_send_miscellaneous(73, debug_param_value, false);
+            Robot_send_miscellaneous((int)MiscellaneousType.enable_disable_debug, debug_param_value, false);
         }
         #endregion
 
